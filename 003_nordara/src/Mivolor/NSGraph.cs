@@ -1,0 +1,76 @@
+using System;
+using FirebirdSql.Data.FirebirdClient;
+
+namespace nordara.Mivolor
+{
+	internal class NSGraph
+	{
+		/// <summary>
+		/// The stored graph has 18 doubles: nine N values followed by nine S values.
+		/// </summary>
+		private const byte __PointListCount = 18;
+
+		protected double[] __graphPoints = new double[18];
+
+		/// <summary>
+		/// This returns a copy, so callers cannot change the loaded graph through it.
+		/// </summary>
+		public double[] GraphPoints
+		{
+			get
+			{
+				double[] array = new double[18];
+				for (int i = 0; i < 18; i++)
+				{
+					array[i] = __graphPoints[i];
+				}
+				return array;
+			}
+		}
+
+		public NSGraph()
+		{
+		}
+
+		/// <summary>
+		/// Only period 1 is read, and the age must fall inside the row's ageF..ageT range. With no
+		/// matching row, or a blob other than 144 bytes (18 × 8), it throws.
+		/// </summary>
+		public NSGraph(Guid organID, Sex sex, byte age)
+		{
+			byte period = 1;
+			using (FbConnection fbConnection = Db.AppDataConnection)
+			{
+				FbCommand fbCommand = fbConnection.CreateCommand();
+				fbCommand.CommandText = "SELECT \"graph\" FROM \"OrganGraphSource\" WHERE \"organID\" = @organID and \"period\" = @period and \"sex\" = @sex and ((\"ageF\" <= @age) and (\"ageT\" >= @age))";
+				fbCommand.Parameters.AddWithValue("@organID", organID);
+				fbCommand.Parameters.AddWithValue("@sex", Patient.SexToByte(sex));
+				fbCommand.Parameters.AddWithValue("@age", age);
+				fbCommand.Parameters.AddWithValue("@period", period);
+				using (FbDataReader fbDataReader = fbCommand.ExecuteReader())
+				{
+					if (!fbDataReader.Read())
+					{
+						throw new Exception("No data available.");
+					}
+					// When the buffer is null, GetBytes returns the full field length without
+					// copying anything.
+					int length = (int)fbDataReader.GetBytes(0, 0L, null, 0, 0);
+					if (length != 144)
+					{
+						throw new Exception("No data available.");
+					}
+					byte[] buffer = new byte[length];
+					if (fbDataReader.GetBytes(0, 0L, buffer, 0, length) != length)
+					{
+						throw new Exception("No data available.");
+					}
+					for (int i = 0; i < 18; i++)
+					{
+						__graphPoints[i] = BitConverter.ToDouble(buffer, i * 8);
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+
+namespace nordara.Mivolor
+{
+	/// <summary>
+	/// The static sex, age and organ id are shared process-wide. Set them before reading
+	/// EtalonGraph.
+	/// </summary>
+	[Serializable]
+	public class OrganMeasureGraph
+	{
+		protected static List<OrganMeasureGraph> __etalonList;
+
+		protected List<double[]> __graphList = new List<double[]>();
+
+		protected static Sex __patientSex;
+
+		protected static byte __patientAge;
+
+		protected static Guid __organID;
+
+		/// <summary>
+		/// Each read queries the database through NSGraph and throws when no reference graph
+		/// matches.
+		/// </summary>
+		public static OrganMeasureGraph EtalonGraph
+		{
+			get
+			{
+				NSGraph nsGraph = new NSGraph(__organID, __patientSex, __patientAge);
+				return new OrganMeasureGraph(nsGraph.GraphPoints);
+			}
+		}
+
+		public static Sex PatientSex
+		{
+			get
+			{
+				return __patientSex;
+			}
+			set
+			{
+				__patientSex = value;
+			}
+		}
+
+		public static byte PatientAge
+		{
+			get
+			{
+				return __patientAge;
+			}
+			set
+			{
+				__patientAge = value;
+			}
+		}
+
+		public static Guid OrganID
+		{
+			get
+			{
+				return __organID;
+			}
+			set
+			{
+				__organID = value;
+			}
+		}
+
+		/// <summary>
+		/// Item 0 is the N graph and item 1 is the S graph, each holding 9 values. The list itself
+		/// is exposed, not a copy.
+		/// </summary>
+		public List<double[]> Items
+		{
+			get
+			{
+				return __graphList;
+			}
+		}
+
+		static OrganMeasureGraph()
+		{
+			__etalonList = new List<OrganMeasureGraph>();
+		}
+
+		/// <summary>
+		/// The inputs are copied, so later changes to the caller's arrays do not affect this graph.
+		/// </summary>
+		public OrganMeasureGraph(double[] NGraph, double[] SGraph)
+		{
+			if (NGraph.Length != 9 || SGraph.Length != 9)
+			{
+				throw new Exception("Один или более графиков не верны");
+			}
+			double[] nPoints = new double[9];
+			double[] sPoints = new double[9];
+			NGraph.CopyTo(nPoints, 0);
+			SGraph.CopyTo(sPoints, 0);
+			__graphList.Add(nPoints);
+			__graphList.Add(sPoints);
+		}
+
+		public OrganMeasureGraph(double[] NSGraph)
+		{
+			if (NSGraph.Length != 18)
+			{
+				throw new Exception("График не верный");
+			}
+			double[] nPoints = new double[9];
+			double[] sPoints = new double[9];
+			for (int i = 0; i < 9; i++)
+			{
+				nPoints[i] = NSGraph[i];
+				sPoints[i] = NSGraph[i + 9];
+			}
+			__graphList.Add(nPoints);
+			__graphList.Add(sPoints);
+		}
+
+		/// <summary>
+		/// Length counts all elements, so a [2,9] array passes the check. A [3,6] array would also
+		/// pass but then fail on indexing.
+		/// </summary>
+		public OrganMeasureGraph(double[,] NSGraph)
+		{
+			if (NSGraph.Length != 18)
+			{
+				throw new Exception("График не верный");
+			}
+			double[] nPoints = new double[9];
+			double[] sPoints = new double[9];
+			for (int i = 0; i < 9; i++)
+			{
+				nPoints[i] = NSGraph[0, i];
+				sPoints[i] = NSGraph[1, i];
+			}
+			__graphList.Add(nPoints);
+			__graphList.Add(sPoints);
+		}
+
+		/// <summary>
+		/// This is the inverse of GetBytes: doubles 0-8 are N and 9-17 are S.
+		/// </summary>
+		public static OrganMeasureGraph FromBytes(byte[] buffer)
+		{
+			if (buffer.Length != 144)
+			{
+				throw new Exception("Unknown error.");
+			}
+			double[,] points = new double[2, 9];
+			for (int i = 0; i < 9; i++)
+			{
+				points[0, i] = BitConverter.ToDouble(buffer, i * 8);
+			}
+			for (int j = 0; j < 9; j++)
+			{
+				points[1, j] = BitConverter.ToDouble(buffer, (j + 9) * 8);
+			}
+			return new OrganMeasureGraph(points);
+		}
+
+		public byte[] GetBytes()
+		{
+			int doubleSize = 8;
+			byte[] result = new byte[18 * doubleSize];
+			for (int i = 0; i < 9; i++)
+			{
+				BitConverter.GetBytes(__graphList[0][i]).CopyTo(result, i * doubleSize);
+			}
+			for (int j = 0; j < 9; j++)
+			{
+				BitConverter.GetBytes(__graphList[1][j]).CopyTo(result, doubleSize * 9 + j * doubleSize);
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+namespace nordara {
+    public enum Sex {
+
+        
+
+        NotSet,
+
+        
+
+        Men,
+
+        
+
+        Women,
+
+    }
+
+}
