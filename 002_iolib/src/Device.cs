@@ -65,9 +65,9 @@ namespace iolib
         public static DeviceDescription.InterfaceType CheckDeviceInterfaceType(DeviceDescription deviceDescription)
         {
             var bd = new v11_BinaryDevice(deviceDescription);
-            bd.Open();
             try
             {
+                bd.Open();
                 var response = bd.ProcessCommand(Packet.CMD_ECHO, null);
                 if (response.ResultCode == Packet.ERR_OK)
                 {

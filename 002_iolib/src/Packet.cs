@@ -108,6 +108,33 @@ namespace iolib
         public const byte ERR_UNKNOWN = 0xFF;
 
         /// <summary>
+        /// Command codes by name, as v11_BinaryDevice sends them.
+        /// </summary>
+        public static class CommandID
+        {
+            public const byte GetProtocolVersion = CMD_ECHO;
+            public const byte GetVersion = CMD_VERSION;
+            public const byte GetSerial = CMD_SERIAL;
+            public const byte Init = CMD_INITCODES;
+            public const byte SysClear = CMD_MEMORY_CLEAN;
+            public const byte Restart = CMD_RESTART;
+            public const byte Activate = CMD_ACTIVATE;
+            public const byte Lock = CMD_BLOCK;
+            public const byte GetActInfo = CMD_ACTIVEINFO;
+            public const byte SetDateTime = CMD_SETDATETIME;
+            public const byte GetDateTime = CMD_GETDATETIME;
+            public const byte MivolorMode = CMD_URMIUMTOGGLE;
+            public const byte Measure = CMD_URMIUMPING;
+            public const byte FreqControl = CMD_FREQTOGGLE;
+            public const byte SetAesKey = CMD_SETAESKEY;
+        }
+
+        public static class ResultCodeID
+        {
+            public const byte Ok = ERR_OK;
+        }
+
+        /// <summary>
         /// Matches the byte offsets written in GetBytes and read in FillHead; changing one requires
         /// changing all three.
         /// </summary>

@@ -149,7 +149,7 @@ namespace iolib.DeviceImplementations
             if (packet.IsEncrypted && packet.DataBlock != null)
             {
                 //дочитать до конца блока шифрации
-                byte[] paddingBytes = ReadBytes(16 - (packet.Size) % 16);
+                byte[] paddingBytes = ReadBytes((16 - packet.Size % 16) % 16) ?? new byte[0];
                 byte[] cryptoDataBlock = new byte[packet.DataBlock.Length + paddingBytes.Length];
                 Array.Copy(packet.DataBlock, 0, cryptoDataBlock, 0, packet.DataBlock.Length);
                 Array.Copy(paddingBytes, 0, cryptoDataBlock, packet.DataBlock.Length, paddingBytes.Length);

@@ -130,10 +130,16 @@ namespace iolib.DeviceImplementations
                 {
                     // Shows a WPF message box with the code before throwing, so the call blocks
                     // until the user closes it and needs a UI-capable thread.
-                    MessageBox.Show(packet.ResultCode.ToString());
+                    ShowMessage(packet.ResultCode.ToString());
                     throw new InvalidOperationException();
                 }
             }
+        }
+
+        // Kept apart so the method above does not need WPF, which Mono lacks.
+        static void ShowMessage(string text)
+        {
+            MessageBox.Show(text);
         }
 
         public byte SetAesKey(byte[] key, byte[] defaultSalt, byte[] salt)

@@ -238,8 +238,14 @@ namespace iolib.DeviceImplementations
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message);
+                ShowMessage(ex.Message);
             }
+        }
+
+        // Kept apart so Open() itself does not need WPF, which Mono lacks.
+        static void ShowMessage(string text)
+        {
+            MessageBox.Show(text);
         }
         public bool IsConnected()
         {
@@ -823,6 +829,32 @@ namespace iolib.DeviceImplementations
         public void ToggleUltraSoundWork(bool start, int freq, short cycle)
         {
             throw new InvalidOperationException();
+        }
+
+        // The text protocol has no clock, measuring or calibration commands.
+        public DateTime GetSystemTime()
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool SetSystemTime(DateTime time)
+        {
+            throw new NotSupportedException();
+        }
+
+        public byte WriteMeasureCommand()
+        {
+            throw new NotSupportedException();
+        }
+
+        public void ShowBioInductorForm()
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool Calibrate()
+        {
+            throw new NotSupportedException();
         }
     }
 }

@@ -331,5 +331,10 @@ namespace iolib.DeviceImplementations
         {
             throw new InvalidOperationException();
         }
+
+        public bool Calibrate()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

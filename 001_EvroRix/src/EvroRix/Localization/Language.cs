@@ -18,12 +18,23 @@ namespace EvroRix.Localization
         /// UpdateInterfaceDictioanary call, so any merged-dictionary reference to it picks up the
         /// new language.
         /// </summary>
-        public static ResourceDictionary InterfaceDictionary { get; private set; } = new ResourceDictionary();
+        public static ResourceDictionary InterfaceDictionary
+        {
+            get { return (ResourceDictionary)(interfaceDictionary ?? (interfaceDictionary = new ResourceDictionary())); }
+            private set { interfaceDictionary = value; }
+        }
+        // Typed as object so the class also loads where WPF is absent (Mono); created on first read.
+        private static object interfaceDictionary;
         /// <summary>
         /// Found once, by source name, on the first UpdateInterfaceDictioanary call that meets it,
         /// and kept for later calls. Its keys decide which interface entries are published.
         /// </summary>
-        public static ResourceDictionary FallbackDictionary { get; private set; } = null;
+        public static ResourceDictionary FallbackDictionary
+        {
+            get { return (ResourceDictionary)fallbackDictionary; }
+            private set { fallbackDictionary = value; }
+        }
+        private static object fallbackDictionary;
 
         public static language.LanguageService.Language CurrentLanguage { get; private set; } = null;
         /// <summary>
@@ -77,7 +88,10 @@ namespace EvroRix.Localization
 
             if (LanguageList == null)
             {
-                InfoServiceClient infoClient = new InfoServiceClient();
+                InfoServiceClient infoClient;
+                // Mono's first config lookup of the contract may fail scanning WPF types; the retry finds it.
+                try { infoClient = new InfoServiceClient(); }
+                catch (System.Reflection.ReflectionTypeLoadException) { infoClient = new InfoServiceClient(); }
                 language.LanguageService.Language[] rawLangList = infoClient.GetLanguageList();
                 infoClient.Close();
 
@@ -409,11 +423,11 @@ namespace EvroRix.Localization
             // LoadLanguageLocal later compares against.
             Version langVersion = GetActiveLanguageVersion(languageId);
             byte[] header = new byte[headerSize];
-            // Written as uint and read back as int, so the same bit pattern goes both ways.
+            // Written as uint and read back as int; an undefined (-1) Build or Revision is stored as 0.
             Array.Copy(BitConverter.GetBytes((uint)langVersion.Major), 0, header, 0, 4);
             Array.Copy(BitConverter.GetBytes((uint)langVersion.Minor), 0, header, 4, 4);
-            Array.Copy(BitConverter.GetBytes((uint)langVersion.Build), 0, header, 8, 4);
-            Array.Copy(BitConverter.GetBytes((uint)langVersion.Revision), 0, header, 12, 4);
+            Array.Copy(BitConverter.GetBytes((uint)Math.Max(0, langVersion.Build)), 0, header, 8, 4);
+            Array.Copy(BitConverter.GetBytes((uint)Math.Max(0, langVersion.Revision)), 0, header, 12, 4);
 
             using (FileStream writeStream = new FileStream(path, FileMode.Create))
             {

@@ -1,11 +1,10 @@
-using language.LanguageService;
 using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.ServiceModel;
 using System.Threading.Tasks;
 
-namespace nordara.LanguageService
+namespace language.LanguageService
 {
     [DebuggerStepThrough]
     [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
