@@ -103,13 +103,13 @@ namespace nordara {
 
             this.lFreqType.Text = Language.GetInterfaceString("SignalType");
             // On both plasma devices the type field is labeled as a distance.
-            if ((Device.Instance.Description.Type == DeviceDescription.InterfaceType.Plasma) ||
-                (Device.Instance.Description.Type == DeviceDescription.InterfaceType.Plasma2))
+            if ((Device.Instance.Description.Type == DeviceDescription.InterfaceType.BinaryPlazma) ||
+                (Device.Instance.Description.Type == DeviceDescription.InterfaceType.BinaryPersonal))
             {
                 this.lFreqType.Text = Language.GetInterfaceString("Plazma_Distance");
             }
 
-            if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.Plasma2)
+            if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.BinaryPersonal)
             {
                 this.cbFreqType.Items.Add(Language.GetInterfaceString("SignalType_01"));
                 this.cbFreqType.Items.Add(Language.GetInterfaceString("SignalType_02"));
@@ -181,7 +181,8 @@ namespace nordara {
                         GroupId = Guid.Empty,
                         Start = freq.Start,
                         End = freq.End,
-                        Name_Internal = freq.Name
+                        Name_Internal = freq.Name,
+                        Type = this.GetFreqTypeByGroup(Guid.Empty)
                     };
                     items.Add(new ListViewItem() {
                         Text = newFreq.Name_Internal,

@@ -38,6 +38,7 @@ namespace nordara
             }
             catch
             {
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
                 MessageBox.Show("TODO: Invalid input data");
             }
         }

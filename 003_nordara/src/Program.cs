@@ -123,7 +123,6 @@ namespace nordara
             cyvotro.dcnls.SplashScreen_v2.StartSplash();
             System.Threading.Thread.Sleep(3000);
             cyvotro.dcnls.SplashScreen_v2.CloseSplash();
-            MailStartupReport(DeviceSerial);
 
             //=========================
             //Initializing app security config
@@ -136,6 +135,7 @@ namespace nordara
             //=========================
             if (!AuthenticateUser())
                 return;
+            MailStartupReport(DeviceSerial);
 
             //=========================
             //First usage window in master account
@@ -334,7 +334,7 @@ namespace nordara
             bool isRegistered = User.Current.GetRegisteryInfo(ref email);
             if (isRegistered)
                 return;
-            new nordara.Mivolor.UserRegistryForm_v2().ShowDialog();
+            new nordara.Mivolor.UserRegistryForm().ShowDialog();
             return;
         }
 
@@ -533,7 +533,7 @@ namespace nordara
                 Device.SetInstance(searchList[0]);
                 Device.Instance.Open();                
                 DeviceSerial = Device.Instance.GetSerial();
-                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.USB2)
+                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.Text)
                     Device.Instance.SetAesKey(iolib.Cryptography.CyvotroAes.GetAesKey(),
                         iolib.Cryptography.CyvotroAes.GetAesDefaultSalt(), 
                         Encoding.ASCII.GetBytes(DeviceSerial));
@@ -541,7 +541,7 @@ namespace nordara
             }
             else if (searchList.Count >= 1)
             {
-                dcnls.DialogForm.SelectDeviceForm selectDevice = new dcnls.DialogForm.SelectDeviceForm(searchList);
+                cyvotro.dcnls.DialogForm.SelectDeviceForm selectDevice = new cyvotro.dcnls.DialogForm.SelectDeviceForm(searchList);
                 if (selectDevice.ShowDialog() != DialogResult.OK)
                 {
                     return false;
@@ -554,7 +554,7 @@ namespace nordara
                 Device.Instance.Open();
                 
                 DeviceSerial = Device.Instance.GetSerial();
-                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.USB2)
+                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.Text)
                     Device.Instance.SetAesKey(iolib.Cryptography.CyvotroAes.GetAesKey(), 
                         iolib.Cryptography.CyvotroAes.GetAesDefaultSalt(),
                         Encoding.ASCII.GetBytes(DeviceSerial));
@@ -588,8 +588,7 @@ namespace nordara
                     return false;
                 }
                 Language.DownloadLanguage(lang.Id);
-                Language.MakeDefaultLanguage(lang.Id);
-                return true;
+                return Language.MakeDefaultLanguage(lang.Id);
             }
             catch (Exception e)
             {
