@@ -103,20 +103,20 @@ namespace nordara {
 
             this.lFreqType.Text = Language.GetInterfaceString("SignalType");
             // On both plasma devices the type field is labeled as a distance.
-            if ((Device.Instance.Description.Type == DeviceDescription.InterfaceType.Plasma) ||
-                (Device.Instance.Description.Type == DeviceDescription.InterfaceType.Plasma2))
+            if ((Device.Instance.Description.Type == DeviceDescription.InterfaceType.BinaryPlazma) ||
+                (Device.Instance.Description.Type == DeviceDescription.InterfaceType.BinaryPersonal))
             {
                 this.lFreqType.Text = Language.GetInterfaceString("Plazma_Distance");
             }
 
-            if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.Plasma2)
+            if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.BinaryPersonal)
             {
                 this.cbFreqType.Items.Add(Language.GetInterfaceString("SignalType_01"));
                 this.cbFreqType.Items.Add(Language.GetInterfaceString("SignalType_02"));
                 this.cbFreqType.Items.Add(Language.GetInterfaceString("SignalType_03"));
             } else
             {
-                // Plasma2 offers eleven distance choices, 2 through 22, so the selected index runs
+                // BinaryPersonal offers eleven distance choices, 2 through 22, so the selected index runs
                 // 0 to 10.
                 for (int i = 1; i <= 11; i++)
                 {

@@ -66,10 +66,10 @@ namespace nordara
                 // table the same way, and the two must stay in step.
                 var tableName = "therapy";
 
-                if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.CyvotroPlasma)
+                if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPlazma)
                     tableName = "therapy_plazma";
 
-                if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.CyvotroPersonal)
+                if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPersonal)
                     tableName = "therapy_personal";
 
                 foreach (Appointment app in Appointment.GetList(m_Patient.ID))
@@ -173,7 +173,7 @@ namespace nordara
         /// </summary>
         private string GetTherapyTypeString(Freq freq)
         {
-            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.CyvotroPlasma)
+            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPlazma)
                 return ((freq.Type * 2) + 2).ToString();
 
             if (freq.Type == 0)
@@ -208,10 +208,10 @@ namespace nordara
 
             var tableName = "therapy";
 
-            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.CyvotroPlasma)
+            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPlazma)
                 tableName = "therapy_plazma";
 
-            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.CyvotroPersonal)
+            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPersonal)
                 tableName = "therapy_personal";
 
             using (FbConnection conn = Db.UserDataConnection)

@@ -533,7 +533,7 @@ namespace nordara
                 Device.SetInstance(searchList[0]);
                 Device.Instance.Open();                
                 DeviceSerial = Device.Instance.GetSerial();
-                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.USB2)
+                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.Text)
                     Device.Instance.SetAesKey(iolib.Cryptography.CyvotroAes.GetAesKey(),
                         iolib.Cryptography.CyvotroAes.GetAesDefaultSalt(), 
                         Encoding.ASCII.GetBytes(DeviceSerial));
@@ -554,7 +554,7 @@ namespace nordara
                 Device.Instance.Open();
                 
                 DeviceSerial = Device.Instance.GetSerial();
-                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.USB2)
+                if (Device.Instance.Description.Type != DeviceDescription.InterfaceType.Text)
                     Device.Instance.SetAesKey(iolib.Cryptography.CyvotroAes.GetAesKey(), 
                         iolib.Cryptography.CyvotroAes.GetAesDefaultSalt(),
                         Encoding.ASCII.GetBytes(DeviceSerial));

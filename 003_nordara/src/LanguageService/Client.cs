@@ -87,12 +87,12 @@ namespace nordara.LanguageService {
             return base.Channel.RemoveUserProjectAsync(adminId, securityTicket, userId, projectId);
         }
         
-        public bool SyncDavoGroupAndFreqsByMivolor(System.Guid adminId, string securityTicket, System.Guid[] appFreqList) {
-            return base.Channel.SyncDavoGroupAndFreqsByMivolor(adminId, securityTicket, appFreqList);
+        public bool SyncFenvorixGroupAndFreqsByMivolor(System.Guid adminId, string securityTicket, System.Guid[] appFreqList) {
+            return base.Channel.SyncFenvorixGroupAndFreqsByMivolor(adminId, securityTicket, appFreqList);
         }
         
-        public System.Threading.Tasks.Task<bool> SyncDavoGroupAndFreqsByMivolorAsync(System.Guid adminId, string securityTicket, System.Guid[] appFreqList) {
-            return base.Channel.SyncDavoGroupAndFreqsByMivolorAsync(adminId, securityTicket, appFreqList);
+        public System.Threading.Tasks.Task<bool> SyncFenvorixGroupAndFreqsByMivolorAsync(System.Guid adminId, string securityTicket, System.Guid[] appFreqList) {
+            return base.Channel.SyncFenvorixGroupAndFreqsByMivolorAsync(adminId, securityTicket, appFreqList);
         }
     }
     
