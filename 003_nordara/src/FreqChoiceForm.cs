@@ -116,7 +116,7 @@ namespace nordara {
                 this.cbFreqType.Items.Add(Language.GetInterfaceString("SignalType_03"));
             } else
             {
-                // Plasma2 offers eleven distance choices, 2 through 22, so the selected index runs
+                // BinaryPersonal offers eleven distance choices, 2 through 22, so the selected index runs
                 // 0 to 10.
                 for (int i = 1; i <= 11; i++)
                 {
