@@ -88,11 +88,12 @@ namespace nordara
 
         /// <summary>
         /// The path is built under the root of the system drive, not the application folder. For
-        /// example, with the system directory at C:\Windows\system32 the root is C:\.
+        /// example, with the system directory at C:\Windows\system32 the root is C:\. Mono has no
+        /// system directory (empty), so the root there is /.
         /// </summary>
         public static string GetDbPath(string fileName)
         {
-            return System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.GetPathRoot(Environment.SystemDirectory), "Cyvotro corporate\\Common\\Database"), fileName);
+            return System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.GetPathRoot(Environment.SystemDirectory.Length > 0 ? Environment.SystemDirectory : "/"), "Cyvotro corporate\\Common\\Database"), fileName);
         }
 
         #endregion

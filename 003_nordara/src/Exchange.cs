@@ -852,9 +852,9 @@ namespace nordara
                 cmd.CommandText = "SELECT count(*) FROM \"Appointment\" WHERE \"id\"=@id";
                 cmd.Parameters.AddWithValue("@id", appointmentID);
 
-                // This cast assumes the provider returns count as Int32; a different numeric type
-                // makes the unboxing cast throw.
-                return (int)cmd.ExecuteScalar() > 0;
+                // Firebird returns count as Int64 (BIGINT), so the value is converted rather than
+                // unboxed.
+                return Convert.ToInt32(cmd.ExecuteScalar()) > 0;
             }
         }
 
@@ -868,7 +868,7 @@ namespace nordara
                 // Since the id comes from a fresh Guid, the insert branch is the one taken on
                 // import.
                 cmd.CommandText = AppointmentExist(id)
-                                      ? "UPDATE \"Appointment\" SET \"PatientID\" = @patID, \"notes\" = @notes, \"date\" = @date WHERE \"id\" = @id"
+                                      ? "UPDATE \"Appointment\" SET \"patientID\" = @patID, \"notes\" = @notes, \"date\" = @date WHERE \"id\" = @id"
                                       : "INSERT INTO \"Appointment\" (\"id\", \"patientID\", \"notes\", \"date\") VALUES (@id, @patID, @notes, @date)";
 
                 cmd.Parameters.AddWithValue("@id", id);

@@ -87,8 +87,8 @@ namespace nordara {
 
             using (FbConnection connection = Db.AppDataConnection) {
                 FbCommand command = connection.CreateCommand();
-                // Only rows whose start value is above zero are read.
-                command.CommandText = "SELECT \"id\", \"groupID\", \"name\", \"freqFrom\", \"freqEnd\", \"DAVOFREQTYPE\" FROM \"Medicine\" WHERE \"freqFrom\" > 0 AND \"freqFrom\" > 0";
+                // Only rows whose start and end values are above zero are read.
+                command.CommandText = "SELECT \"id\", \"groupID\", \"name\", \"freqFrom\", \"freqEnd\", \"DAVOFREQTYPE\" FROM \"Medicine\" WHERE \"freqFrom\" > 0 AND \"freqEnd\" > 0";
                 using (FbDataReader reader = command.ExecuteReader()) {
                     while (reader.Read()) {
                         list.Add(new Freq() {

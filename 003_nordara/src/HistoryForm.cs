@@ -81,7 +81,7 @@ namespace nordara
                         FbCommand comm = conn.CreateCommand();
                         comm.CommandText = @"SELECT count(*) FROM """ + tableName + @""" WHERE ""appID""=@appId";
                         comm.Parameters.AddWithValue("@appId", app.ID);
-                        if ((int)comm.ExecuteScalar() <= 0)
+                        if (Convert.ToInt32(comm.ExecuteScalar()) <= 0)
                             continue;
                     }
 

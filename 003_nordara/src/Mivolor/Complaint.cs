@@ -96,7 +96,7 @@ namespace nordara.Mivolor
 			{
 				FbCommand cmd = conn.CreateCommand();
 
-				cmd.CommandText = "UPDATE \"Complaint\" SET \"Name\" = @name, \"KFita\" = @kfita, \"Sex\" = @sex, \"Real\" = @real WHERE \"id\" = @complaintID";
+				cmd.CommandText = "UPDATE \"Complaint\" SET \"name\" = @name, \"KFita\" = @kfita, \"Sex\" = @sex, \"Real\" = @real WHERE \"id\" = @complaintID";
 				cmd.Parameters.AddWithValue("@complaintID", _id);
 				cmd.Parameters.AddWithValue("@Name", __name);
 				cmd.Parameters.AddWithValue("@KFita", __kfita);

@@ -128,7 +128,7 @@ namespace nordara.Mivolor
                 cmd.CommandText = User.Current.IsAdmin ?
                     @"SELECT ""id"", ""appointmentID"", ""organID"", ""organMeasure"", ""dt"", ""deleteflag"" FROM ""DiacTherapyData"" WHERE ""appointmentID"" = @appointmentID ORDER BY ""dt"" DESC" :
                     @"SELECT ""id"", ""appointmentID"", ""organID"", ""organMeasure"", ""dt"", ""deleteflag"" FROM ""DiacTherapyData"" WHERE ""appointmentID"" = @appointmentID AND ""deleteflag"" = 0 ORDER BY ""dt"" DESC";
-                cmd.Parameters.AddWithValue("@appointmentID", appointmentID.ToString());
+                cmd.Parameters.AddWithValue("@appointmentID", appointmentID);
                 using (FbDataReader reader = cmd.ExecuteReader())
                 {
                     while (reader.Read())

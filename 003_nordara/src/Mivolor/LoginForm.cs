@@ -79,7 +79,7 @@ namespace nordara.Mivolor
 				FbCommand cmd = conn.CreateCommand();
 				cmd.CommandText = @"SELECT count(*) FROM ""UserInfo"" WHERE ""userID""=@adminId";
 				cmd.Parameters.AddWithValue("@adminId", User.ADMINID);
-				int info = (int)cmd.ExecuteScalar();
+				int info = Convert.ToInt32(cmd.ExecuteScalar());
 
 				cmd.CommandText = @"SELECT ""pass"" FROM ""User"" WHERE ""id""=@adminId";
 				String masterPass = (String)cmd.ExecuteScalar();

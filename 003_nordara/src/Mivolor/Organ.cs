@@ -148,7 +148,7 @@ namespace nordara.Mivolor
 			using (FbConnection fbConnection = Db.AppDataConnection)
 			{
 				FbCommand fbCommand = fbConnection.CreateCommand();
-				fbCommand.CommandText = "SELECT \"id\", \"organgroupID\", \"imagepath\", \"sex\", \"pack\", \"is3D\", \"name\", \"description\" FROM \"Organ\" WHERE \"id\" = @organID";
+				fbCommand.CommandText = "SELECT \"id\", \"organGroupID\", \"imagePath\", \"sex\", \"pack\", \"is3D\", \"name\", \"description\" FROM \"Organ\" WHERE \"id\" = @organID";
 				fbCommand.Parameters.AddWithValue("@organID", organID);
 				using (FbDataReader fbDataReader = fbCommand.ExecuteReader())
 				{
@@ -208,8 +208,8 @@ namespace nordara.Mivolor
 		}
 
 		/// <summary>
-		/// The cast expects the column to come back as a byte. If no row exists, the null result
-		/// makes the cast throw.
+		/// The SMALLINT column comes back as a short, which is unboxed before narrowing. If no row
+		/// exists, the null result makes the cast throw.
 		/// </summary>
 		public byte GetSex()
 		{
@@ -218,7 +218,7 @@ namespace nordara.Mivolor
 				FbCommand fbCommand = fbConnection.CreateCommand();
 				fbCommand.CommandText = "SELECT \"sex\" FROM \"Organ\" WHERE \"id\"=@id";
 				fbCommand.Parameters.AddWithValue("@id", ID);
-				return (byte)fbCommand.ExecuteScalar();
+				return (byte)(short)fbCommand.ExecuteScalar();
 			}
 		}
 
