@@ -55,11 +55,14 @@ namespace nordara.Tests
             return field?.GetValue(f) as string;
         }
 
-        // Mono's file dialogs are forms too: the file name is set on the dialog, then OK ends it.
-        public static void ChooseFile(FileDialog dialog, string fileName)
+        // Mono's file dialogs are forms too: the name is typed into the file name box, then Save/Open.
+        public static void ChooseFile(string fileName)
         {
-            When<Form>(f => { dialog.FileName = fileName; f.DialogResult = DialogResult.OK; },
-                f => f.GetType().Name != "MainForm" && f.Modal);
+            When<Form>(f =>
+            {
+                f.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                f.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            }, f => f.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm");
         }
 
         public static T Get<T>(Control root, string name) where T : Control
@@ -80,6 +83,16 @@ namespace nordara.Tests
     {
         static readonly Guid LicenceLanguage = new Guid("6f1d2c7e-3b4a-4e59-9a1d-0c2b8e5f4a31");
         readonly string tag = "f" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        // The program runs with a language loaded: here the served language with no texts, so every
+        // interface string is its key.
+        static FormTests()
+        {
+            Type language = typeof(EvroRix.Localization.Language);
+            language.GetProperty("LanguageData", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, new System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.Dictionary<string, language.LanguageService.ProjectItem>>());
+            language.GetProperty("CurrentLanguage").SetValue(null, new language.LanguageService.Language { Id = LicenceLanguage });
+        }
 
         public FormTests()
         {
@@ -141,27 +154,46 @@ namespace nordara.Tests
         [Fact]
         public void LicenceIsAcceptedOnceAndShownFromTheMainWindow()
         {
-            typeof(EvroRix.Localization.Language).GetProperty("CurrentLanguage")
-                .SetValue(null, new language.LanguageService.Language { Id = LicenceLanguage });
-            string marker = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), Program.CurrentLicencePidFile);
-            File.Delete(marker);
-            bool declineShown = false, closeShown = true;
-
-            Ui.When<LicenceForm>(f => { declineShown = Ui.Get<Button>(f, "bDiscard").Visible; Ui.Click(f, "bDiscard"); });
-            Assert.False(Program.ShowLicenceForm());
-            Assert.True(declineShown);
-            Assert.False(File.Exists(marker));
-
-            Ui.When<LicenceForm>(f => { Assert.NotEmpty(f.licenceText.Text); Ui.Click(f, "bApply"); });
-            Assert.True(Program.ShowLicenceForm());
-            Assert.True(File.Exists(marker));
-            Assert.True(Program.ShowLicenceForm()); // accepted: no form
-
-            using (MainForm main = ShowMain())
+            // Program looks beside the running exe: here the test host.
+            string dir = Path.GetDirectoryName(Application.ExecutablePath);
+            string licence = Path.Combine(dir, "Licence", LicenceLanguage + ".rtf");
+            string marker = Path.Combine(dir, Program.CurrentLicencePidFile);
+            bool ownLicence = !File.Exists(licence);
+            if (ownLicence)
             {
-                Ui.When<LicenceForm>(f => { closeShown = Ui.Get<Button>(f, "bClose").Visible && !Ui.Get<Button>(f, "bApply").Visible; Ui.Click(f, "bClose"); });
-                Ui.Field<ToolStripMenuItem>(main, "miLicence").PerformClick();
+                Directory.CreateDirectory(Path.GetDirectoryName(licence));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Licence", LicenceLanguage + ".rtf"), licence);
             }
+            File.Delete(marker);
+            bool declineShown = false, closeShown = false;
+            try
+            {
+                Ui.When<LicenceForm>(f => { declineShown = Ui.Get<Button>(f, "bDiscard").Visible; Ui.Click(f, "bDiscard"); });
+                Assert.False(Program.ShowLicenceForm());
+                Assert.False(File.Exists(marker));
+
+                Ui.When<LicenceForm>(f => { Assert.NotEmpty(f.licenceText.Text); Ui.Click(f, "bApply"); });
+                Assert.True(Program.ShowLicenceForm());
+                Assert.True(File.Exists(marker));
+                Assert.True(Program.ShowLicenceForm()); // accepted: no form
+
+                using (MainForm main = ShowMain())
+                {
+                    Ui.When<LicenceForm>(f => { closeShown = Ui.Get<Button>(f, "bClose").Visible && !Ui.Get<Button>(f, "bApply").Visible; Ui.Click(f, "bClose"); });
+                    Ui.Field<ToolStripMenuItem>(main, "miLicence").PerformClick();
+                }
+            }
+            finally
+            {
+                File.Delete(marker);
+                if (ownLicence)
+                {
+                    File.Delete(licence);
+                    if (!Directory.EnumerateFileSystemEntries(Path.GetDirectoryName(licence)).Any())
+                        Directory.Delete(Path.GetDirectoryName(licence));
+                }
+            }
+            Assert.True(declineShown);
             Assert.True(closeShown);
         }
 
@@ -342,14 +374,13 @@ namespace nordara.Tests
                 {
                     Ui.Field<TextBox>(main, "tbSearch").Text = tag + "Exp";
                     Ui.Get<ListView>(main, "lvPatients").Items[0].Selected = true;
-                    Ui.ChooseFile(Ui.Field<SaveFileDialog>(main, "sfdExport"), file);
+                    Ui.ChooseFile(file);
                     Ui.Field<Button>(main, "bExport").PerformClick();
-                    Assert.Contains(tag + "Exported", File.ReadAllText(file));
-                    Assert.DoesNotContain(tag + "Other", File.ReadAllText(file));
+                    Assert.Equal(new[] { tag + "Exported" }, Exchange.GetImportList(file).Values);
 
                     Exec("DELETE FROM \"patient\" WHERE \"id\" = @p0", id);
                     Ui.Field<TextBox>(main, "tbSearch").Text = tag;
-                    Ui.ChooseFile(Ui.Field<OpenFileDialog>(main, "ofdImport"), file);
+                    Ui.ChooseFile(file);
                     Ui.Answer(DialogResult.Yes, t => confirmed = t);
                     Ui.Field<Button>(main, "bImport").PerformClick();
                     Assert.Contains(tag + "Exported", Ui.Get<ListView>(main, "lvPatients").Items.Cast<ListViewItem>().Select(i => i.Text));
