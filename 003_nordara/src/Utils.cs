@@ -4,7 +4,7 @@ using SharpCompress.Compressors.LZMA;
 
 namespace nordara
 {
-    public static class Utils
+    static class Utils
     {
         /// <summary>
         /// Unpacks an "LZMA alone" file (5 property bytes, Int64 LE unpacked size, -1 when unknown
