@@ -181,7 +181,8 @@ namespace nordara {
                         GroupId = Guid.Empty,
                         Start = freq.Start,
                         End = freq.End,
-                        Name_Internal = freq.Name
+                        Name_Internal = freq.Name,
+                        Type = this.GetFreqTypeByGroup(Guid.Empty)
                     };
                     items.Add(new ListViewItem() {
                         Text = newFreq.Name_Internal,

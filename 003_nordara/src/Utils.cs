@@ -7,6 +7,14 @@ namespace nordara
     static class Utils
     {
         /// <summary>
+        /// True when a web page can be fetched; the same probe as Program.IsInternetConnection.
+        /// </summary>
+        public static bool IsInternetConnection()
+        {
+            return Program.IsInternetConnection();
+        }
+
+        /// <summary>
         /// Unpacks an "LZMA alone" file (5 property bytes, Int64 LE unpacked size, -1 when unknown
         /// and the stream ends with an end marker, then the LZMA stream) into outFile.
         /// </summary>
