@@ -238,7 +238,8 @@ namespace nordara
 
                 string request = String.Format("http://appserver.example/appentry/davo.aspx?action=submitstartup" +
                     "&product=davo&SN={0}&machineName={1}&userName={2}&osVersion={3}&netVersion={4}&appVersion={5}" +
-                    "&dbVersion={6}&email={7}", serial, machineName, userName, osVersion, netVersion, appVersion, dbVersion, email);
+                    "&dbVersion={6}&email={7}", Uri.EscapeDataString(serial), Uri.EscapeDataString(machineName), Uri.EscapeDataString(userName), Uri.EscapeDataString(osVersion),
+                    Uri.EscapeDataString(netVersion), Uri.EscapeDataString(appVersion), Uri.EscapeDataString(dbVersion), Uri.EscapeDataString(email));
                 HttpWebResponse response = (HttpWebResponse)WebRequest.Create(request).GetResponse();
             }
             catch
@@ -428,8 +429,8 @@ namespace nordara
                 string osVersion = Environment.OSVersion.ToString();
                 string appVersion = "3.14";
                 string dbVersion = Db.GetVersion().ToString(2);
-                string request = String.Format("http://appserver.example/appentry/mivolor.aspx?action=bugreport&osVersion={0}&dbVersion={1}&appVersion={2}", Convert.ToBase64String(Encoding.UTF8.GetBytes(osVersion)), Convert.ToBase64String(Encoding.UTF8.GetBytes(dbVersion)), Convert.ToBase64String(Encoding.UTF8.GetBytes(appVersion)));
-                byte[] byteArray = Encoding.UTF8.GetBytes(string.Format("eMessage={0}&eStack={1}", e.Message, e.StackTrace));
+                string request = String.Format("http://appserver.example/appentry/mivolor.aspx?action=bugreport&osVersion={0}&dbVersion={1}&appVersion={2}", Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(osVersion))), Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(dbVersion))), Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(appVersion))));
+                byte[] byteArray = Encoding.UTF8.GetBytes(string.Format("eMessage={0}&eStack={1}", Uri.EscapeDataString(e.Message), Uri.EscapeDataString(e.StackTrace ?? "")));
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(request);
                 webRequest.Method = "POST";
                 webRequest.ContentLength = byteArray.Length;
