@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using EvroRix.Localization;
+using FirebirdSql.Data.FirebirdClient;
+using nordara.Mivolor;
 using Xunit;
 
 namespace nordara.Tests
@@ -112,6 +114,65 @@ namespace nordara.Tests
                     File.Delete(PathMapUtil.LanguagePath(project, active));
                 if (selectedBefore != null) File.WriteAllBytes(selected, selectedBefore);
                 else File.Delete(selected);
+            }
+        }
+
+        private static object Exec(string dbPath, string sql, params object[] values)
+        {
+            using (var con = new FbConnection($"DataSource=localhost;Dialect=3;Database={dbPath};User=SYSDBA;Password=masterkey;ServerType=1;"))
+            {
+                con.Open();
+                var cmd = con.CreateCommand();
+                cmd.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        private static void InvokeProgram(string method, params object[] args)
+        {
+            typeof(Program).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+        }
+
+        [Fact]
+        public void DatabaseUpdateInstallsTheNewImagesAndKeepsTheUsersData()
+        {
+            string tag = "upd" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var installed = new System.Collections.Generic.List<string>();
+            Exec(Db.GetDbPath(Db.UserDataFileName), "INSERT INTO \"User\" (\"id\", \"name\", \"pass\", \"active\") VALUES (@p0, @p1, '', 1)", Guid.NewGuid(), tag);
+            try
+            {
+                // the server publishes each database one minor version up, without the user's row
+                foreach (string name in new[] { Db.ApplicationDataFileName, Db.UserDataFileName })
+                {
+                    string live = Db.GetDbPath(name);
+                    var version = new Version((string)Exec(live, "SELECT FIRST 1 \"vernum\" FROM \"version\" ORDER BY \"date\" DESC"));
+                    string next = new Version(version.Major, version.Minor + 1).ToString(2);
+                    string image = Path.Combine(servers.DataDir, "localdb", Path.GetFileNameWithoutExtension(name) + "_" + next + ".FDB");
+                    FbConnection.ClearAllPools();
+                    File.Copy(live, image, true);
+                    Exec(image, "INSERT INTO \"version\" (\"vernum\", \"date\") VALUES (@p0, DATEADD(1 DAY TO CURRENT_TIMESTAMP))", next);
+                    Exec(image, "DELETE FROM \"User\" WHERE \"name\" = @p0", tag);
+                    installed.Add(next);
+                }
+                FbConnection.ClearAllPools();
+
+                using (var update = new DbUpdate())
+                {
+                    Assert.True(update.Check());
+                    InvokeProgram("UpdateDb", update);
+                    Assert.Equal(new Version(installed[0]), update.AppDataVersion);
+                    Assert.Equal(new Version(installed[1]), update.UserDataVersion);
+                }
+                Assert.NotNull(Exec(Db.GetDbPath(Db.UserDataFileName), "SELECT \"id\" FROM \"User\" WHERE \"name\" = @p0", tag));
+                Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(Db.GetDbPath(Db.UserDataFileName)), "*.backup"));
+            }
+            finally
+            {
+                Exec(Db.GetDbPath(Db.UserDataFileName), "DELETE FROM \"User\" WHERE \"name\" = @p0", tag);
+                for (int i = 0; i < installed.Count; i++)
+                    Exec(Db.GetDbPath(i == 0 ? Db.ApplicationDataFileName : Db.UserDataFileName), "DELETE FROM \"version\" WHERE \"vernum\" = @p0", installed[i]);
+                foreach (string image in Directory.GetFiles(Path.Combine(servers.DataDir, "localdb"))) File.Delete(image);
             }
         }
     }
