@@ -4,7 +4,7 @@ using SharpCompress.Compressors.LZMA;
 
 namespace nordara
 {
-    public static class Utils
+    static class Utils
     {
         /// <summary>
         /// True when a web page can be fetched; the same probe as Program.IsInternetConnection.
