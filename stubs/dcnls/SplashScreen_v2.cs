@@ -24,7 +24,9 @@ namespace cyvotro.dcnls
                 BackColor = Color.White,
                 Text = Application.ProductName
             };
+            // the caller sleeps next, so the window is mapped and painted now
             splash.Show();
+            Application.DoEvents();
             splash.Refresh();
         }
 
@@ -35,6 +37,7 @@ namespace cyvotro.dcnls
             splash.Close();
             splash.Dispose();
             splash = null;
+            Application.DoEvents();
         }
     }
 }
