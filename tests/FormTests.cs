@@ -1,9 +1,11 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using FirebirdSql.Data.FirebirdClient;
+using cyvotro.dcnls.DialogForm;
 using iolib;
 using nordara.Mivolor;
 using Xunit;
@@ -443,6 +445,48 @@ namespace nordara.Tests
             }
             Assert.Equal("1000-2000", stored);
             Assert.True(removed);
+        }
+    
+        // Two device stand-ins (stubs/DeviceStandIn, README); needs the pty shim in LD_PRELOAD.
+        [Fact]
+        public void DeviceChoiceOpensTheChosenDevice()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "device-standin-formtests");
+            var standIns = new[] { 82, 83 }.Select(n =>
+            {
+                var start = new ProcessStartInfo("mono", "DeviceStandIn.exe /dev/ttyUSB" + n + " BinaryFreq --serial SIM00000" + n)
+                { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+                start.EnvironmentVariables["DEVICE_STANDIN_DIR"] = dir;
+                Process process = Process.Start(start);
+                Assert.StartsWith("ready", process.StandardOutput.ReadLine());
+                return process;
+            }).ToList();
+            Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", dir);
+            string[] listed = null;
+            try
+            {
+                Ui.When<SelectDeviceForm>(f =>
+                {
+                    ListBox devices = f.Controls.OfType<ListBox>().Single();
+                    listed = devices.Items.Cast<DeviceDescription>().Select(d => d.PortName).OrderBy(p => p).ToArray();
+                    devices.SelectedItem = devices.Items.Cast<DeviceDescription>().Single(d => d.PortName == "/dev/ttyUSB83");
+                    f.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+                });
+                Assert.True((bool)Call("InitializeDevice"));
+                Assert.Equal(new[] { "/dev/ttyUSB82", "/dev/ttyUSB83" }, listed);
+                Assert.Equal("/dev/ttyUSB83", Device.Instance.Description.PortName);
+                Assert.Equal("SIM0000083", typeof(Program).GetProperty("DeviceSerial", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", null);
+                Device.Instance.Close();
+                foreach (Process process in standIns)
+                {
+                    process.StandardInput.Close();
+                    if (!process.WaitForExit(5000)) process.Kill();
+                }
+            }
         }
     }
 }
