@@ -389,6 +389,41 @@ namespace nordara
             }
         }
 
+        /// <summary>
+        /// The therapy table of a device type: plasma and Personal devices have their own, the
+        /// frequency generators share "therapy". Create, GetLast and HistoryForm pick by it.
+        /// </summary>
+        internal static string TherapyTable(iolib.DeviceDescription.InterfaceType type)
+        {
+            switch (type)
+            {
+                case iolib.DeviceDescription.InterfaceType.BinaryPlazma: return "therapy_plazma";
+                case iolib.DeviceDescription.InterfaceType.BinaryPersonal: return "therapy_personal";
+                default: return "therapy";
+            }
+        }
+
+        /// <summary>
+        /// Stores a session with the Create* of the device type's table.
+        /// </summary>
+        internal static Appointment Create(iolib.DeviceDescription.InterfaceType type, Guid patId, DateTime date, string epicrise, Freq[] fList)
+        {
+            switch (TherapyTable(type))
+            {
+                case "therapy_plazma": return CreatePlazma(patId, date, epicrise, fList);
+                case "therapy_personal": return CreatePersonal(patId, date, epicrise, fList);
+                default: return Create(patId, date, epicrise, fList);
+            }
+        }
+
+        /// <summary>
+        /// The newest session with rows in the device type's table, or null.
+        /// </summary>
+        internal static Appointment GetLast(iolib.DeviceDescription.InterfaceType type, Guid patId)
+        {
+            return FindLast(patId, TherapyTable(type));
+        }
+
         public static Appointment GetLast(Guid patId)
         {
             return FindLast(patId, "therapy");

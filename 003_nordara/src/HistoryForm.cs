@@ -62,15 +62,9 @@ namespace nordara
             {
                 List<ListViewItem> items = new List<ListViewItem>();
 
-                // The therapy table depends on the device type. bDeleteAppointment_Click picks the
-                // table the same way, and the two must stay in step.
-                var tableName = "therapy";
-
-                if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPlazma)
-                    tableName = "therapy_plazma";
-
-                if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPersonal)
-                    tableName = "therapy_personal";
+                // The therapy table depends on the device type, by the mapping bDeleteAppointment_Click
+                // and the session's Appointment.Create and GetLast share.
+                var tableName = Appointment.TherapyTable(iolib.Device.Instance.Description.Type);
 
                 foreach (Appointment app in Appointment.GetList(m_Patient.ID))
                 {
@@ -206,13 +200,7 @@ namespace nordara
             if (this.appointmentList.SelectedItems.Count <= 0)
                 return;
 
-            var tableName = "therapy";
-
-            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPlazma)
-                tableName = "therapy_plazma";
-
-            if (iolib.Device.Instance.Description.Type == iolib.DeviceDescription.InterfaceType.BinaryPersonal)
-                tableName = "therapy_personal";
+            var tableName = Appointment.TherapyTable(iolib.Device.Instance.Description.Type);
 
             using (FbConnection conn = Db.UserDataConnection)
             {

@@ -28,6 +28,7 @@ namespace nordara
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
             this.menuStrip = new System.Windows.Forms.MenuStrip();
             this.miUserFreq = new System.Windows.Forms.ToolStripMenuItem();
@@ -49,6 +50,22 @@ namespace nordara
             this.lSearch = new System.Windows.Forms.Label();
             this.tbSearch = new System.Windows.Forms.TextBox();
             this.pTherapy = new System.Windows.Forms.Panel();
+            this.lvTherapy = new System.Windows.Forms.ListView();
+            this.chFreqName = new System.Windows.Forms.ColumnHeader();
+            this.chFreqTime = new System.Windows.Forms.ColumnHeader();
+            this.chFreqGroup = new System.Windows.Forms.ColumnHeader();
+            this.pTherapyTools = new System.Windows.Forms.Panel();
+            this.bAddFreq = new System.Windows.Forms.Button();
+            this.bEditFreq = new System.Windows.Forms.Button();
+            this.bAddCustomFreq = new System.Windows.Forms.Button();
+            this.bRemoveFreq = new System.Windows.Forms.Button();
+            this.pbElectrode = new System.Windows.Forms.PictureBox();
+            this.pSession = new System.Windows.Forms.Panel();
+            this.lNotes = new System.Windows.Forms.Label();
+            this.tbNotes = new System.Windows.Forms.TextBox();
+            this.bStart = new System.Windows.Forms.Button();
+            this.bStop = new System.Windows.Forms.Button();
+            this.tmStatus = new System.Windows.Forms.Timer(this.components);
             this.pBottom = new System.Windows.Forms.Panel();
             this.bExit = new System.Windows.Forms.Button();
             this.sfdExport = new System.Windows.Forms.SaveFileDialog();
@@ -59,6 +76,10 @@ namespace nordara
             this.splitContainer.SuspendLayout();
             this.pPatientTools.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pbSearch)).BeginInit();
+            this.pTherapy.SuspendLayout();
+            this.pTherapyTools.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.pbElectrode)).BeginInit();
+            this.pSession.SuspendLayout();
             this.pBottom.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -244,11 +265,172 @@ namespace nordara
             // 
             // pTherapy
             // 
+            this.pTherapy.Controls.Add(this.lvTherapy);
+            this.pTherapy.Controls.Add(this.pTherapyTools);
+            this.pTherapy.Controls.Add(this.pSession);
             this.pTherapy.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pTherapy.Location = new System.Drawing.Point(0, 0);
             this.pTherapy.Name = "pTherapy";
             this.pTherapy.Size = new System.Drawing.Size(560, 593);
             this.pTherapy.TabIndex = 0;
+            // 
+            // lvTherapy
+            // 
+            this.lvTherapy.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+            this.chFreqName,
+            this.chFreqTime,
+            this.chFreqGroup});
+            this.lvTherapy.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lvTherapy.FullRowSelect = true;
+            this.lvTherapy.HideSelection = false;
+            this.lvTherapy.Location = new System.Drawing.Point(0, 44);
+            this.lvTherapy.MultiSelect = false;
+            this.lvTherapy.Name = "lvTherapy";
+            this.lvTherapy.Size = new System.Drawing.Size(560, 429);
+            this.lvTherapy.TabIndex = 1;
+            this.lvTherapy.UseCompatibleStateImageBehavior = false;
+            this.lvTherapy.View = System.Windows.Forms.View.Details;
+            this.lvTherapy.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lvTherapy_ColumnClick);
+            this.lvTherapy.SelectedIndexChanged += new System.EventHandler(this.lvTherapy_SelectedIndexChanged);
+            this.lvTherapy.DoubleClick += new System.EventHandler(this.bEditFreq_Click);
+            // 
+            // chFreqName
+            // 
+            this.chFreqName.Text = "chFreqName";
+            this.chFreqName.Width = 260;
+            // 
+            // chFreqTime
+            // 
+            this.chFreqTime.Text = "chFreqTime";
+            this.chFreqTime.Width = 80;
+            // 
+            // chFreqGroup
+            // 
+            this.chFreqGroup.Text = "chFreqGroup";
+            this.chFreqGroup.Width = 180;
+            // 
+            // pTherapyTools
+            // 
+            this.pTherapyTools.Controls.Add(this.bAddFreq);
+            this.pTherapyTools.Controls.Add(this.bEditFreq);
+            this.pTherapyTools.Controls.Add(this.bAddCustomFreq);
+            this.pTherapyTools.Controls.Add(this.bRemoveFreq);
+            this.pTherapyTools.Controls.Add(this.pbElectrode);
+            this.pTherapyTools.Dock = System.Windows.Forms.DockStyle.Top;
+            this.pTherapyTools.Location = new System.Drawing.Point(0, 0);
+            this.pTherapyTools.Name = "pTherapyTools";
+            this.pTherapyTools.Size = new System.Drawing.Size(560, 44);
+            this.pTherapyTools.TabIndex = 0;
+            // 
+            // bAddFreq
+            // 
+            this.bAddFreq.Location = new System.Drawing.Point(6, 6);
+            this.bAddFreq.Name = "bAddFreq";
+            this.bAddFreq.Size = new System.Drawing.Size(120, 32);
+            this.bAddFreq.TabIndex = 0;
+            this.bAddFreq.Text = "bAddFreq";
+            this.bAddFreq.UseVisualStyleBackColor = true;
+            this.bAddFreq.Click += new System.EventHandler(this.bAddFreq_Click);
+            // 
+            // bEditFreq
+            // 
+            this.bEditFreq.Location = new System.Drawing.Point(132, 6);
+            this.bEditFreq.Name = "bEditFreq";
+            this.bEditFreq.Size = new System.Drawing.Size(100, 32);
+            this.bEditFreq.TabIndex = 1;
+            this.bEditFreq.Text = "bEditFreq";
+            this.bEditFreq.UseVisualStyleBackColor = true;
+            this.bEditFreq.Click += new System.EventHandler(this.bEditFreq_Click);
+            // 
+            // bAddCustomFreq
+            // 
+            this.bAddCustomFreq.Location = new System.Drawing.Point(238, 6);
+            this.bAddCustomFreq.Name = "bAddCustomFreq";
+            this.bAddCustomFreq.Size = new System.Drawing.Size(110, 32);
+            this.bAddCustomFreq.TabIndex = 2;
+            this.bAddCustomFreq.Text = "bAddCustomFreq";
+            this.bAddCustomFreq.UseVisualStyleBackColor = true;
+            this.bAddCustomFreq.Click += new System.EventHandler(this.bAddCustomFreq_Click);
+            // 
+            // bRemoveFreq
+            // 
+            this.bRemoveFreq.Image = global::nordara.Properties.Resources.trash_01;
+            this.bRemoveFreq.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.bRemoveFreq.Location = new System.Drawing.Point(354, 6);
+            this.bRemoveFreq.Name = "bRemoveFreq";
+            this.bRemoveFreq.Size = new System.Drawing.Size(120, 32);
+            this.bRemoveFreq.TabIndex = 3;
+            this.bRemoveFreq.Text = "bRemoveFreq";
+            this.bRemoveFreq.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
+            this.bRemoveFreq.UseVisualStyleBackColor = true;
+            this.bRemoveFreq.Click += new System.EventHandler(this.bRemoveFreq_Click);
+            // 
+            // pbElectrode
+            // 
+            this.pbElectrode.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.pbElectrode.BackColor = System.Drawing.Color.Transparent;
+            this.pbElectrode.Location = new System.Drawing.Point(522, 6);
+            this.pbElectrode.Name = "pbElectrode";
+            this.pbElectrode.Size = new System.Drawing.Size(32, 32);
+            this.pbElectrode.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
+            this.pbElectrode.TabStop = false;
+            // 
+            // pSession
+            // 
+            this.pSession.Controls.Add(this.lNotes);
+            this.pSession.Controls.Add(this.tbNotes);
+            this.pSession.Controls.Add(this.bStart);
+            this.pSession.Controls.Add(this.bStop);
+            this.pSession.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.pSession.Location = new System.Drawing.Point(0, 473);
+            this.pSession.Name = "pSession";
+            this.pSession.Size = new System.Drawing.Size(560, 120);
+            this.pSession.TabIndex = 2;
+            // 
+            // lNotes
+            // 
+            this.lNotes.BackColor = System.Drawing.Color.Transparent;
+            this.lNotes.Location = new System.Drawing.Point(6, 6);
+            this.lNotes.Name = "lNotes";
+            this.lNotes.Size = new System.Drawing.Size(300, 18);
+            this.lNotes.Text = "lNotes";
+            // 
+            // tbNotes
+            // 
+            this.tbNotes.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.tbNotes.Location = new System.Drawing.Point(6, 26);
+            this.tbNotes.Multiline = true;
+            this.tbNotes.Name = "tbNotes";
+            this.tbNotes.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.tbNotes.Size = new System.Drawing.Size(420, 88);
+            this.tbNotes.TabIndex = 0;
+            // 
+            // bStart
+            // 
+            this.bStart.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.bStart.Image = global::nordara.Properties.Resources.Новое_обследование;
+            this.bStart.Location = new System.Drawing.Point(432, 26);
+            this.bStart.Name = "bStart";
+            this.bStart.Size = new System.Drawing.Size(122, 44);
+            this.bStart.TabIndex = 1;
+            this.bStart.UseVisualStyleBackColor = true;
+            this.bStart.Click += new System.EventHandler(this.bStart_Click);
+            // 
+            // bStop
+            // 
+            this.bStop.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.bStop.Location = new System.Drawing.Point(432, 76);
+            this.bStop.Name = "bStop";
+            this.bStop.Size = new System.Drawing.Size(122, 38);
+            this.bStop.TabIndex = 2;
+            this.bStop.Text = "bStop";
+            this.bStop.UseVisualStyleBackColor = true;
+            this.bStop.Click += new System.EventHandler(this.bStop_Click);
+            // 
+            // tmStatus
+            // 
+            this.tmStatus.Interval = 500;
+            this.tmStatus.Tick += new System.EventHandler(this.tmStatus_Tick);
             // 
             // pBottom
             // 
@@ -309,6 +491,11 @@ namespace nordara
             this.pPatientTools.ResumeLayout(false);
             this.pPatientTools.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pbSearch)).EndInit();
+            this.pTherapy.ResumeLayout(false);
+            this.pTherapyTools.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.pbElectrode)).EndInit();
+            this.pSession.ResumeLayout(false);
+            this.pSession.PerformLayout();
             this.pBottom.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -336,6 +523,22 @@ namespace nordara
         private System.Windows.Forms.Label lSearch;
         private System.Windows.Forms.TextBox tbSearch;
         private System.Windows.Forms.Panel pTherapy;
+        private System.Windows.Forms.ListView lvTherapy;
+        private System.Windows.Forms.ColumnHeader chFreqName;
+        private System.Windows.Forms.ColumnHeader chFreqTime;
+        private System.Windows.Forms.ColumnHeader chFreqGroup;
+        private System.Windows.Forms.Panel pTherapyTools;
+        private System.Windows.Forms.Button bAddFreq;
+        private System.Windows.Forms.Button bEditFreq;
+        private System.Windows.Forms.Button bAddCustomFreq;
+        private System.Windows.Forms.Button bRemoveFreq;
+        private System.Windows.Forms.PictureBox pbElectrode;
+        private System.Windows.Forms.Panel pSession;
+        private System.Windows.Forms.Label lNotes;
+        private System.Windows.Forms.TextBox tbNotes;
+        private System.Windows.Forms.Button bStart;
+        private System.Windows.Forms.Button bStop;
+        private System.Windows.Forms.Timer tmStatus;
         private System.Windows.Forms.Panel pBottom;
         private System.Windows.Forms.Button bExit;
         private System.Windows.Forms.SaveFileDialog sfdExport;

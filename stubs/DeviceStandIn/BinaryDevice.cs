@@ -22,6 +22,8 @@ namespace DeviceStandIn
         byte[] sessionKey;
         TimeSpan clockOffset;
         bool freqRunning, plazmaRunning, ultraSoundRunning;
+        // A generator's run ends by itself after its time (seconds).
+        DateTime freqEnd;
         readonly List<string> plazmaTasks = new List<string>();
         readonly HashSet<string> sensors = new HashSet<string>();
         byte spectrometerLeds;
@@ -135,7 +137,7 @@ namespace DeviceStandIn
             return new byte[]
             {
                 (byte)((Program.Flag("connected") ? 0x04 : 0) | (Program.Flag("short") ? 0x08 : 0)),
-                (byte)((Program.Flag("phones") ? 0x02 : 0) | (freqRunning ? 0x04 : 0))
+                (byte)((Program.Flag("phones") ? 0x02 : 0) | (freqRunning && DateTime.Now < freqEnd ? 0x04 : 0))
             };
         }
 
@@ -171,6 +173,7 @@ namespace DeviceStandIn
                     if (data[0] == 0x03)
                     {
                         freqRunning = true;
+                        freqEnd = DateTime.Now.AddSeconds(BitConverter.ToInt32(data, 10));
                         text = "FreqStart type=" + data[1] + " start=" + BitConverter.ToInt32(data, 2) + " end=" + BitConverter.ToInt32(data, 6) + " time=" + BitConverter.ToInt32(data, 10);
                         return Packet.ERR_OK;
                     }

@@ -12,6 +12,9 @@ namespace DeviceStandIn
     class TextDevice
     {
         readonly string serial;
+        // The end of the running frequency (after its time, in seconds); the first reply after it
+        // carries "#FREQEND", which ends the run for the host.
+        DateTime? freqEnd;
 
         public TextDevice(string serial)
         {
@@ -29,7 +32,13 @@ namespace DeviceStandIn
                 if (b != '\n' || !line.ToString().EndsWith("\r\n")) continue;
                 string request = line.ToString().TrimEnd('\r', '\n');
                 line.Clear();
+                DateTime? end = freqEnd;
                 string reply = Answer(request);
+                if (end <= DateTime.Now && freqEnd == end)
+                {
+                    freqEnd = null;
+                    reply += " #FREQEND";
+                }
                 Program.Log(request + " -> " + reply);
                 if (output == null) continue;
                 byte[] bytes = Encoding.ASCII.GetBytes(reply + "\r\n");
@@ -72,10 +81,12 @@ namespace DeviceStandIn
             if (numbers.All(n => n == 0))
             {
                 Program.Log("FreqStop");
+                freqEnd = null;
                 return "#FREQCANCEL";
             }
             int type = numbers.Length > 3 ? numbers[0] : 0, i = numbers.Length - 3;
             Program.Log("FreqStart type=" + type + " start=" + numbers[i] + " end=" + numbers[i + 1] + " time=" + numbers[i + 2]);
+            freqEnd = DateTime.Now.AddSeconds(numbers[i + 2]);
             return "#FREQ:" + args;
         }
     }
