@@ -173,13 +173,13 @@ namespace nordara
 
         /// <summary>
         /// Selecting another patient shows the frequencies of their last session on this device
-        /// type.
+        /// type; a running list stays shown.
         /// </summary>
         private void lvPatients_SelectedIndexChanged(object sender, EventArgs e)
         {
             UpdateButtons();
             Patient p = this.SelectedPatient;
-            if (p != null && (m_TherapyPatient == null || m_TherapyPatient.ID != p.ID))
+            if (m_Run == null && p != null && (m_TherapyPatient == null || m_TherapyPatient.ID != p.ID))
             {
                 m_TherapyPatient = p;
                 Appointment last = Appointment.GetLast(Device.Instance.Description.Type, p.ID);
@@ -222,7 +222,7 @@ namespace nordara
             {
                 frm.SetPatient(p);
                 // OK with an appointment selected repeats that session.
-                if (frm.ShowDialog(this) == DialogResult.OK && frm.SelectedAppointment != null)
+                if (frm.ShowDialog(this) == DialogResult.OK && frm.SelectedAppointment != null && m_Run == null)
                     FillTherapy(frm.SelectedAppointment.TherapyList);
             }
         }
