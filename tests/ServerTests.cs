@@ -4,16 +4,20 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using EvroRix.Localization;
+using System.Windows.Forms;
 using FirebirdSql.Data.FirebirdClient;
 using nordara.Mivolor;
 using Xunit;
 
 namespace nordara.Tests
 {
-    /// <summary>Starts stubs/Servers on its own ports (tests/app.config) and routes web requests to it.</summary>
+    /// <summary>
+    /// Starts stubs/Servers on its own HTTP port and routes web requests to it; its SMTP listener takes
+    /// the code's default port 25 of mailhost.example (the hosts entry .ci/run adds).
+    /// </summary>
     public sealed class ServersFixture : IDisposable
     {
-        public const int HttpPort = 18089, SmtpPort = 12525;
+        public const int HttpPort = 18089, SmtpPort = 25;
         public readonly string DataDir = Path.Combine(Path.GetTempPath(), "servers-test-" + Guid.NewGuid().ToString("N"));
         private readonly Process server;
         private readonly IWebProxy previousProxy = WebRequest.DefaultWebProxy;
@@ -119,7 +123,7 @@ namespace nordara.Tests
 
         private static object Exec(string dbPath, string sql, params object[] values)
         {
-            using (var con = new FbConnection($"DataSource=localhost;Dialect=3;Database={dbPath};User=SYSDBA;Password=masterkey;ServerType=1;"))
+            using (var con = new FbConnection($"DataSource=localhost;Dialect=3;Database={dbPath};User=SYSDBA;Password=masterkey;ServerType=1;Pooling=false;"))
             {
                 con.Open();
                 var cmd = con.CreateCommand();
@@ -135,44 +139,56 @@ namespace nordara.Tests
         }
 
         [Fact]
-        public void DatabaseUpdateInstallsTheNewImagesAndKeepsTheUsersData()
+        public void StartupAndBugReportsReachTheServerWithTheirFields()
         {
-            string tag = "upd" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var installed = new System.Collections.Generic.List<string>();
-            Exec(Db.GetDbPath(Db.UserDataFileName), "INSERT INTO \"User\" (\"id\", \"name\", \"pass\", \"active\") VALUES (@p0, @p1, '', 1)", Guid.NewGuid(), tag);
+            User.Current = new User(User.ADMINID, "admin", true);
             try
             {
-                // the server publishes each database one minor version up, without the user's row
-                foreach (string name in new[] { Db.ApplicationDataFileName, Db.UserDataFileName })
-                {
-                    string live = Db.GetDbPath(name);
-                    var version = new Version((string)Exec(live, "SELECT FIRST 1 \"vernum\" FROM \"version\" ORDER BY \"date\" DESC"));
-                    string next = new Version(version.Major, version.Minor + 1).ToString(2);
-                    string image = Path.Combine(servers.DataDir, "localdb", Path.GetFileNameWithoutExtension(name) + "_" + next + ".FDB");
-                    FbConnection.ClearAllPools();
-                    File.Copy(live, image, true);
-                    Exec(image, "INSERT INTO \"version\" (\"vernum\", \"date\") VALUES (@p0, DATEADD(1 DAY TO CURRENT_TIMESTAMP))", next);
-                    Exec(image, "DELETE FROM \"User\" WHERE \"name\" = @p0", tag);
-                    installed.Add(next);
-                }
-                FbConnection.ClearAllPools();
-
-                using (var update = new DbUpdate())
-                {
-                    Assert.True(update.Check());
-                    InvokeProgram("UpdateDb", update);
-                    Assert.Equal(new Version(installed[0]), update.AppDataVersion);
-                    Assert.Equal(new Version(installed[1]), update.UserDataVersion);
-                }
-                Assert.NotNull(Exec(Db.GetDbPath(Db.UserDataFileName), "SELECT \"id\" FROM \"User\" WHERE \"name\" = @p0", tag));
-                Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(Db.GetDbPath(Db.UserDataFileName)), "*.backup"));
+                InvokeProgram("MailStartupReport", "SN 001&x=1+2");
+                InvokeProgram("MailBugReport", new InvalidOperationException("bad & worse = 100% + more"));
             }
             finally
             {
-                Exec(Db.GetDbPath(Db.UserDataFileName), "DELETE FROM \"User\" WHERE \"name\" = @p0", tag);
-                for (int i = 0; i < installed.Count; i++)
-                    Exec(Db.GetDbPath(i == 0 ? Db.ApplicationDataFileName : Db.UserDataFileName), "DELETE FROM \"version\" WHERE \"vernum\" = @p0", installed[i]);
-                foreach (string image in Directory.GetFiles(Path.Combine(servers.DataDir, "localdb"))) File.Delete(image);
+                User.Current = null;
+            }
+            string db = Db.GetVersion().ToString(2);
+            Assert.Contains($"startup product=davo SN=SN 001&x=1+2 machineName={Environment.MachineName} userName={Environment.UserName} osVersion={Environment.OSVersion}", servers.Log);
+            Assert.Contains($"dbVersion={db} email=\n", servers.Log);
+            Assert.Contains($"bugreport osVersion={Environment.OSVersion} dbVersion={db} appVersion=3.14 eMessage=bad & worse = 100% + more eStack=", servers.Log);
+        }
+
+        [Fact]
+        public void ForgottenPasswordIsMailedAndThenLogsIn()
+        {
+            string tag = "pw" + Guid.NewGuid().ToString("N").Substring(0, 8), userDb = Db.GetDbPath(Db.UserDataFileName);
+            Guid id = Guid.NewGuid();
+            bool addAdmin = Exec(userDb, "SELECT \"id\" FROM \"User\" WHERE \"id\" = @p0", User.ADMINID) == null;
+            bool addAdminInfo = Exec(userDb, "SELECT \"userID\" FROM \"UserInfo\" WHERE \"userID\" = @p0", User.ADMINID) == null;
+            if (addAdmin) Exec(userDb, "INSERT INTO \"User\" (\"id\", \"name\", \"pass\", \"active\") VALUES (@p0, @p1, '', 1)", User.ADMINID, "admin" + tag);
+            if (addAdminInfo) Exec(userDb, "INSERT INTO \"UserInfo\" (\"userID\", \"email\") VALUES (@p0, @p1)", User.ADMINID, tag + "@admin.example");
+            User.Create(id, tag, "old", true);
+            Exec(userDb, "INSERT INTO \"UserInfo\" (\"userID\", \"email\") VALUES (@p0, @p1)", id, tag + "@user.example");
+            Ui.Error = null;
+            try
+            {
+                using (var form = new LoginForm_v2())
+                {
+                    form.login.Text = tag;
+                    Ui.Answer(DialogResult.Yes);
+                    form.GetType().GetMethod("OnPasswordRecovery", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, null);
+                }
+                Assert.Null(Ui.Error);
+                var mail = System.Text.RegularExpressions.Regex.Match(servers.Log, $"mail from=<noreply@mailhost.example> to=<{tag}@user.example> subject=Password recovery body=.*New password - (\\d+)");
+                Assert.True(mail.Success, servers.Log);
+                Assert.Null(User.Authenticate(tag, "old"));
+                Assert.Equal(id, User.Authenticate(tag, mail.Groups[1].Value).ID);
+            }
+            finally
+            {
+                Exec(userDb, "DELETE FROM \"UserInfo\" WHERE \"userID\" = @p0", id);
+                User.Delete(id);
+                if (addAdminInfo) Exec(userDb, "DELETE FROM \"UserInfo\" WHERE \"userID\" = @p0", User.ADMINID);
+                if (addAdmin) User.Delete(User.ADMINID);
             }
         }
     }

@@ -104,7 +104,6 @@ namespace Servers
 
         private static void NotFound(HttpListenerContext context)
         {
-            Log("404 " + context.Request.HttpMethod + " " + context.Request.Url);
             Reply(context, 404, "not found");
         }
 
@@ -115,6 +114,7 @@ namespace Servers
 
         private static void Reply(HttpListenerContext context, int status, byte[] body)
         {
+            Log($"{context.Request.HttpMethod} {context.Request.Url} -> {status}");
             context.Response.StatusCode = status;
             context.Response.ContentLength64 = body.Length;
             context.Response.OutputStream.Write(body, 0, body.Length);

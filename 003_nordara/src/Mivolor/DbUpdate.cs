@@ -234,7 +234,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void RestoreAppDataBackup()
         {
-            FbConnection.ClearAllPools();
+            ClearPools();
             string dbFileName = Db.GetDbPath(Db.ApplicationDataFileName);
             if (!File.Exists(AppDataBackupPath)) {
                 return;
@@ -251,7 +251,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void RestoreUserDataBackup()
         {
-            FbConnection.ClearAllPools();
+            ClearPools();
             string dbFileName = Db.GetDbPath(Db.UserDataFileName);
             if (!File.Exists(UserDataBackupPath)) {
                 return;
@@ -261,6 +261,18 @@ namespace nordara.Mivolor
             }
 
             File.Copy(UserDataBackupPath, dbFileName);
+        }
+
+        /// <summary>
+        /// Closes the pooled connections to both databases and the backup, one pool after the other:
+        /// FbConnection.ClearAllPools detaches the pools in parallel, which can hang embedded
+        /// Firebird on Mono.
+        /// </summary>
+        private void ClearPools()
+        {
+            foreach (string path in new[] { Db.GetDbPath(Db.ApplicationDataFileName), Db.GetDbPath(Db.UserDataFileName), UserDataBackupPath })
+                if (path != null)
+                    FbConnection.ClearPool(new FbConnection($"DataSource=localhost;Dialect=3;Database={path};User=SYSDBA;Password=masterkey;ServerType=1;"));
         }
 
         /// <summary>
@@ -279,7 +291,7 @@ namespace nordara.Mivolor
         public void DeleteUserDataBackup()
         {
             if (File.Exists(UserDataBackupPath)) {
-                FbConnection.ClearAllPools();
+                ClearPools();
                 File.Delete(UserDataBackupPath);
             }
         }
@@ -289,7 +301,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void InstallAppDataUpdate()
         {
-            FbConnection.ClearAllPools();
+            ClearPools();
             string dbFileName = Db.GetDbPath(Db.ApplicationDataFileName);
             if (File.Exists(dbFileName)) {
                 File.Delete(dbFileName);
@@ -303,7 +315,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void InstallUserDataUpdate()
         {
-            FbConnection.ClearAllPools();
+            ClearPools();
             string dbFileName = Db.GetDbPath(Db.UserDataFileName);
             if (File.Exists(dbFileName)) {
                 File.Delete(dbFileName);
