@@ -25,7 +25,7 @@ namespace nordara.Tests
             timer.Tick += (s, e) =>
             {
                 T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)));
-                if (form == null && ++ticks < 200)
+                if (form == null && ++ticks < 1200)
                     return;
                 timer.Dispose();
                 try

@@ -63,9 +63,9 @@ namespace nordara.Tests
             this.servers = servers;
         }
 
-        private void WriteLanguage(Guid id, int active, string version)
+        private static void WriteLanguage(string dataDir, Guid id, int active, string version)
         {
-            string dir = Path.Combine(servers.DataDir, "lang", id.ToString());
+            string dir = Path.Combine(dataDir, "lang", id.ToString());
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "language.txt"), $"name=Test {active}\nactive={active}\nversion={version}\n");
             string iface = "0e38c6ac-808d-41c4-b921-da22b822f950\t";
@@ -73,34 +73,40 @@ namespace nordara.Tests
             File.WriteAllText(Path.Combine(dir, LanguageProject.Davo + ".tsv"), iface + Guid.NewGuid() + "\tServerTest_D\tfrom Davo\t\n");
         }
 
-        /// <summary>Language keeps the language list for the process; start from an empty cache.</summary>
-        private static void ForgetLanguageList()
-        {
-            typeof(Language).GetProperty("LanguageList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        }
-
+        /// <summary>
+        /// Runs in a domain of its own: Language keeps its list for the domain, and once embedded
+        /// Firebird has been opened Mono no longer sees the WCF client endpoints in this domain.
+        /// </summary>
         [Fact]
         public void ActiveLanguagesAreListedAndTheStoredLanguageLoadsOnlineAndOffline()
         {
+            AppDomain domain = AppDomain.CreateDomain("language", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.SetData("dataDir", servers.DataDir);
+            domain.DoCallBack(LanguagesOnlineAndOffline);
+        }
+
+        private static void LanguagesOnlineAndOffline()
+        {
+            string dataDir = (string)AppDomain.CurrentDomain.GetData("dataDir");
+            WebRequest.DefaultWebProxy = new WebProxy($"http://127.0.0.1:{ServersFixture.HttpPort}");
             Guid active = Guid.NewGuid(), inactive = Guid.NewGuid();
-            WriteLanguage(active, 1, "1.0.0.1");
-            WriteLanguage(inactive, 0, "1.0.0.1");
+            WriteLanguage(dataDir, active, 1, "1.0.0.1");
+            WriteLanguage(dataDir, inactive, 0, "1.0.0.1");
             string selected = PathMapUtil.LocalizationSelectedLanguagePath();
             byte[] selectedBefore = File.Exists(selected) ? File.ReadAllBytes(selected) : null;
-            ForgetLanguageList();
             try
             {
                 LanguageEncrypt.EncryptionSalt = Serial;
                 Language.MergedProjects.Clear();
                 Language.MergedProjects.Add(LanguageProject.Mivolor);
                 Language.MergedProjects.Add(LanguageProject.Davo);
-                Assert.Equal(0, ServersFixture.Run("LanguageFiles.exe", $"{Serial} \"{servers.DataDir}\" {active}"));
-                WriteLanguage(active, 1, "1.0.0.2");
+                Assert.Equal(0, ServersFixture.Run("LanguageFiles.exe", $"{Serial} \"{dataDir}\" {active}"));
+                WriteLanguage(dataDir, active, 1, "1.0.0.2");
 
                 Assert.Equal(new[] { active }, Language.GetLanguageList().Select(l => l.Id).ToArray());
                 Assert.False(Language.LoadDefaultLanguage());
 
-                Assert.Equal(0, ServersFixture.Run("LanguageFiles.exe", $"{Serial} \"{servers.DataDir}\" {active}"));
+                Assert.Equal(0, ServersFixture.Run("LanguageFiles.exe", $"{Serial} \"{dataDir}\" {active}"));
                 Assert.True(Language.LoadDefaultLanguage());
                 Assert.Equal("Test 1", Language.CurrentLanguage.Name);
                 Assert.Equal("from Mivolor", Language.GetInterfaceString("ServerTest_M"));
@@ -112,8 +118,6 @@ namespace nordara.Tests
             }
             finally
             {
-                WebRequest.DefaultWebProxy = new WebProxy($"http://127.0.0.1:{ServersFixture.HttpPort}");
-                ForgetLanguageList();
                 foreach (Guid project in new[] { LanguageProject.Mivolor, LanguageProject.Davo })
                     File.Delete(PathMapUtil.LanguagePath(project, active));
                 if (selectedBefore != null) File.WriteAllBytes(selected, selectedBefore);
