@@ -414,6 +414,14 @@ namespace nordara.Mivolor
                 } catch {
                 }
 
+                try {
+                    // the user's own frequencies (nordara.UserFreq) live in the user database too
+                    cmdRead.CommandText = "SELECT \"id\",\"name\",\"start\",\"end\" FROM \"UserFreq\"";
+                    cmdWrite.CommandText = "INSERT INTO \"UserFreq\" (\"id\",\"name\",\"start\",\"end\") VALUES (@p0,@p1,@p2,@p3)";
+                    InsertRecords(cmdWrite, GetRecords(cmdRead));
+                } catch {
+                }
+
                 cmdRead.CommandText = "SELECT \"patID\",\"date\",\"freqID\",\"type\",\"time\" FROM \"therapy_request\"";
                 cmdWrite.CommandText = "INSERT INTO \"therapy_request\" (\"patID\",\"date\",\"freqID\",\"type\",\"time\") VALUES (@p0,@p1,@p2,@p3,@p4)";
                 InsertRecords(cmdWrite, GetRecords(cmdRead));
