@@ -6,6 +6,7 @@ using System.Net;
 using EvroRix.Localization;
 using System.Windows.Forms;
 using FirebirdSql.Data.FirebirdClient;
+using iolib;
 using nordara.Mivolor;
 using Xunit;
 
@@ -137,9 +138,63 @@ namespace nordara.Tests
             }
         }
 
-        private static void InvokeProgram(string method, params object[] args)
+        private static object InvokeProgram(string method, params object[] args)
         {
-            typeof(Program).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+            return typeof(Program).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+        }
+
+        /// <summary>
+        /// The registration form as the program opens it, on a device stand-in (stubs/DeviceStandIn,
+        /// /dev/ttyUSB78; needs the pty shim in LD_PRELOAD) found and opened as at the program's start.
+        /// Two requests only: the form leaves its responses open (SLIPS b) and a third waits for a connection.
+        /// </summary>
+        [Fact]
+        public void RegistrationStoresUserInfoOnOkAndShowsTheServersAnswerOtherwise()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FormTests).TypeHandle);
+            string tag = "reg" + Guid.NewGuid().ToString("N").Substring(0, 8), userDb = Db.GetDbPath(Db.UserDataFileName);
+            Guid id = Guid.NewGuid();
+            var start = new ProcessStartInfo("mono", "DeviceStandIn.exe /dev/ttyUSB78 BinaryFreq --serial SIMREG0078")
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            start.EnvironmentVariables["DEVICE_STANDIN_DIR"] = Path.Combine(servers.DataDir, "device");
+            Process standIn = Process.Start(start);
+            string refused = null;
+            bool stayedOpen = false;
+            Ui.Error = null;
+            try
+            {
+                Assert.StartsWith("ready", standIn.StandardOutput.ReadLine());
+                Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", start.EnvironmentVariables["DEVICE_STANDIN_DIR"]);
+                Assert.True((bool)InvokeProgram("InitializeDevice"));
+
+                User.Current = new User(id, tag, true);
+                Ui.When<UserRegistryForm>(f =>
+                {
+                    f.UserName = tag;
+                    Ui.Answer(DialogResult.OK, t => refused = t);
+                    Ui.Get<Button>(f, "bOK").PerformClick();
+                    stayedOpen = f.Visible && Exec(userDb, "SELECT \"userID\" FROM \"UserInfo\" WHERE \"userID\" = @p0", id) == null;
+                    f.UserEmail = tag + "@user.example";
+                    f.UserPhone = "123";
+                    f.UserCity = "Town";
+                    Ui.Get<Button>(f, "bOK").PerformClick();
+                });
+                InvokeProgram("RegistrationCheck", "SIMREG0078");
+                Assert.Null(Ui.Error);
+                Assert.True(stayedOpen);
+                Assert.Equal("RegistryRequestFailed\r\nServer responce:\r\nERROR email is missing", refused);
+                Assert.Equal("Town", Exec(userDb, "SELECT \"city\" FROM \"UserInfo\" WHERE \"userID\" = @p0 AND \"email\" = @p1 AND \"phone\" = '123'", id, tag + "@user.example"));
+                Assert.Contains($"SIMREG0078\t{id}\t{tag}\t{tag}@user.example\t123\tTown\t1\t1", File.ReadAllText(Path.Combine(servers.DataDir, "registrations.tsv")));
+            }
+            finally
+            {
+                User.Current = null;
+                Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", null);
+                Device.Instance?.Close();
+                standIn.StandardInput.Close();
+                if (!standIn.WaitForExit(5000)) standIn.Kill();
+                Exec(userDb, "DELETE FROM \"UserInfo\" WHERE \"userID\" = @p0", id);
+            }
         }
 
         [Fact]
