@@ -197,6 +197,46 @@ namespace nordara.Tests
             }
         }
 
+        /// <summary>
+        /// The server publishes freshly created databases (create-databases.sh) one minor version up;
+        /// the program's update runs as Main starts it. The installed files keep that version afterwards.
+        /// </summary>
+        [Fact]
+        public void DatabaseUpdateInstallsTheNewVersionsAndKeepsTheUsersData()
+        {
+            string tag = "upd" + Guid.NewGuid().ToString("N").Substring(0, 8), fresh = Path.Combine(servers.DataDir, "fresh");
+            string[] names = { Db.ApplicationDataFileName, Db.UserDataFileName }, versions = new string[2];
+            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../003_nordara/src/Database/create-databases.sh");
+            using (Process create = Process.Start(new ProcessStartInfo(script, $"\"{fresh}\"") { UseShellExecute = false }))
+                create.WaitForExit();
+            for (int i = 0; i < 2; i++)
+            {
+                var live = new Version((string)Exec(Db.GetDbPath(names[i]), "SELECT FIRST 1 \"vernum\" FROM \"version\" ORDER BY \"date\" DESC"));
+                versions[i] = new Version(live.Major, live.Minor + 1).ToString(2);
+                string image = Path.Combine(servers.DataDir, "localdb", Path.GetFileNameWithoutExtension(names[i]) + "_" + versions[i] + ".FDB");
+                File.Move(Path.Combine(fresh, names[i]), image);
+                Exec(image, "UPDATE \"version\" SET \"vernum\" = @p0", versions[i]);
+            }
+            Guid patient = Patient.Create(tag, Sex.Women, new DateTime(1970, 5, 6), "", "");
+            try
+            {
+                using (var update = new DbUpdate())
+                {
+                    Assert.True(update.Check());
+                    InvokeProgram("UpdateDb", update);
+                    Assert.Equal(new Version(versions[0]), update.AppDataVersion);
+                    Assert.Equal(new Version(versions[1]), update.UserDataVersion);
+                }
+                Assert.Equal(tag, Exec(Db.GetDbPath(Db.UserDataFileName), "SELECT \"fio\" FROM \"patient\" WHERE \"id\" = @p0", patient));
+                Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(Db.GetDbPath(Db.UserDataFileName)), "*.backup"));
+            }
+            finally
+            {
+                Exec(Db.GetDbPath(Db.UserDataFileName), "DELETE FROM \"patient\" WHERE \"id\" = @p0", patient);
+                foreach (string image in Directory.GetFiles(Path.Combine(servers.DataDir, "localdb"))) File.Delete(image);
+            }
+        }
+
         [Fact]
         public void StartupAndBugReportsReachTheServerWithTheirFields()
         {

@@ -34,9 +34,10 @@ namespace nordara
             ApplicationDataFileName = "CYVOTRO_APPDATA.FDB";
 
             // ServerType=1 selects the embedded Firebird engine, so the database file is opened
-            // in-process from the local path.
-            UserDataConnectionString = string.Format("DataSource=localhost;Dialect=3;Database={0};User=SYSDBA;Password=masterkey;ServerType=1;", GetDbPath(UserDataFileName));
-            ApplicationDataConnectionString = string.Format("DataSource=localhost;Dialect=3;Database={0};User=SYSDBA;Password=masterkey;ServerType=1;", GetDbPath(ApplicationDataFileName));
+            // in-process from the local path. No pooling: the client's parallel pool clean-up hangs
+            // embedded Firebird on Mono.
+            UserDataConnectionString = string.Format("DataSource=localhost;Dialect=3;Database={0};User=SYSDBA;Password=masterkey;ServerType=1;Pooling=false;", GetDbPath(UserDataFileName));
+            ApplicationDataConnectionString = string.Format("DataSource=localhost;Dialect=3;Database={0};User=SYSDBA;Password=masterkey;ServerType=1;Pooling=false;", GetDbPath(ApplicationDataFileName));
         }
 
         /// <summary>

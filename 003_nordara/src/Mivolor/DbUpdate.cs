@@ -234,7 +234,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void RestoreAppDataBackup()
         {
-            ClearPools();
+            FbConnection.ClearAllPools();
             string dbFileName = Db.GetDbPath(Db.ApplicationDataFileName);
             if (!File.Exists(AppDataBackupPath)) {
                 return;
@@ -251,7 +251,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void RestoreUserDataBackup()
         {
-            ClearPools();
+            FbConnection.ClearAllPools();
             string dbFileName = Db.GetDbPath(Db.UserDataFileName);
             if (!File.Exists(UserDataBackupPath)) {
                 return;
@@ -261,18 +261,6 @@ namespace nordara.Mivolor
             }
 
             File.Copy(UserDataBackupPath, dbFileName);
-        }
-
-        /// <summary>
-        /// Closes the pooled connections to both databases and the backup, one pool after the other:
-        /// FbConnection.ClearAllPools detaches the pools in parallel, which can hang embedded
-        /// Firebird on Mono.
-        /// </summary>
-        private void ClearPools()
-        {
-            foreach (string path in new[] { Db.GetDbPath(Db.ApplicationDataFileName), Db.GetDbPath(Db.UserDataFileName), UserDataBackupPath })
-                if (path != null)
-                    FbConnection.ClearPool(new FbConnection($"DataSource=localhost;Dialect=3;Database={path};User=SYSDBA;Password=masterkey;ServerType=1;"));
         }
 
         /// <summary>
@@ -291,7 +279,7 @@ namespace nordara.Mivolor
         public void DeleteUserDataBackup()
         {
             if (File.Exists(UserDataBackupPath)) {
-                ClearPools();
+                FbConnection.ClearAllPools();
                 File.Delete(UserDataBackupPath);
             }
         }
@@ -301,7 +289,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void InstallAppDataUpdate()
         {
-            ClearPools();
+            FbConnection.ClearAllPools();
             string dbFileName = Db.GetDbPath(Db.ApplicationDataFileName);
             if (File.Exists(dbFileName)) {
                 File.Delete(dbFileName);
@@ -315,7 +303,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void InstallUserDataUpdate()
         {
-            ClearPools();
+            FbConnection.ClearAllPools();
             string dbFileName = Db.GetDbPath(Db.UserDataFileName);
             if (File.Exists(dbFileName)) {
                 File.Delete(dbFileName);
@@ -329,7 +317,7 @@ namespace nordara.Mivolor
         /// </summary>
         public void RestoreUserData()
         {
-            string connStr = $"DataSource=localhost;Dialect=3;Database={UserDataBackupPath};User=SYSDBA;Password=masterkey;ServerType=1;";
+            string connStr = $"DataSource=localhost;Dialect=3;Database={UserDataBackupPath};User=SYSDBA;Password=masterkey;ServerType=1;Pooling=false;";
             using (FbConnection backedUpDb = new FbConnection(connStr))
             using (FbConnection currentDb = Db.UserDataConnection) {
                 backedUpDb.Open();
