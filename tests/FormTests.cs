@@ -374,6 +374,8 @@ namespace nordara.Tests
             {
                 using (MainForm main = ShowMain())
                 {
+                    // Mono's dialogs open the last folder used, else ~/Desktop, which a fresh machine lacks
+                    Ui.Field<SaveFileDialog>(main, "sfdExport").InitialDirectory = Ui.Field<OpenFileDialog>(main, "ofdImport").InitialDirectory = Path.GetTempPath();
                     Ui.Field<TextBox>(main, "tbSearch").Text = tag + "Exp";
                     Ui.Get<ListView>(main, "lvPatients").Items[0].Selected = true;
                     Ui.ChooseFile(file);
