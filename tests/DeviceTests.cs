@@ -10,6 +10,38 @@ using Xunit;
 
 namespace nordara.Tests
 {
+    /// <summary>A device stand-in (stubs/DeviceStandIn) on /dev/ttyUSB<n>, registered in dir; stopped by Dispose.</summary>
+    sealed class StandIn : IDisposable
+    {
+        readonly Process process;
+        readonly string files;
+
+        public StandIn(string dir, int n, string type, params string[] options)
+        {
+            var start = new ProcessStartInfo("mono", "DeviceStandIn.exe /dev/ttyUSB" + n + " " + type + " " + string.Join(" ", options))
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
+            };
+            start.EnvironmentVariables["DEVICE_STANDIN_DIR"] = dir;
+            process = Process.Start(start);
+            files = Path.Combine(dir, "ttyUSB" + n);
+            Assert.StartsWith("ready", process.StandardOutput.ReadLine());
+        }
+
+        public string[] Log => File.ReadAllLines(files + ".log");
+
+        public void SetFlags(string flags) => File.WriteAllText(files + ".flags", flags);
+
+        public void Dispose()
+        {
+            process.StandardInput.Close();
+            if (!process.WaitForExit(5000)) process.Kill();
+        }
+    }
+
     /// <summary>
     /// iolib's device jobs against device stand-ins (stubs/DeviceStandIn) that each test starts on
     /// /dev/ttyUSB70-79 and stops after; they register in their own directory, which the WMI
@@ -22,40 +54,9 @@ namespace nordara.Tests
         static readonly string[] ProgramNames = { "Cyvotro_Lite_FREQ", "Cyvotro_Lite-Medical", "Cyvotro_SOLO_NLS", "Cyvotro_SOLO_FREQ", "Meditronic", "Cyvotro_Plazmotronic", "Cyvotro_Personal" };
         readonly List<StandIn> standIns = new List<StandIn>();
 
-        sealed class StandIn : IDisposable
-        {
-            readonly Process process;
-            readonly string files;
-
-            public StandIn(int n, string type, string[] options)
-            {
-                var start = new ProcessStartInfo("mono", "DeviceStandIn.exe /dev/ttyUSB" + n + " " + type + " " + string.Join(" ", options))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardInput = true,
-                    RedirectStandardOutput = true,
-                    WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
-                };
-                start.EnvironmentVariables["DEVICE_STANDIN_DIR"] = Dir;
-                process = Process.Start(start);
-                files = Path.Combine(Dir, "ttyUSB" + n);
-                Assert.StartsWith("ready", process.StandardOutput.ReadLine());
-            }
-
-            public string[] Log => File.ReadAllLines(files + ".log");
-
-            public void SetFlags(string flags) => File.WriteAllText(files + ".flags", flags);
-
-            public void Dispose()
-            {
-                process.StandardInput.Close();
-                if (!process.WaitForExit(5000)) process.Kill();
-            }
-        }
-
         StandIn Start(int n, string type, params string[] options)
         {
-            var standIn = new StandIn(n, type, options);
+            var standIn = new StandIn(Dir, n, type, options);
             standIns.Add(standIn);
             return standIn;
         }

@@ -454,15 +454,7 @@ namespace nordara.Tests
         public void DeviceChoiceOpensTheChosenDevice()
         {
             string dir = Path.Combine(Path.GetTempPath(), "device-standin-formtests");
-            var standIns = new[] { 82, 83 }.Select(n =>
-            {
-                var start = new ProcessStartInfo("mono", "DeviceStandIn.exe /dev/ttyUSB" + n + " BinaryFreq --serial SIM00000" + n)
-                { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
-                start.EnvironmentVariables["DEVICE_STANDIN_DIR"] = dir;
-                Process process = Process.Start(start);
-                Assert.StartsWith("ready", process.StandardOutput.ReadLine());
-                return process;
-            }).ToList();
+            var standIns = new[] { 82, 83 }.Select(n => new StandIn(dir, n, "BinaryFreq", "--serial", "SIM00000" + n)).ToList();
             Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", dir);
             string[] listed = null;
             try
@@ -483,11 +475,7 @@ namespace nordara.Tests
             {
                 Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", null);
                 Device.Instance.Close();
-                foreach (Process process in standIns)
-                {
-                    process.StandardInput.Close();
-                    if (!process.WaitForExit(5000)) process.Kill();
-                }
+                standIns.ForEach(s => s.Dispose());
             }
         }
     }

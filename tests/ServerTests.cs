@@ -154,17 +154,14 @@ namespace nordara.Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FormTests).TypeHandle);
             string tag = "reg" + Guid.NewGuid().ToString("N").Substring(0, 8), userDb = Db.GetDbPath(Db.UserDataFileName);
             Guid id = Guid.NewGuid();
-            var start = new ProcessStartInfo("mono", "DeviceStandIn.exe /dev/ttyUSB78 BinaryFreq --serial SIMREG0078")
-            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
-            start.EnvironmentVariables["DEVICE_STANDIN_DIR"] = Path.Combine(servers.DataDir, "device");
-            Process standIn = Process.Start(start);
+            string deviceDir = Path.Combine(servers.DataDir, "device");
+            var standIn = new StandIn(deviceDir, 78, "BinaryFreq", "--serial", "SIMREG0078");
             string refused = null;
             bool stayedOpen = false;
             Ui.Error = null;
             try
             {
-                Assert.StartsWith("ready", standIn.StandardOutput.ReadLine());
-                Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", start.EnvironmentVariables["DEVICE_STANDIN_DIR"]);
+                Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", deviceDir);
                 Assert.True((bool)InvokeProgram("InitializeDevice"));
 
                 User.Current = new User(id, tag, true);
@@ -191,8 +188,7 @@ namespace nordara.Tests
                 User.Current = null;
                 Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", null);
                 Device.Instance?.Close();
-                standIn.StandardInput.Close();
-                if (!standIn.WaitForExit(5000)) standIn.Kill();
+                standIn.Dispose();
                 Exec(userDb, "DELETE FROM \"UserInfo\" WHERE \"userID\" = @p0", id);
             }
         }

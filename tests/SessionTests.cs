@@ -22,8 +22,7 @@ namespace nordara.Tests
         static readonly Guid[] Freqs = { new Guid("5f0c7a1e-0000-4000-8000-000000000101"), new Guid("5f0c7a1e-0000-4000-8000-000000000104") };
         readonly string tag = "s" + Guid.NewGuid().ToString("N").Substring(0, 8);
         readonly string dir = Path.Combine(Path.GetTempPath(), "device-standin-session");
-        string port;
-        Process standIn;
+        StandIn standIn;
 
         public SessionTests()
         {
@@ -36,11 +35,7 @@ namespace nordara.Tests
         {
             Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", null);
             Device.Instance.Close();
-            if (standIn != null)
-            {
-                standIn.StandardInput.Close();
-                if (!standIn.WaitForExit(5000)) standIn.Kill();
-            }
+            standIn?.Dispose();
             foreach (string table in new[] { "therapy", "therapy_plazma", "therapy_personal" })
                 Exec("DELETE FROM \"" + table + "\" WHERE \"appID\" IN (SELECT a.\"id\" FROM \"Appointment\" a JOIN \"patient\" p ON a.\"patientID\" = p.\"id\" WHERE p.\"fio\" STARTING WITH @tag)");
             Exec("DELETE FROM \"Appointment\" WHERE \"patientID\" IN (SELECT \"id\" FROM \"patient\" WHERE \"fio\" STARTING WITH @tag)");
@@ -64,17 +59,10 @@ namespace nordara.Tests
         // Starts the stand-in alone in its directory; the program finds and opens it as at its start.
         void Connect(int n, string type)
         {
-            port = "/dev/ttyUSB" + n;
-            var start = new ProcessStartInfo("mono", "DeviceStandIn.exe " + port + " " + type)
-            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
-            start.EnvironmentVariables["DEVICE_STANDIN_DIR"] = dir;
-            standIn = Process.Start(start);
-            Assert.StartsWith("ready", standIn.StandardOutput.ReadLine());
+            standIn = new StandIn(dir, n, type);
             Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", dir);
             Assert.True((bool)typeof(Program).GetMethod("InitializeDevice", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
         }
-
-        string[] Log() { return File.ReadAllLines(Path.Combine(dir, Path.GetFileName(port) + ".log")); }
 
         static void WaitFor(Func<bool> done)
         {
@@ -142,15 +130,15 @@ namespace nordara.Tests
         public void GeneratorRunsTheListOneFrequencyAfterAnother(int n, string type)
         {
             Connect(n, type);
-            File.WriteAllText(Path.Combine(dir, Path.GetFileName(port) + ".flags"), "phones");
+            standIn.SetFlags("phones");
             using (MainForm main = ShowMainWithPatient())
             {
                 PictureBox electrode = Ui.Get<PictureBox>(main, "pbElectrode");
                 Image notConnected = Ui.Field<Image>(main, "m_ElectrodeNotConnected"), shortCircuit = Ui.Field<Image>(main, "m_ElectrodeShortCircuit");
                 WaitFor(() => electrode.Image == notConnected);
-                File.WriteAllText(Path.Combine(dir, Path.GetFileName(port) + ".flags"), "connected,short");
+                standIn.SetFlags("connected,short");
                 WaitFor(() => electrode.Image == shortCircuit);
-                File.WriteAllText(Path.Combine(dir, Path.GetFileName(port) + ".flags"), "connected");
+                standIn.SetFlags("connected");
                 WaitFor(() => electrode.Image == null);
 
                 Assert.Equal("WrongData", AddFreqs(main, 2));
@@ -159,7 +147,7 @@ namespace nordara.Tests
                 Assert.False(start.Enabled);
                 WaitFor(() => start.Enabled);
                 Assert.Equal(new[] { "FreqStart type=2 start=1000 end=1200 time=1", "FreqStart type=2 start=10000 end=10000 time=1" },
-                    Log().Where(l => l.StartsWith("FreqStart")).Select(l => l.Split('-')[0].Trim()));
+                    standIn.Log.Where(l => l.StartsWith("FreqStart")).Select(l => l.Split('-')[0].Trim()));
                 Assert.Equal(new[] { "1000-1200 1", "10000-10000 1" }, History(main));
 
                 // Stop during the first frequency: the device stops, the second never starts.
@@ -168,7 +156,7 @@ namespace nordara.Tests
                 Assert.True(start.Enabled);
                 Thread.Sleep(1500);
                 Application.DoEvents();
-                Assert.Equal(new[] { "FreqStart", "FreqStart", "FreqStart", "FreqStop" }, Log().Where(l => l.StartsWith("Freq")).Select(l => l.Split(' ')[0]));
+                Assert.Equal(new[] { "FreqStart", "FreqStart", "FreqStart", "FreqStop" }, standIn.Log.Where(l => l.StartsWith("Freq")).Select(l => l.Split(' ')[0]));
             }
         }
 
@@ -187,7 +175,7 @@ namespace nordara.Tests
                 string distance = "distance=" + (2 * typeIndex + 2);
                 Assert.Equal(new[] { "PlazmaClear -> 0", "PlazmaTask start=1000 end=1200 time=1 " + distance, "PlazmaTask start=10000 end=10000 time=1 " + distance,
                     "PlazmaToggle start tasks=2 -> 0", "PlazmaToggle stop tasks=2 -> 0" },
-                    Log().Where(l => l.StartsWith("Plazma")).Select(l => l.StartsWith("PlazmaTask") ? l.Substring(0, l.IndexOf(" name")) : l));
+                    standIn.Log.Where(l => l.StartsWith("Plazma")).Select(l => l.StartsWith("PlazmaTask") ? l.Substring(0, l.IndexOf(" name")) : l));
                 Assert.Equal(new[] { "1000-1200 1", "10000-10000 1" }, History(main));
             }
             // The next window fills the list from the patient's last session on this device type.
