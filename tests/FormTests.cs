@@ -87,8 +87,8 @@ namespace nordara.Tests
         readonly string tag = "f" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         // The program runs with a language loaded: here the served language with no texts, so every
-        // interface string is its key.
-        static FormTests()
+        // interface string is its key. Set before each test, as the language tests load others.
+        internal static void LoadLanguage()
         {
             Type language = typeof(EvroRix.Localization.Language);
             language.GetProperty("LanguageData", BindingFlags.NonPublic | BindingFlags.Static)
@@ -98,6 +98,7 @@ namespace nordara.Tests
 
         public FormTests()
         {
+            LoadLanguage();
             Ui.Error = null;
             User.Current = new User(User.ADMINID, "admin", true);
             Device.SetInstance(new DeviceDescription { Type = DeviceDescription.InterfaceType.BinaryFreq, PortName = "/dev/null", FriendlyName = "Cyvotro_Lite_FREQ" });

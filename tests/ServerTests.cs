@@ -151,7 +151,7 @@ namespace nordara.Tests
         [Fact]
         public void RegistrationStoresUserInfoOnOkAndShowsTheServersAnswerOtherwise()
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FormTests).TypeHandle);
+            FormTests.LoadLanguage();
             string tag = "reg" + Guid.NewGuid().ToString("N").Substring(0, 8), userDb = Db.GetDbPath(Db.UserDataFileName);
             Guid id = Guid.NewGuid();
             string deviceDir = Path.Combine(servers.DataDir, "device");

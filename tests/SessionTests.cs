@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using FirebirdSql.Data.FirebirdClient;
@@ -26,7 +25,7 @@ namespace nordara.Tests
 
         public SessionTests()
         {
-            RuntimeHelpers.RunClassConstructor(typeof(FormTests).TypeHandle); // the language the form tests load
+            FormTests.LoadLanguage();
             Ui.Error = null;
             User.Current = new User(User.ADMINID, "admin", true);
         }
