@@ -132,9 +132,10 @@ namespace nordara.Tests
             }
         }
 
-        static object Call(string method)
+        // One of Program's own steps, as Main calls it.
+        internal static object Call(string method, params object[] args)
         {
-            return typeof(Program).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            return typeof(Program).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
         }
 
         static MainForm ShowMain()

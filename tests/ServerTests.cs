@@ -138,11 +138,6 @@ namespace nordara.Tests
             }
         }
 
-        private static object InvokeProgram(string method, params object[] args)
-        {
-            return typeof(Program).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
-        }
-
         /// <summary>
         /// The registration form as the program opens it, on a device stand-in (stubs/DeviceStandIn,
         /// /dev/ttyUSB78; needs the pty shim in LD_PRELOAD) found and opened as at the program's start.
@@ -162,7 +157,7 @@ namespace nordara.Tests
             try
             {
                 Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", deviceDir);
-                Assert.True((bool)InvokeProgram("InitializeDevice"));
+                Assert.True((bool)FormTests.Call("InitializeDevice"));
 
                 User.Current = new User(id, tag, true);
                 Ui.When<UserRegistryForm>(f =>
@@ -176,7 +171,7 @@ namespace nordara.Tests
                     f.UserCity = "Town";
                     Ui.Get<Button>(f, "bOK").PerformClick();
                 });
-                InvokeProgram("RegistrationCheck", "SIMREG0078");
+                FormTests.Call("RegistrationCheck", "SIMREG0078");
                 Assert.Null(Ui.Error);
                 Assert.True(stayedOpen);
                 Assert.Equal("RegistryRequestFailed\r\nServer responce:\r\nERROR email is missing", refused);
@@ -219,7 +214,7 @@ namespace nordara.Tests
                 using (var update = new DbUpdate())
                 {
                     Assert.True(update.Check());
-                    InvokeProgram("UpdateDb", update);
+                    FormTests.Call("UpdateDb", update);
                     Assert.Equal(new Version(versions[0]), update.AppDataVersion);
                     Assert.Equal(new Version(versions[1]), update.UserDataVersion);
                 }
@@ -239,8 +234,8 @@ namespace nordara.Tests
             User.Current = new User(User.ADMINID, "admin", true);
             try
             {
-                InvokeProgram("MailStartupReport", "SN 001&x=1+2");
-                InvokeProgram("MailBugReport", new InvalidOperationException("bad & worse = 100% + more"));
+                FormTests.Call("MailStartupReport", "SN 001&x=1+2");
+                FormTests.Call("MailBugReport", new InvalidOperationException("bad & worse = 100% + more"));
             }
             finally
             {

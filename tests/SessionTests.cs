@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FirebirdSql.Data.FirebirdClient;
@@ -60,7 +59,7 @@ namespace nordara.Tests
         {
             standIn = new StandIn(dir, n, type);
             Environment.SetEnvironmentVariable("DEVICE_STANDIN_DIR", dir);
-            Assert.True((bool)typeof(Program).GetMethod("InitializeDevice", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+            Assert.True((bool)FormTests.Call("InitializeDevice"));
         }
 
         static void WaitFor(Func<bool> done)
