@@ -83,7 +83,7 @@ namespace nordara.Tests
     // Against the databases of 003_nordara/src/Database; rows carry the test's tag and are removed.
     public class FormTests : IDisposable
     {
-        static readonly Guid LicenceLanguage = new Guid("6f1d2c7e-3b4a-4e59-9a1d-0c2b8e5f4a31");
+        internal static readonly Guid LicenceLanguage = new Guid("6f1d2c7e-3b4a-4e59-9a1d-0c2b8e5f4a31");
         readonly string tag = "f" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         // The program runs with a language loaded: here the served language with no texts, so every

@@ -116,11 +116,18 @@ namespace nordara.Tests
                 WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
                 Assert.True(Language.LoadDefaultLanguage());
                 Assert.Equal("Local language", Language.CurrentLanguage.Name);
+
+                // The served language (stubs/Servers/data, as start.sh writes it) names the seeded catalogue.
+                Assert.Equal(0, ServersFixture.Run("LanguageFiles.exe", Serial));
+                Assert.True(Language.LoadDefaultLanguage());
+                Assert.Equal("Detox", new FreqGroup { ID = new Guid("2c2b87fb-5595-4c32-9af4-a9f0faccadf6") }.Name);
+                Assert.Equal("Detox 1", new Freq { ID = new Guid("5f0c7a1e-0000-4000-8000-000000000103") }.Name);
             }
             finally
             {
                 foreach (Guid project in new[] { LanguageProject.Mivolor, LanguageProject.Davo })
-                    File.Delete(PathMapUtil.LanguagePath(project, active));
+                    foreach (Guid lang in new[] { active, FormTests.LicenceLanguage })
+                        File.Delete(PathMapUtil.LanguagePath(project, lang));
                 if (selectedBefore != null) File.WriteAllBytes(selected, selectedBefore);
                 else File.Delete(selected);
             }
