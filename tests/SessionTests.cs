@@ -155,6 +155,30 @@ namespace nordara.Tests
                 Thread.Sleep(1500);
                 Application.DoEvents();
                 Assert.Equal(new[] { "FreqStart", "FreqStart", "FreqStart", "FreqStop" }, standIn.Log.Where(l => l.StartsWith("Freq")).Select(l => l.Split(' ')[0]));
+
+                // A custom range (New frequency) comes with 0 s; Frequency sets its time and signal type.
+                ListView therapy = Ui.Get<ListView>(main, "lvTherapy");
+                therapy.Items.Clear();
+                Ui.When<FreqEditForm>(f =>
+                {
+                    Ui.Get<TextBox>(f, "tbFreqName").Text = tag;
+                    Ui.Get<TextBox>(f, "tbFreqFrom").Text = "3000";
+                    Ui.Get<TextBox>(f, "tbFreqTo").Text = "3500";
+                    Ui.Click(f, "bOK");
+                });
+                Ui.Field<Button>(main, "bAddCustomFreq").PerformClick();
+                therapy.Items[0].Selected = true;
+                Ui.When<FreqChoiceForm>(f =>
+                {
+                    Ui.Get<ComboBox>(f, "cbFreqType").SelectedIndex = 2;
+                    Ui.Get<TextBox>(f, "tbFreqTime").Text = "1";
+                    Ui.Click(f, "bOK");
+                });
+                Ui.Field<Button>(main, "bEditFreq").PerformClick();
+                Assert.Equal(tag, therapy.Items[0].Text);
+                start.PerformClick();
+                WaitFor(() => start.Enabled);
+                Assert.Equal("FreqStart type=2 start=3000 end=3500 time=1", standIn.Log.Last(l => l.StartsWith("FreqStart")).Split('-')[0].Trim());
             }
         }
 

@@ -71,8 +71,9 @@ namespace nordara {
                 break;
             }
 
-            // Only user frequencies, with an empty group, show their stored range here.
-            if ((freq.GroupId == Guid.Empty)) {
+            // A frequency that is not from the catalogue (a user frequency or a custom range) shows
+            // its stored range here.
+            if (!Freq.Cache.ContainsKey(freq.ID)) {
                 this.FreqStartTextBox.Text = freq.Start.ToString();
                 this.FreqEndTextBox.Text = freq.End.ToString();
             }
@@ -352,6 +353,7 @@ namespace nordara {
                     this.SelectedFreq.Start = Int32.Parse(this.FreqStartTextBox.Text);
                     this.SelectedFreq.End = Int32.Parse(this.FreqEndTextBox.Text);
                     this.SelectedFreq.Time = Int32.Parse(this.tbFreqTime.Text);
+                    this.SelectedFreq.Type = this.cbFreqType.SelectedIndex;
 
                     if (this.SelectedFreq.Time < 0) {
                         this.SelectedFreq.Time = 0;
