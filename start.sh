@@ -24,4 +24,7 @@ while [ ! -e "$DEVICE_STANDIN_DIR/$(basename "$TTY").device" ]; do sleep 0.2; do
 export LD_PRELOAD="$PWD/stubs/ptyshim/libptyshim.so" http_proxy="http://127.0.0.1:$PORT"
 # from its own directory, as on Windows: Firebird's client library (libfbembed.so) and log.pwd are found there
 cd 003_nordara/src/bin/Debug/net48
-if [ -n "${DISPLAY:-}" ]; then mono nordara.exe; else xvfb-run -a -s "-screen 0 1280x1024x24" mono nordara.exe; fi
+# the program, then a program it restarted (Application.Restart starts one with its environment): the
+# display and the stand-ins stay until no process carries the mark given to the first
+run='START_SH=$$ mono nordara.exe; while grep -qsxz "START_SH=$$" /proc/[0-9]*/environ; do sleep 1; done'
+if [ -n "${DISPLAY:-}" ]; then sh -c "$run"; else xvfb-run -a -s "-screen 0 1280x1024x24" sh -c "$run"; fi
