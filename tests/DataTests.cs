@@ -227,6 +227,13 @@ namespace nordara.Tests
             {
                 Exchange.Export(file, new[] { pat }.ToList());
                 Assert.Equal(tag + " Exp", Exchange.GetImportList(file)[pat]);
+                string good = File.ReadAllText(file);
+                // an appointment that does not parse: the local copy stays
+                File.WriteAllText(file, new System.Text.RegularExpressions.Regex("<APPOINTMENT id=\"[^\"]*\"").Replace(good, "<APPOINTMENT id=\"eA==\"", 1));
+                Assert.ThrowsAny<FormatException>(() => Exchange.Import(file));
+                Assert.Equal(0, Convert.ToInt32(Exec("SELECT \"deleteflag\" FROM \"patient\" WHERE \"id\" = @p", pat, true)));
+                Exec("DELETE FROM \"patient\" WHERE \"fio\" STARTING WITH @tag AND \"id\" <> @p", pat);
+                File.WriteAllText(file, good);
                 Exchange.Import(file);
             }
             finally { File.Delete(file); }
@@ -246,6 +253,9 @@ namespace nordara.Tests
         public void OrganSexAndComplaintUpdateWorkOnTheirColumns()
         {
             Assert.Equal(0, new Organ(Organ1).GetSex());
+            var point = new OrganViewPoint(Guid.NewGuid(), 0, 0.5, 0.5);
+            Assert.Single(new System.Collections.Generic.HashSet<OrganViewPoint> { point, (OrganViewPoint)point.Clone() });
+            Assert.Contains("Complaint 1", Complaint.LoadList(Sex.Men).Select(x => x.Name));
             var c = new Complaint(Complaint1);
             try
             {

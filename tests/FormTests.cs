@@ -261,6 +261,11 @@ namespace nordara.Tests
             Assert.True((bool)Call("AuthenticateUser"));
             Assert.Equal("right", remembered);
             Assert.Equal(name, User.Current.Name);
+
+            // unticked: forgotten
+            Ui.When<LoginForm_v2>(f => { Ui.Get<CheckBox>(f, "rememberPasswordCheckBox").Checked = false; f.bOK.PerformClick(); });
+            Assert.True((bool)Call("AuthenticateUser"));
+            Assert.False(File.Exists("log.pwd"));
         }
 
         [Fact]
@@ -426,7 +431,7 @@ namespace nordara.Tests
         [Fact]
         public void UserFrequenciesAreAddedEditedAndDeleted()
         {
-            string stored = null;
+            string stored = null, refused = null;
             bool removed = false;
             using (MainForm main = ShowMain())
             {
@@ -436,6 +441,9 @@ namespace nordara.Tests
                     Ui.Get<TextBox>(f, "tbFreqName").Text = tag + "range";
                     Ui.Get<TextBox>(f, "tbFreqStart").Text = "1000";
                     Ui.Get<TextBox>(f, "tbFreqEnd").Text = "2000";
+                    Ui.Click(f, "bSave");
+                    Ui.Get<TextBox>(f, "tbFreqStart").Text = "x";
+                    Ui.Answer(DialogResult.OK, t => refused = t);
                     Ui.Click(f, "bSave");
                     UserFreq uf = UserFreq.GetList().Single(u => u.Name == tag + "range");
                     stored = uf.Start + "-" + uf.End;
@@ -447,6 +455,7 @@ namespace nordara.Tests
                 Ui.Field<ToolStripMenuItem>(main, "miUserFreq").PerformClick();
             }
             Assert.Equal("1000-2000", stored);
+            Assert.Equal("WrongData", refused);
             Assert.True(removed);
         }
     

@@ -225,6 +225,12 @@ namespace nordara.Tests
                     Assert.Equal(new Version(versions[0]), update.AppDataVersion);
                     Assert.Equal(new Version(versions[1]), update.UserDataVersion);
                 }
+                // a download that fails reaches the caller (Main mails it as a bug report)
+                using (var update = new DbUpdate { UpdateInfoXml = new System.Xml.XmlDocument() })
+                {
+                    update.UpdateInfoXml.LoadXml("<LOCALDB><PROTOCOL version=\"1.0\"><APPDATA version=\"99.0\"/></PROTOCOL></LOCALDB>");
+                    Assert.IsType<WebException>(Assert.Throws<System.Reflection.TargetInvocationException>(() => FormTests.Call("UpdateDb", update)).InnerException);
+                }
                 Assert.Equal(tag, Exec(Db.GetDbPath(Db.UserDataFileName), "SELECT \"fio\" FROM \"patient\" WHERE \"id\" = @p0", patient));
                 Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(Db.GetDbPath(Db.UserDataFileName)), "*.backup"));
             }
@@ -233,6 +239,30 @@ namespace nordara.Tests
                 Exec(Db.GetDbPath(Db.UserDataFileName), "DELETE FROM \"patient\" WHERE \"id\" = @p0", patient);
                 foreach (string image in Directory.GetFiles(Path.Combine(servers.DataDir, "localdb"))) File.Delete(image);
             }
+        }
+
+        /// <summary>The program's own update files (EvroRix.Updater): hash tables, and an install that fails its checksum.</summary>
+        [Fact]
+        public void UpdateHashTablesKeepEveryEntryAndAFailedInstallPutsTheFileBack()
+        {
+            var hashes = new EvroRix.Updater.Classes.HashTable();
+            hashes.Items.Add("a.dll", new byte[] { 1 });
+            hashes.Items.Add("b.dll", new byte[] { 2 });
+            Assert.Equal(new[] { "a.dll", "b.dll" }, EvroRix.Updater.Classes.HashTable.TableFromStream(hashes.ToStream()).Items.Keys);
+
+            string dir = Path.Combine(servers.DataDir, "updater"), app = Path.Combine(dir, "app"), live = Path.Combine(app, "a.dll");
+            Directory.CreateDirectory(app);
+            File.WriteAllText(live, "old");
+            File.WriteAllText(Path.Combine(dir, "a.dll"), "new");
+            var update = new EvroRix.Updater.Classes.UpdateHashTable();
+            update.Items.Add("a.dll", new EvroRix.Updater.Classes.UpdateHashTable.HashItem { OriginalPath = Path.Combine(dir, "a.dll"), OriginalFileName = "a.dll" });
+            update.MakeCompressedDirectory(dir);
+            update.Items["a.dll"].OriginalPath = "a.dll";
+            update.Items["a.dll"].OriginalHash = new byte[20];
+            var installer = new EvroRix.Updater.Classes.UpdateInstaller(Path.Combine(dir, "update"), app);
+            Assert.Equal("Install checksum failed", Assert.Throws<InvalidOperationException>(() => installer.InstallDiff(update)).Message);
+            Assert.Equal(new[] { live }, Directory.GetFiles(app));
+            Assert.Equal("old", File.ReadAllText(live));
         }
 
         [Fact]
@@ -251,7 +281,7 @@ namespace nordara.Tests
             string db = Db.GetVersion().ToString(2);
             Assert.Contains($"startup product=davo SN=SN 001&x=1+2 machineName={Environment.MachineName} userName={Environment.UserName} osVersion={Environment.OSVersion}", servers.Log);
             Assert.Contains($"dbVersion={db} email=\n", servers.Log);
-            Assert.Contains($"bugreport osVersion={Environment.OSVersion} dbVersion={db} appVersion=3.14 eMessage=bad & worse = 100% + more eStack=", servers.Log);
+            Assert.Contains($"bugreport osVersion={Environment.OSVersion} dbVersion={db} appVersion={typeof(Program).Assembly.GetName().Version.ToString(2)} eMessage=bad & worse = 100% + more eStack=", servers.Log);
         }
 
         [Fact]
@@ -264,18 +294,21 @@ namespace nordara.Tests
             if (addAdmin) Exec(userDb, "INSERT INTO \"User\" (\"id\", \"name\", \"pass\", \"active\") VALUES (@p0, @p1, '', 1)", User.ADMINID, "admin" + tag);
             if (addAdminInfo) Exec(userDb, "INSERT INTO \"UserInfo\" (\"userID\", \"email\") VALUES (@p0, @p1)", User.ADMINID, tag + "@admin.example");
             User.Create(id, tag, "old", true);
+            User.Create(tag + "none", "old", true);
             Exec(userDb, "INSERT INTO \"UserInfo\" (\"userID\", \"email\") VALUES (@p0, @p1)", id, tag + "@user.example");
             Ui.Error = null;
             try
             {
-                using (var form = new LoginForm_v2())
-                {
-                    form.login.Text = tag;
-                    Ui.Answer(DialogResult.Yes);
-                    form.GetType().GetMethod("OnPasswordRecovery", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, null);
-                }
+                Ui.Answer(DialogResult.Yes); // the one question: no e-mail address, no question
+                foreach (string login in new[] { tag + "none", tag })
+                    using (var form = new LoginForm_v2())
+                    {
+                        form.login.Text = login;
+                        form.GetType().GetMethod("OnPasswordRecovery", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, null);
+                    }
                 Assert.Null(Ui.Error);
-                var mail = System.Text.RegularExpressions.Regex.Match(servers.Log, $"mail from=<noreply@mailhost.example> to=<{tag}@user.example> subject=Password recovery body=.*New password - (\\d+)");
+                Assert.NotNull(User.Authenticate(tag + "none", "old")); // no e-mail address: nothing changes
+                var mail = System.Text.RegularExpressions.Regex.Match(servers.Log, $"mail from=<noreply@mailhost.example> to=<{tag}@user.example> subject=Password recovery body=.*New password - (\\d{{8}})\\b");
                 Assert.True(mail.Success, servers.Log);
                 Assert.Null(User.Authenticate(tag, "old"));
                 Assert.Equal(id, User.Authenticate(tag, mail.Groups[1].Value).ID);
@@ -284,6 +317,7 @@ namespace nordara.Tests
             {
                 Exec(userDb, "DELETE FROM \"UserInfo\" WHERE \"userID\" = @p0", id);
                 User.Delete(id);
+                Exec(userDb, "DELETE FROM \"User\" WHERE \"name\" = @p0", tag + "none");
                 if (addAdminInfo) Exec(userDb, "DELETE FROM \"UserInfo\" WHERE \"userID\" = @p0", User.ADMINID);
                 if (addAdmin) User.Delete(User.ADMINID);
             }

@@ -666,14 +666,15 @@ namespace nordara
 
         /// <summary>
         /// Replaces the complaint links: all existing links are deleted, then the given IDs are
-        /// inserted. An empty list clears every link. A duplicate ID is inserted twice unless a
-        /// table constraint rejects it.
+        /// inserted, in one transaction. An empty list clears every link. A duplicate ID is
+        /// inserted twice unless a table constraint rejects it, which keeps the old links.
         /// </summary>
         public void SetComplaintList(List<Guid> complaintList)
         {
             using (var con = Db.UserDataConnection)
             {
                 var command = con.CreateCommand();
+                command.Transaction = con.BeginTransaction();
                 command.CommandText = "DELETE FROM \"AppointmentComplaints\" WHERE \"appointmentID\" = @appointmentID";
                 command.Parameters.AddWithValue("@appointmentID", this.ID);
                 command.ExecuteNonQuery();
@@ -688,6 +689,7 @@ namespace nordara
                     command.Parameters.AddWithValue("@complaintID", cID);
                     command.ExecuteNonQuery();
                 }
+                command.Transaction.Commit();
             }
         }
 

@@ -29,7 +29,7 @@ namespace nordara
             {
                 reader.MoveToContent();
 
-                while (reader.Read())
+                while ((reader.NodeType == XmlNodeType.Element && reader.Name.ToUpper() == "PATIENT") || reader.Read())
                 {
                     // The name is compared case-insensitively only for the outer element; child
                     // names further down are matched exactly.
@@ -38,9 +38,8 @@ namespace nordara
 
                     XmlDocument document = new XmlDocument();
 
-                    // ReadOuterXml leaves the reader on the node after the patient's end tag. The
-                    // loop's following Read then moves one node further, so a PATIENT that
-                    // immediately follows another without whitespace between them can be skipped.
+                    // ReadOuterXml leaves the reader on the node after the patient's end tag; the
+                    // loop reads on only when that node is not the next PATIENT.
                     document.LoadXml(reader.ReadOuterXml());
 
                     XmlNode patNode = document.SelectSingleNode("//PATIENT");
@@ -457,10 +456,6 @@ namespace nordara
             List<XmlNode> appList = new List<XmlNode>();
             Guid patId = new Guid(Decode(patNode.Attributes["id"].Value));
 
-            // The local copy of the patient is deleted before the new record is built. If parsing
-            // any later field throws, the patient stays deleted and is not recreated.
-            Patient.Delete(patId);
-
             string pFio = string.Empty;
             Sex pSex = Sex.NotSet;
             DateTime pBornDate = new DateTime();
@@ -485,13 +480,16 @@ namespace nordara
                     appList.Add(patNode.ChildNodes[i]);
             }
             // Patient.Create returns the key actually used, and appointments are attached to that
-            // value rather than to the id read from the file. The earlier Delete used the file's
-            // id.
-            patId = Patient.Create(pFio, pSex, pBornDate, pAddr, pPhone);
+            // value rather than to the id read from the file.
+            Guid newId = Patient.Create(pFio, pSex, pBornDate, pAddr, pPhone);
 
             // для каждого приема
             foreach (XmlNode aNode in appList)
-                LoadAppointmentDataFromXML(patId, aNode);
+                LoadAppointmentDataFromXML(newId, aNode);
+
+            // The local copy (the file's id) is deleted only once the imported one is complete, so
+            // a field or appointment that fails to parse leaves it in place.
+            Patient.Delete(patId);
         }
 
         private static void LoadAppointmentDataFromXML(Guid patID, XmlNode aNode)

@@ -26,12 +26,12 @@ namespace nordara
         {
             try
             {
-                Freq.Name_Internal = tbFreqName.Text.Trim();
                 // Any bound that is empty, non-numeric or outside Int32 range ends in the catch
-                // and the form stays open. By then Name_Internal, and possibly Start, have already
-                // been overwritten.
-                Freq.Start = Int32.Parse(tbFreqFrom.Text);
-                Freq.End = Int32.Parse(tbFreqTo.Text);
+                // and the form stays open, with Freq unchanged.
+                int start = Int32.Parse(tbFreqFrom.Text), end = Int32.Parse(tbFreqTo.Text);
+                Freq.Name_Internal = tbFreqName.Text.Trim();
+                Freq.Start = start;
+                Freq.End = end;
 
                 this.DialogResult = System.Windows.Forms.DialogResult.OK;
                 this.Close();

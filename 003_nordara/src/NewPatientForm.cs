@@ -53,7 +53,8 @@ namespace nordara
             base.OnPaintBackground(e);
 
             // Draw logo
-            Size logoSize = Properties.Resources.logo.Size;
+            Image logo = Properties.Resources.logo;
+            Size logoSize = logo.Size;
             // The logo is drawn as a square as wide as the OK button. Example: a 118-pixel button
             // gives a 118 by 118 logo whose right edge lines up with the button's.
             Size havaiSize = new Size(bOK.Width, bOK.Width);
@@ -65,7 +66,8 @@ namespace nordara
             // Bicubic scaling keeps the logo smooth, since its own size rarely matches the square
             // it is drawn into.
             e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-            e.Graphics.DrawImage(Properties.Resources.logo, destinationRectangle, sourceRectangle, GraphicsUnit.Pixel);
+            e.Graphics.DrawImage(logo, destinationRectangle, sourceRectangle, GraphicsUnit.Pixel);
+            logo.Dispose();
         }
 
         /// <summary>

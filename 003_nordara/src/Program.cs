@@ -196,7 +196,7 @@ namespace nordara
 
         static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
         {
-            
+            MailBugReport(e.Exception);
             Application.Exit();
         }
 
@@ -240,7 +240,7 @@ namespace nordara
                     "&product=davo&SN={0}&machineName={1}&userName={2}&osVersion={3}&netVersion={4}&appVersion={5}" +
                     "&dbVersion={6}&email={7}", Uri.EscapeDataString(serial), Uri.EscapeDataString(machineName), Uri.EscapeDataString(userName), Uri.EscapeDataString(osVersion),
                     Uri.EscapeDataString(netVersion), Uri.EscapeDataString(appVersion), Uri.EscapeDataString(dbVersion), Uri.EscapeDataString(email));
-                HttpWebResponse response = (HttpWebResponse)WebRequest.Create(request).GetResponse();
+                using (WebRequest.Create(request).GetResponse()) { }
             }
             catch
             {
@@ -427,7 +427,7 @@ namespace nordara
             try
             {
                 string osVersion = Environment.OSVersion.ToString();
-                string appVersion = "3.14";
+                string appVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString(2);
                 string dbVersion = Db.GetVersion().ToString(2);
                 string request = String.Format("http://appserver.example/appentry/mivolor.aspx?action=bugreport&osVersion={0}&dbVersion={1}&appVersion={2}", Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(osVersion))), Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(dbVersion))), Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(appVersion))));
                 byte[] byteArray = Encoding.UTF8.GetBytes(string.Format("eMessage={0}&eStack={1}", Uri.EscapeDataString(e.Message), Uri.EscapeDataString(e.StackTrace ?? "")));
@@ -619,8 +619,15 @@ namespace nordara
 
             ClearAndCreateShortcuts(desktopFiles);
             ClearAndCreateShortcuts(startMenuFiles);
-            ClearAndCreateShortcuts(desktopFilesCommon);
-            ClearAndCreateShortcuts(startMenuFilesCommon);
+            try
+            {
+                ClearAndCreateShortcuts(desktopFilesCommon);
+                ClearAndCreateShortcuts(startMenuFilesCommon);
+            }
+            catch (UnauthorizedAccessException)
+            {
+                // the common folders are the administrator's
+            }
         }
 
         private static void ClearAndCreateShortcuts(string[] pathList)

@@ -117,10 +117,16 @@ namespace nordara
 			if (this.UserFreqListView.SelectedItems.Count <= 0)
 				return;
 
+			int start, end;
+			if (!Int32.TryParse(tbFreqStart.Text, out start) || !Int32.TryParse(tbFreqEnd.Text, out end))
+			{
+				MessageBox.Show(Language.GetInterfaceString("WrongData"), "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			UserFreq selectedFreq = (UserFreq)this.UserFreqListView.SelectedItems[0].Tag;
 			selectedFreq.Name = this.tbFreqName.Text;
-			selectedFreq.Start = Int32.Parse(tbFreqStart.Text);
-			selectedFreq.End = Int32.Parse(tbFreqEnd.Text);
+			selectedFreq.Start = start;
+			selectedFreq.End = end;
 			selectedFreq.Update();
 			// The list item's text was set once from the name, so it has to be refreshed here to
 			// show the edited name.

@@ -82,7 +82,7 @@ namespace nordara.Mivolor
 				{
 					while (reader.Read())
 					{
-						complaints.Add(new Complaint(reader.GetGuid(0), String.Empty, (float)reader.GetDouble(2), Patient.SexFromByte(reader.GetByte(3)), reader.GetByte(4)));
+						complaints.Add(new Complaint(reader.GetGuid(0), reader.GetString(1), (float)reader.GetDouble(2), Patient.SexFromByte(reader.GetByte(3)), reader.GetByte(4)));
 					}
 				}
 			}

@@ -73,6 +73,8 @@ namespace nordara.Mivolor
 			{
 				File.WriteAllText("log.pwd", String.Format("{0}\r\n{1}", (string) login.SelectedItem, ProtectPassword(pass.Text)));
 			}
+			else if (!rememberPasswordCheckBox.Checked)
+				File.Delete("log.pwd");
 
 			if (m_onLogin != null)
 			{
@@ -94,6 +96,9 @@ namespace nordara.Mivolor
 		void LoginControl_Load(object sender, EventArgs e)
 		{
 			TryLoadLogin();
+			// Hooked after restoring, so selecting the saved login does not clear the restored
+			// password.
+			login.SelectedIndexChanged += new System.EventHandler(this.login_SelectedIndexChanged);
 		}
 
 		void TryLoadLogin()
@@ -114,9 +119,6 @@ namespace nordara.Mivolor
 			}
 
 			pass.Text = password;
-			// Hooked only after restoring, so selecting the saved login does not clear the
-			// restored password.
-			login.SelectedIndexChanged += new System.EventHandler(this.login_SelectedIndexChanged);
 		}
 
 		private static string ProtectPassword(string password)

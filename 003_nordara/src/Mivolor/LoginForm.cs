@@ -101,7 +101,7 @@ namespace nordara.Mivolor
 				var rnd = new byte[4];
 				using (var rng = new RNGCryptoServiceProvider())
 					rng.GetBytes(rnd);
-				String pass = (1000 + BitConverter.ToUInt32(rnd, 0) % 8999).ToString();
+				String pass = (10000000 + BitConverter.ToUInt32(rnd, 0) % 90000000).ToString();
 				cmd.CommandText = @"SELECT ""id"", ""active"" FROM ""User"" WHERE ""name"" = @login";
 				cmd.Parameters.AddWithValue("@login", Login);
 				using (FbDataReader reader = cmd.ExecuteReader())
@@ -118,7 +118,9 @@ namespace nordara.Mivolor
 
 				cmd.CommandText = @"SELECT ""email"" FROM ""UserInfo"" WHERE ""userID"" = @uID";
 				cmd.Parameters.AddWithValue("@uID", UserID);
-				String eMail = (String)cmd.ExecuteScalar();
+				String eMail = cmd.ExecuteScalar() as String;
+				if (String.IsNullOrEmpty(eMail))
+					return;
 
 				if (MessageBox.Show(Language.GetInterfaceString("PasswordForgetQuestion") + "\r\n" + eMail, Language.GetInterfaceString("PasswordForgetLink"),
 					MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -131,17 +133,19 @@ namespace nordara.Mivolor
 				bodyBuilder.Append("Password recovery\r\n\r\n");
 				bodyBuilder.AppendFormat("Your password was automativaly changed.\r\nNew password - {0}", pass);
 
-				var mailMessage = new MailMessage("noreply@mailhost.example", eMail);
-				mailMessage.IsBodyHtml = false;
-				mailMessage.BodyEncoding = Encoding.UTF8;
-				mailMessage.Body = bodyBuilder.ToString();
-				mailMessage.Subject = "Password recovery";
+				using (var mailMessage = new MailMessage("noreply@mailhost.example", eMail))
+				using (var smtp = new SmtpClient("mailhost.example"))
+				{
+					mailMessage.IsBodyHtml = false;
+					mailMessage.BodyEncoding = Encoding.UTF8;
+					mailMessage.Body = bodyBuilder.ToString();
+					mailMessage.Subject = "Password recovery";
 
-				var user = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
-				var smtp = new SmtpClient("mailhost.example");
-				smtp.UseDefaultCredentials = false;
-				smtp.Credentials = user;
-				smtp.Send(mailMessage);
+					var user = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
+					smtp.UseDefaultCredentials = false;
+					smtp.Credentials = user;
+					smtp.Send(mailMessage);
+				}
 
 				User.Update(UserID, Login, pass, IsActive);
 			}

@@ -86,6 +86,8 @@ namespace nordara.Mivolor
 				var data = Encoding.UTF8.GetBytes(String.Format("{0}\r\n{1}", (String)login.SelectedItem, pass.Text));
 				File.WriteAllBytes("log.pwd", ProtectedData.Protect(data, null, DataProtectionScope.CurrentUser));
 			}
+			else if (!rememberPasswordCheckBox.Checked)
+				File.Delete("log.pwd");
 
 			OnLogin();
 		}
@@ -183,7 +185,7 @@ namespace nordara.Mivolor
 				var rnd = new byte[4];
 				using (var rng = new RNGCryptoServiceProvider())
 					rng.GetBytes(rnd);
-				String pass = (1000 + BitConverter.ToUInt32(rnd, 0) % 8999).ToString();
+				String pass = (10000000 + BitConverter.ToUInt32(rnd, 0) % 90000000).ToString();
 				cmd.CommandText = @"SELECT ""id"", ""active"" FROM ""User"" WHERE ""name"" = @login";
 				cmd.Parameters.AddWithValue("@login", Login);
 				using (FbDataReader reader = cmd.ExecuteReader())
@@ -200,7 +202,9 @@ namespace nordara.Mivolor
 
 				cmd.CommandText = @"SELECT ""email"" FROM ""UserInfo"" WHERE ""userID"" = @uID";
 				cmd.Parameters.AddWithValue("@uID", UserID);
-				String eMail = (String)cmd.ExecuteScalar();
+				String eMail = cmd.ExecuteScalar() as String;
+				if (String.IsNullOrEmpty(eMail))
+					return;
 
 				if (MessageBox.Show(Language.GetInterfaceString("PasswordForgetQuestion") + "\r\n" + eMail, Language.GetInterfaceString("PasswordForgetLink"),
 					MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -213,17 +217,19 @@ namespace nordara.Mivolor
 				bodyBuilder.Append("Password recovery\r\n\r\n");
 				bodyBuilder.AppendFormat("Your password was automativaly changed.\r\nNew password - {0}", pass);
 
-				var mailMessage = new MailMessage("noreply@mailhost.example", eMail);
-				mailMessage.IsBodyHtml = false;
-				mailMessage.BodyEncoding = Encoding.UTF8;
-				mailMessage.Body = bodyBuilder.ToString();
-				mailMessage.Subject = "Password recovery";
+				using (var mailMessage = new MailMessage("noreply@mailhost.example", eMail))
+				using (var smtp = new SmtpClient("mailhost.example"))
+				{
+					mailMessage.IsBodyHtml = false;
+					mailMessage.BodyEncoding = Encoding.UTF8;
+					mailMessage.Body = bodyBuilder.ToString();
+					mailMessage.Subject = "Password recovery";
 
-				var user = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
-				var smtp = new SmtpClient("mailhost.example");
-				smtp.UseDefaultCredentials = false;
-				smtp.Credentials = user;
-				smtp.Send(mailMessage);
+					var user = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
+					smtp.UseDefaultCredentials = false;
+					smtp.Credentials = user;
+					smtp.Send(mailMessage);
+				}
 
 				User.Update(UserID, Login, pass, IsActive);
 			}

@@ -141,8 +141,7 @@ namespace nordara.Mivolor
 		}
 
 		/// <summary>
-		/// Equality compares ID only, but GetHashCode is reference-based, so equal points can hash
-		/// differently in dictionaries and sets.
+		/// Equality and the hash code both go by ID.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -155,7 +154,7 @@ namespace nordara.Mivolor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ID.GetHashCode();
 		}
 	}
 }

@@ -33,6 +33,7 @@ namespace nordara.Mivolor
 				if(m_User != null)
 				{
 					this.name.Text = m_User.Name;
+					this.pass.Text = String.Empty;
 					this.active.Checked = m_User.IsActive;
 					this.active.Enabled = !m_User.IsAdmin;
 				}
@@ -474,9 +475,10 @@ namespace nordara.Mivolor
 				this.userEditor.User = null;
 				this.userListControl.Reload();
 			}
-			catch
+			catch (Exception ex)
 			{
-				MessageBox.Show(Language.GetInterfaceString("UserManagerForm_UserExist"),
+				// only a taken name (the unique "name" key) is an existing user
+				MessageBox.Show(ex is FbException && ((FbException)ex).ErrorCode == 335544665 ? Language.GetInterfaceString("UserManagerForm_UserExist") : ex.Message,
 					Language.GetInterfaceString("UserManagerForm"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 		}
@@ -658,6 +660,7 @@ namespace nordara.Mivolor
 			System.Net.HttpWebResponse resp = (System.Net.HttpWebResponse)request.GetResponse();
 			System.IO.StreamReader reader = new System.IO.StreamReader(resp.GetResponseStream());
 			string s = reader.ReadLine().Trim();
+			resp.Close();
 			if(s == "OK" || s == "3")
 			{
 				if(s == "3")

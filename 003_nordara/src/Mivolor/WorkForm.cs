@@ -20,6 +20,7 @@ namespace nordara.Mivolor
 
         private BackgroundWorker Worker { get; set; }
         private System.Threading.ManualResetEvent StopEvent { get; set; }
+        private Exception Error { get; set; }
 
         public event DoWorkEventHandler DoWork;
 
@@ -65,17 +66,22 @@ namespace nordara.Mivolor
 
         /// <summary>
         /// Blocks until the dialog closes. The completion event arrives through the message loop
-        /// that ShowDialog pumps, so Close runs after the dialog is shown.
+        /// that ShowDialog pumps, so Close runs after the dialog is shown. An exception of a
+        /// DoWork handler is thrown here.
         /// </summary>
         public void Run(object workArgs)
         {
             StopEvent.Reset();
+            Error = null;
             Worker.RunWorkerAsync(workArgs);
             ShowDialog();
+            if (Error != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(Error).Throw();
         }
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            Error = e.Error;
             Close();
             Worker.DoWork += (object o, DoWorkEventArgs args) => { };
         }
@@ -98,6 +104,11 @@ namespace nordara.Mivolor
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                StopEvent.Dispose();
+                Worker.Dispose();
             }
             base.Dispose(disposing);
         }

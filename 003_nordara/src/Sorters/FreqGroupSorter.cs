@@ -34,18 +34,17 @@ namespace nordara.Sorters
         {
             var xf = (Freq)((System.Windows.Forms.ListViewItem)x).Tag;
             var yf = (Freq)((System.Windows.Forms.ListViewItem)y).Tag;
-            // Plain concatenation: group "A" with name "BC" and group "AB" with name "C" both give
-            // "ABC" and compare equal.
-            string xName = GroupDictionary[xf.GroupId] + xf.Name;
-            string yName = GroupDictionary[yf.GroupId] + yf.Name;
+            // By group name, then by name.
+            int byGroup = GroupDictionary[xf.GroupId].CompareTo(GroupDictionary[yf.GroupId]);
+            int byName = byGroup != 0 ? byGroup : xf.Name.CompareTo(yf.Name);
 
             if (xf.GroupId == DetoxGroupId && yf.GroupId == DetoxGroupId)
             {
-                return xName.CompareTo(yName);
+                return byName;
             }
             if ((xf.GroupId != DetoxGroupId && yf.GroupId != DetoxGroupId))
             {
-                return xName.CompareTo(yName);
+                return byName;
             }
             if (xf.GroupId == DetoxGroupId)
             {
@@ -55,7 +54,7 @@ namespace nordara.Sorters
             {
                 return -1;
             }
-            return (xName.CompareTo(yName));
+            return byName;
         }
     }
 }

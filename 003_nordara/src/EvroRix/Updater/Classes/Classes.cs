@@ -83,8 +83,11 @@ namespace EvroRix.Updater.Classes
             HashTable table = new HashTable();
 
             using (TextReader textReader = new StreamReader(stream)) {
-                string[] values = textReader.ReadLine().Split(new char[] { ';' });
-                table.Items.Add(values[1].ToLower(), StringToByteArray(values[0]));
+                string line;
+                while (!string.IsNullOrEmpty(line = textReader.ReadLine())) {
+                    string[] values = line.Split(new char[] { ';' });
+                    table.Items.Add(values[1].ToLower(), StringToByteArray(values[0]));
+                }
             }
 
             return table;
@@ -94,7 +97,7 @@ namespace EvroRix.Updater.Classes
         {
             MemoryStream ms = new MemoryStream();
 
-            using (TextWriter textWriter = new StreamWriter(ms)) {
+            using (TextWriter textWriter = new StreamWriter(ms, new UTF8Encoding(false), 1024, true)) {
                 foreach (KeyValuePair<string, byte[]> item in Items) {
                     textWriter.WriteLine(ByteArrayToString(item.Value) + ";" + item.Key);
                 }
@@ -334,7 +337,7 @@ namespace EvroRix.Updater.Classes
                     string key = diffTable.Items.Keys.ElementAt(i);
                     UpdateHashTable.HashItem item = diffTable.Items[key];
                     string fileUrl = Path.Combine(uri, item.CompressedFileName);
-                    string fileDownloadPath = Path.Combine(DownloadPath, item.CompressedFileName);
+                    string fileDownloadPath = Path.Combine(DownloadPath, Path.GetFileName(item.CompressedFileName));
                     webClient.DownloadFile(fileUrl, fileDownloadPath);
                     IEnumerable<byte> hash = HashHelper.ComputeHash(fileDownloadPath);
                     if (comparer.Compare(item.CompressedHash, hash) != 0)
@@ -493,6 +496,8 @@ namespace EvroRix.Updater.Classes
                 string unpackPath = Path.Combine(InstallPath, Path.GetDirectoryName(item.OriginalPath));
                 string unpackFilePath = Path.Combine(unpackPath, item.OriginalFileName);
                 string backupPath = Path.Combine(unpackPath, item.OriginalFileName + ".backup");
+                if (!Path.GetFullPath(unpackFilePath).StartsWith(Path.GetFullPath(InstallPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
+                    throw new InvalidOperationException("Install path outside " + InstallPath);
 
                 if (File.Exists(backupPath)) {
                     File.Delete(backupPath);
@@ -502,11 +507,20 @@ namespace EvroRix.Updater.Classes
                     File.Move(unpackFilePath, backupPath);
                 }
 
-                ZipFile.ExtractToDirectory(zipFilePath, unpackPath);
+                try {
+                    ZipFile.ExtractToDirectory(zipFilePath, unpackPath);
 
-                IEnumerable<byte> hash = HashHelper.ComputeHash(unpackFilePath);
-                if (comparer.Compare(hash, item.OriginalHash) != 0)
-                    throw new InvalidOperationException("Install checksum failed");
+                    IEnumerable<byte> hash = HashHelper.ComputeHash(unpackFilePath);
+                    if (comparer.Compare(hash, item.OriginalHash) != 0)
+                        throw new InvalidOperationException("Install checksum failed");
+                } catch {
+                    // the broken file goes, the original comes back
+                    if (File.Exists(unpackFilePath))
+                        File.Delete(unpackFilePath);
+                    if (File.Exists(backupPath))
+                        File.Move(backupPath, unpackFilePath);
+                    throw;
+                }
 
                 if (File.Exists(backupPath)) {
                     File.Delete(backupPath);
