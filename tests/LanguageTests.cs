@@ -11,6 +11,7 @@ namespace nordara.Tests
         static readonly Guid InterfaceDir = new Guid("0E38C6AC-808D-41C4-B921-DA22B822F950");
         static readonly Guid ComplaintDir = new Guid("B10C8FD1-C28C-40E4-B7E5-19D5CF1AE33A");
         static readonly Guid OrganDir = new Guid("B5EACD00-7916-4464-BECB-92C7AC31FE46");
+        static readonly Guid DiagnosisDir = new Guid("E33C7926-29C7-4FC0-BA59-3D3D802A635C");
 
         // Writes a project's file as DownloadLanguage does: grouped XML, encrypted with the salt, after a 16-byte version header.
         static void WriteLanguageFile(Guid languageId, Guid projectId, string salt, params Tuple<Guid, string, string>[] items)
@@ -53,7 +54,8 @@ namespace nordara.Tests
             WriteLanguageFile(lang, LanguageProject.Mivolor, salt,
                 Tuple.Create(InterfaceDir, "Main_Title", "Mivolor title"),
                 Tuple.Create(InterfaceDir, "Only_Mivolor", "From Mivolor"),
-                Tuple.Create(OrganDir, "0f6a3e31-58a4-4d46-9d0b-2b7e2b1c1f11", "Liver"));
+                Tuple.Create(OrganDir, "0f6a3e31-58a4-4d46-9d0b-2b7e2b1c1f11", "Liver"),
+                Tuple.Create(DiagnosisDir, "7d3e5a10-4c2b-4f6e-8a91-3b5c7d9e1f33", "Gastritis"));
             WriteLanguageFile(lang, LanguageProject.Davo, salt,
                 Tuple.Create(InterfaceDir, "Main_Title", "Davo title"),
                 Tuple.Create(ComplaintDir, "5b4c4e0a-2f5e-4a83-9e7b-6b2d3a1c0d22", "Headache"));
@@ -64,6 +66,13 @@ namespace nordara.Tests
         public void ChosenLanguageIsStoredAndLoadedAgain()
         {
             Guid lang = Provision("SN-TEST-0001");
+            // Mivolor's file written with a two-part version: build and revision -1, stored as uint.
+            using (var stream = new FileStream(PathMapUtil.LanguagePath(LanguageProject.Mivolor, lang), FileMode.Open))
+            {
+                stream.Position = 8;
+                stream.Write(BitConverter.GetBytes(uint.MaxValue), 0, 4);
+                stream.Write(BitConverter.GetBytes(uint.MaxValue), 0, 4);
+            }
 
             Assert.True(Language.MakeDefaultLanguage(lang));
             Assert.Equal(lang, Language.GetSelectedLanguage());
@@ -76,6 +85,8 @@ namespace nordara.Tests
             Assert.Equal("Headache", Language.GetComplaintString(new Guid("5B4C4E0A-2F5E-4A83-9E7B-6B2D3A1C0D22")));
             Assert.Equal("Liver", Language.GetOrganNameString(new Guid("0f6a3e31-58a4-4d46-9d0b-2b7e2b1c1f11")));
             Assert.Equal(string.Empty, Language.GetOrganNameString(Guid.NewGuid()));
+            Assert.Equal("Gastritis", Language.GetDiagnosisNameString(new Guid("7d3e5a10-4c2b-4f6e-8a91-3b5c7d9e1f33")));
+            Assert.Equal("Gastritis (more)", Language.GetDiagnosisDescriptionString(new Guid("7d3e5a10-4c2b-4f6e-8a91-3b5c7d9e1f33")));
         }
 
         [Fact]

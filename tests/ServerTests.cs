@@ -104,6 +104,10 @@ namespace nordara.Tests
                 Assert.Equal(0, ServersFixture.Run("LanguageFiles.exe", $"{Serial} \"{dataDir}\" {active}"));
                 WriteLanguage(dataDir, active, 1, "1.0.0.2");
 
+                // An offline call first: the list it gives is empty, and the next call online asks again.
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+                Assert.Empty(Language.GetLanguageList());
+                WebRequest.DefaultWebProxy = new WebProxy($"http://127.0.0.1:{ServersFixture.HttpPort}");
                 Assert.Equal(new[] { active }, Language.GetLanguageList().Select(l => l.Id).ToArray());
                 Assert.False(Language.LoadDefaultLanguage());
 

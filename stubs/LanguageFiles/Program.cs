@@ -58,7 +58,7 @@ namespace LanguageFiles
                 xmlBuilder.AppendLine(string.Format(@"<DIRECTORY id=""{0}"">", key));
                 foreach (ProjectItem value in projectLangDic[key])
                 {
-                    xmlBuilder.AppendLine(string.Format(@"<ITEM id=""{0}"" key=""{1}"">", value.Id, value.Key));
+                    xmlBuilder.AppendLine(string.Format(@"<ITEM id=""{0}"" key=""{1}"">", value.Id, System.Security.SecurityElement.Escape(value.Key)));
                     xmlBuilder.AppendLine(@"<VALUE><![CDATA[" + value.Value + "]]></VALUE>");
                     xmlBuilder.AppendLine(@"<EXTENDED><![CDATA[" + value.ExtendedData + "]]></EXTENDED>");
                     xmlBuilder.AppendLine(@"</ITEM>");

@@ -78,13 +78,13 @@ namespace EvroRix.Localization
         }
 
         /// <summary>
-        /// Returns only languages whose ActiveField is non-zero. When offline, the cache is
-        /// replaced with an empty array, so an offline call leaves nothing to pick from.
+        /// Returns only languages whose ActiveField is non-zero. When offline, it returns an empty
+        /// array without caching it, so an offline call leaves nothing to pick from.
         /// </summary>
         public static language.LanguageService.Language[] GetLanguageList()
         {
             if (!UseInternet)
-                LanguageList = new language.LanguageService.Language[0];
+                return new language.LanguageService.Language[0];
 
             if (LanguageList == null)
             {
@@ -192,9 +192,10 @@ namespace EvroRix.Localization
                 // until RunWorkerCompleted.
                 loadWorker.DoWork += (d, e) =>
                 {
+                    InfoServiceClient client = null;
                     try
                     {
-                        InfoServiceClient client = new InfoServiceClient();
+                        client = new InfoServiceClient();
                         foreach (Guid projectId in MergedProjects)
                         {
                             // Adding the same project id twice throws, which ends the loop for the
@@ -205,6 +206,7 @@ namespace EvroRix.Localization
                     }
                     catch (Exception ex)
                     {
+                        client?.Abort();
                         MessageBox.Show(ex.Message);
                     }
                 };
@@ -242,7 +244,7 @@ namespace EvroRix.Localization
 
                             foreach (ProjectItem value in projectLangDic[key])
                             {
-                                xmlBuilder.AppendLine(string.Format(@"<ITEM id=""{0}"" key=""{1}"">", value.Id, value.Key));
+                                xmlBuilder.AppendLine(string.Format(@"<ITEM id=""{0}"" key=""{1}"">", value.Id, System.Security.SecurityElement.Escape(value.Key)));
                                 // CDATA keeps markup characters in translations from being parsed.
                                 // A value that itself contains "]]>" would end the section early.
                                 xmlBuilder.AppendLine(@"<VALUE><![CDATA[" + value.Value + "]]></VALUE>");
@@ -397,7 +399,8 @@ namespace EvroRix.Localization
                     // считываем данные о версии
                     byte[] versionData = new byte[versionSize];
                     readStream.Read(versionData, 0, versionData.Length);
-                    fileData.Version = new Version(BitConverter.ToInt32(versionData, 0), BitConverter.ToInt32(versionData, 4), BitConverter.ToInt32(versionData, 8), BitConverter.ToInt32(versionData, 12));
+                    // An undefined (-1) Build or Revision, as an older WriteFile stored it, is read as 0.
+                    fileData.Version = new Version(BitConverter.ToInt32(versionData, 0), BitConverter.ToInt32(versionData, 4), Math.Max(0, BitConverter.ToInt32(versionData, 8)), Math.Max(0, BitConverter.ToInt32(versionData, 12)));
 
                     // считываем данные языка
                     fileData.Data = new byte[readStream.Length - versionSize];
@@ -497,6 +500,7 @@ namespace EvroRix.Localization
             // lookups below always find these group ids.
             resLangData.Add(DirectoryIdInterface, new Dictionary<string, ProjectItem>());
             resLangData.Add(DirectoryIdComplaint, new Dictionary<string, ProjectItem>());
+            resLangData.Add(DirectoryIdDiagnosis, new Dictionary<string, ProjectItem>());
             resLangData.Add(DirectoryIdOrganGroup, new Dictionary<string, ProjectItem>());
             resLangData.Add(DirectoryIdOrgan, new Dictionary<string, ProjectItem>());
             resLangData.Add(DirectoryIdProducer, new Dictionary<string, ProjectItem>());
@@ -516,6 +520,10 @@ namespace EvroRix.Localization
             if (langData.ContainsKey(DirectoryIdComplaint))
                 foreach (ProjectItem complaintItem in langData[DirectoryIdComplaint].Values)
                     resLangData[DirectoryIdComplaint].Add(complaintItem.Key, complaintItem);
+
+            if (langData.ContainsKey(DirectoryIdDiagnosis))
+                foreach (ProjectItem diagnosisItem in langData[DirectoryIdDiagnosis].Values)
+                    resLangData[DirectoryIdDiagnosis].Add(diagnosisItem.Key, diagnosisItem);
 
             if (langData.ContainsKey(DirectoryIdOrganGroup))
                 foreach (ProjectItem respItem in langData[DirectoryIdOrganGroup].Values)
@@ -561,6 +569,7 @@ namespace EvroRix.Localization
             // poured into the DirectoryIdProcess group below.
             langData.Remove(DirectoryIdInterface);
             langData.Remove(DirectoryIdComplaint);
+            langData.Remove(DirectoryIdDiagnosis);
             langData.Remove(DirectoryIdOrganGroup);
             langData.Remove(DirectoryIdOrgan);
             langData.Remove(DirectoryIdProducer);
@@ -810,10 +819,6 @@ namespace EvroRix.Localization
         /// </summary>
         private static Guid DirectoryIdInterface = new Guid("0E38C6AC-808D-41C4-B921-DA22B822F950");
         private static Guid DirectoryIdComplaint = new Guid("B10C8FD1-C28C-40E4-B7E5-19D5CF1AE33A");
-        /// <summary>
-        /// Not among the groups LoadFileData creates, so diagnosis items arrive inside the
-        /// DirectoryIdProcess group instead.
-        /// </summary>
         private static Guid DirectoryIdDiagnosis = new Guid("E33C7926-29C7-4FC0-BA59-3D3D802A635C");
         private static Guid DirectoryIdOrganGroup = new Guid("79759E45-4C82-42AC-BE09-E6898903F553");
         private static Guid DirectoryIdOrgan = new Guid("B5EACD00-7916-4464-BECB-92C7AC31FE46");
