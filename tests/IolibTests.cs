@@ -27,6 +27,24 @@ namespace nordara.Tests
         }
 
         [Fact]
+        public void PacketComesBackFromBytes()
+        {
+            var data = new byte[] { 3, 1, 2, 3, 4 };
+            var sent = new Packet { Size = (ushort)data.Length, Command = Packet.CommandID.FreqControl, DataBlockCrc = CRC16.Calculate(data), DataBlock = data };
+            var read = Packet.FromBytes(new byte[] { 0xFF }.Concat(sent.GetBytes()).ToArray(), 1, Packet.HeadSize + data.Length);
+            Assert.Equal(sent.DataBlockCrc, read.DataBlockCrc);
+            Assert.Equal(data, read.DataBlock);
+
+            // An encrypted block keeps its padding, so it decrypts.
+            CyvotroAes.AesKey = Enumerable.Repeat((byte)0x33, 32).ToArray();
+            sent.DataBlock = CyvotroAes.EncryptDataBlock(data);
+            sent.IsEncrypted = true;
+            read = Packet.FromBytes(sent.GetBytes(), 0, Packet.HeadSize + 16);
+            Assert.Equal(sent.DataBlock, read.DataBlock);
+            Assert.Equal(data, CyvotroAes.DecryptDataBlock(16, 16, read.DataBlock).Take(data.Length).ToArray());
+        }
+
+        [Fact]
         public void Crc16DependsOnEveryByte()
         {
             Assert.Equal(0x29B1, CRC16.Calculate(System.Text.Encoding.ASCII.GetBytes("123456789")));

@@ -192,7 +192,8 @@ namespace iolib
         }
 
         /// <summary>
-        /// Requires buffer to hold at least offset + 8 + Size bytes, or indexing throws.
+        /// Requires buffer to hold at least offset + 8 + Size bytes, or with an encrypted block Size
+        /// rounded up to 16, or indexing throws.
         /// </summary>
         public static Packet FromBytes(byte[] buffer, int offset, int count)
         {
@@ -204,14 +205,11 @@ namespace iolib
             packet.ResultCode = buffer[offset + 6];
             packet.IsEncrypted = buffer[offset + 7] != 0;
 
-            // The CRC read from the header is discarded and replaced by a plain byte sum of the
-            // data, not the CRC16 used when sending, and it wraps at 65536.
-            packet.DataBlockCrc = 0;//calc later
-            packet.DataBlock = new byte[packet.Size];
-            for (int i = 0; i < packet.Size; i++)
+            // The sender's CRC16 from the header is kept; an encrypted block keeps its padding.
+            packet.DataBlock = new byte[packet.IsEncrypted ? (packet.Size + 15) / 16 * 16 : packet.Size];
+            for (int i = 0; i < packet.DataBlock.Length; i++)
             {                
                 packet.DataBlock[i] = buffer[offset + HeadSize + i];
-                packet.DataBlockCrc += buffer[offset + HeadSize + i];
             }
             return packet;
         }
