@@ -114,6 +114,16 @@ namespace nordara.Tests
         }
 
         [Fact]
+        public void SearchTellsApartPortsWhoseNamesStartAlike()
+        {
+            Start(7, "Text");
+            Start(70, "BinaryPlazma");
+            var found = Search();
+            Assert.Equal(new[] { "/dev/ttyUSB7", "/dev/ttyUSB70" }, found.Select(d => d.PortName));
+            Assert.Equal("Text BinaryPlazma", string.Join(" ", found.Select(d => d.Type)));
+        }
+
+        [Fact]
         public void FreqDeviceStartsAsTheProgramStartsIt()
         {
             Start(70, "BinaryFreq");
@@ -129,6 +139,20 @@ namespace nordara.Tests
             DeviceStatus status = device.GetStatus();
             Assert.False(status.IsActive || status.IsBlocked || status.IsUnlimitedMode || status.IsFreqRuning);
             Assert.True(status.IsFreqConnected && status.IsPhonesConnected);
+        }
+
+        [Fact]
+        public void CommandsWhileTheBioInductorPollerRunsGetTheirOwnReplies()
+        {
+            var standIn = Start(70, "BinaryFreq");
+            var device = StartAsProgram(Assert.Single(Search()));
+            standIn.SetFlags("connected");
+            // Without phones the measure starts the poller, which asks the status every 250 ms.
+            Assert.Throws<BioInductorException>(() => device.WriteMeasureCommand());
+            var clock = Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < 2000)
+                Assert.Equal("SIM0000001", device.GetSerial());
+            standIn.SetFlags("connected,phones");
         }
 
         [Fact]
@@ -185,11 +209,13 @@ namespace nordara.Tests
             foreach (var standIn in new[] { plazma, personal })
             {
                 var device = StartAsProgram(found[standIn == plazma ? 0 : 1]);
+                // With no tasks the device refuses to start.
+                Assert.Throws<InvalidOperationException>(() => device.TogglePlazmaWork(true));
                 device.ClearPlazmaTaskList();
                 device.SetPlazmaTask(1000, 2000, 30, 5, "Liver");
                 device.SetPlazmaTask(3000, 4000, 60, 2, "Kidney");
                 device.TogglePlazmaWork(true);
-                Assert.Equal(new[] { "PlazmaClear -> 0", "PlazmaTask start=1000 end=2000 time=30 distance=5 name=Liver -> 0",
+                Assert.Equal(new[] { "PlazmaToggle start tasks=0 -> 4", "PlazmaClear -> 0", "PlazmaTask start=1000 end=2000 time=30 distance=5 name=Liver -> 0",
                     "PlazmaTask start=3000 end=4000 time=60 distance=2 name=Kidney -> 0", "PlazmaToggle start tasks=2 -> 0" }, standIn.Log.Where(l => l.StartsWith("Plazma")));
             }
             Assert.Equal(DeviceDescription.InterfaceType.BinaryPlazma, found[0].Type);
@@ -215,7 +241,7 @@ namespace nordara.Tests
         [Fact]
         public void SensorsBoardMeasures()
         {
-            Start(76, "BinaryUlrasoundDebug");
+            var standIn = Start(76, "BinaryUlrasoundDebug");
             Device.SetInstance(Assert.Single(Search("Cyvotro_Enerscan")));
             var board = (IUltrasoundDebugDevice)Device.Instance;
             board.Open();
@@ -235,6 +261,7 @@ namespace nordara.Tests
             Assert.Equal(72, board.GetPulseAndOxy(true, false));
             board.ToggleFreq(true, 100, 50);
             Assert.False(board.GetStatus().IsTemperatureSensor);
+            Assert.Contains("ToggleFreq start freq=100 cycle=50 -> 0", standIn.Log);
         }
 
         [Fact]

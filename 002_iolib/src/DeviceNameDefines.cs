@@ -20,13 +20,13 @@ namespace iolib
         public const string UltraSoundDebug = "Cyvotro_Enerscan";
 
         /// <summary>
-        /// Only these names pass the first filter in DeviceSearcher.GetList, so Plazmatronic,
-        /// UltraSound, Personal and Enerscan ports are never listed unless their names also contain
-        /// one of these.
+        /// Only these names pass the first filter in DeviceSearcher.GetList; each has a type branch
+        /// there.
         /// </summary>
         public static string[] ValidDeviceNames = new string[]
         {
-            CyvotroLiteFreq, CyvotroLiteMedical, CyvotroSoloNLS, CyvotroSoloFreq, Meditronic
+            CyvotroLiteFreq, CyvotroLiteMedical, CyvotroSoloNLS, CyvotroSoloFreq, Meditronic,
+            Plazmatronic, UltraSound, CyvotroPersonal, UltraSoundDebug
         };
     }
 }

@@ -41,16 +41,17 @@ namespace iolib
             // The query lists only entities whose caption includes "(COM", so non-serial devices
             // are skipped before the loop.
             using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity WHERE Caption like '%(COM%'"))
+            using (var results = searcher.Get())
             {
-                foreach (ManagementObject queryObj in searcher.Get())
+                foreach (ManagementObject queryObj in results)
+                using (queryObj)
                 {
                     var name = (string)queryObj["Caption"];
                     var friendlyName = (string)queryObj["Description"];
                     foreach (var port in ports)
                     {
-                        // Plain substring match, so "COM1" also matches a caption with "COM10";
-                        // such a port can be added once per matching name.
-                        if (name.Contains(port))
+                        // The port in parentheses, so "COM1" does not match a caption with "(COM10)".
+                        if (name.Contains("(" + port + ")"))
                         {
                             bool isFriendlyNameValidDevice = DeviceNameDefines.ValidDeviceNames.Contains<string>(friendlyName, new FriendlyNameComparer());
                             if (isFriendlyNameValidDevice)

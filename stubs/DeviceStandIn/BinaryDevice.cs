@@ -357,10 +357,10 @@ namespace DeviceStandIn
                     reply = new byte[] { 0, 0, 0 }.Concat(BitConverter.GetBytes((short)samples.Length)).Concat(new byte[2]).Concat(samples).ToArray();
                     return Packet.ERR_OK;
                 case Packet.CMD_SENSORSBOARD_TOGGLEFREQ:
-                    string args = Encoding.ASCII.GetString(data);
-                    if (args.Length < 2 || (args[0] != '0' && args[0] != '1')) return Packet.ERR_ARGS;
-                    freqRunning = args[0] == '0';
-                    text = "ToggleFreq " + (freqRunning ? "start" : "stop") + " args=" + args.Substring(1);
+                    // [0 start / 1 stop i32][freq i32][cycle i32]
+                    if (data.Length != 12 || (uint)BitConverter.ToInt32(data, 0) > 1) return Packet.ERR_ARGS;
+                    freqRunning = BitConverter.ToInt32(data, 0) == 0;
+                    text = "ToggleFreq " + (freqRunning ? "start" : "stop") + " freq=" + BitConverter.ToInt32(data, 4) + " cycle=" + BitConverter.ToInt32(data, 8);
                     reply = new byte[6];
                     return Packet.ERR_OK;
                 case Packet.CMD_SENSORSBOARD_TOGGLEECGCGR:

@@ -47,7 +47,7 @@ namespace System.Management
         public void Dispose() { }
     }
 
-    public class ManagementObjectCollection
+    public class ManagementObjectCollection : IDisposable
     {
         readonly List<ManagementBaseObject> items;
 
@@ -60,6 +60,8 @@ namespace System.Management
         {
             return new ManagementObjectEnumerator(items);
         }
+
+        public void Dispose() { }
 
         public sealed class ManagementObjectEnumerator : IDisposable
         {
@@ -82,11 +84,13 @@ namespace System.Management
         }
     }
 
-    public class ManagementBaseObject
+    public class ManagementBaseObject : IDisposable
     {
         internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
 
         public object this[string propertyName] => Properties.TryGetValue(propertyName, out var value) ? value : null;
+
+        public void Dispose() { }
     }
 
     public class ManagementObject : ManagementBaseObject

@@ -101,12 +101,16 @@ namespace iolib.DeviceImplementations
         }
 
         /// <summary>
-        /// Sends and waits for the reply with no check that the reply's command matches cmd.
+        /// Sends and waits for the reply with no check that the reply's command matches cmd. The read
+        /// lock spans both, so another thread's request (the status poller's) waits for the reply.
         /// </summary>
         public Packet ProcessCommand(byte cmd, byte[] data, bool isEncripted = false)
         {
-            SendCommand(cmd, data, isEncripted); 
-            return ReadCommand();
+            lock (this.ReadLock)
+            {
+                SendCommand(cmd, data, isEncripted); 
+                return ReadCommand();
+            }
         }
 
         public DeviceStatus GetStatus()

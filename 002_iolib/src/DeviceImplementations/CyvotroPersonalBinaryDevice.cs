@@ -269,11 +269,13 @@ namespace iolib.DeviceImplementations
         public void ClearPlazmaTaskList()
         {
             var packet = ProcessCommand(Packet.CMD_PERSONAL_CLEARTASK, new byte[] { Packet.A5 });
+            if (packet.ResultCode != Packet.ERR_OK) throw new InvalidOperationException();
         }
 
         public void TogglePlazmaWork(bool start)
         {
             var packet = ProcessCommand(Packet.CMD_PERSONAL_TOGGLETASK, new byte[] { Packet.A5, (byte)(start ? 0x01 : 0x00) });
+            if (packet.ResultCode != Packet.ERR_OK) throw new InvalidOperationException();
         }
 
         public bool Calibrate()

@@ -347,14 +347,18 @@ namespace iolib.DeviceImplementations
 
         public void ClearPlazmaTaskList()
         {
-            // The result code is not checked here, unlike in SetPlazmaTask.
-            ProcessCommand(0x19, new byte[] { 0xA5 });
+            // The result code is checked as in SetPlazmaTask.
+            Packet resultCodePacket = ProcessCommand(0x19, new byte[] { 0xA5 });
+            if (resultCodePacket.ResultCode != 0)
+                throw new InvalidOperationException();
         }
 
         public void TogglePlazmaWork(bool start)
         {
-            // Payload: 0xA5, then 1 to start or 0 to stop. The result code is not checked.
-            ProcessCommand(0x1A, new byte[] { 0xA5, (byte)(start ? 0x01 : 0x00) });
+            // Payload: 0xA5, then 1 to start or 0 to stop.
+            Packet resultCodePacket = ProcessCommand(0x1A, new byte[] { 0xA5, (byte)(start ? 0x01 : 0x00) });
+            if (resultCodePacket.ResultCode != 0)
+                throw new InvalidOperationException();
         }
         public bool Calibrate()
         {

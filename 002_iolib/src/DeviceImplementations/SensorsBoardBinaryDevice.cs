@@ -245,10 +245,10 @@ namespace iolib.DeviceImplementations
             Packet packet;
             using (MemoryStream stream = new MemoryStream())
             {
-                // StreamWriter writes the ints as text, not binary, so freq 1000 goes out as the
-                // characters "1000" with no delimiters. Disposing the writer flushes it before
-                // ToArray, and the MemoryStream's ToArray still works after it is closed.
-                using (StreamWriter writer = new StreamWriter(stream))
+                // BinaryWriter writes each int as 4 little-endian bytes: flag, freq, cycle. Disposing
+                // the writer flushes it before ToArray, and the MemoryStream's ToArray still works
+                // after it is closed.
+                using (BinaryWriter writer = new BinaryWriter(stream))
                 {
                     // Start sends 0 and stop sends 1 here, the reverse of the other toggles in
                     // this class.
