@@ -152,7 +152,6 @@ namespace nordara.Tests
         /// <summary>
         /// The registration form as the program opens it, on a device stand-in (stubs/DeviceStandIn,
         /// /dev/ttyUSB78; needs the pty shim in LD_PRELOAD) found and opened as at the program's start.
-        /// Two requests only: the form leaves its responses open (SLIPS b) and a third waits for a connection.
         /// </summary>
         [Fact]
         public void RegistrationStoresUserInfoOnOkAndShowsTheServersAnswerOtherwise()
