@@ -302,7 +302,7 @@ namespace nordara.Tests
             Ui.Error = null;
             try
             {
-                Ui.Answer(DialogResult.Yes); // the one question: no e-mail address, no question
+                Ui.Answer(DialogResult.Yes); // one question only: the user without an e-mail address is not asked
                 foreach (string login in new[] { tag + "none", tag })
                     using (var form = new LoginForm_v2())
                     {
