@@ -219,6 +219,8 @@ namespace nordara.Tests
                 Exec(image, "UPDATE \"version\" SET \"vernum\" = @p0", versions[i]);
             }
             Guid patient = Patient.Create(tag, Sex.Women, new DateTime(1970, 5, 6), "", "");
+            // as on the program's UI thread: WorkForm's completion comes through the loop that ShowDialog pumps
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
             try
             {
                 using (var update = new DbUpdate())
