@@ -411,14 +411,14 @@ namespace EvroRix.Localization
             return fileData;
         }
 
-        private static void WriteFile(Guid languageId, Guid parojectId, LanguageFileInfo fileData)
+        private static void WriteFile(Guid languageId, Guid projectId, LanguageFileInfo fileData)
         {
             // The directory is created before the language path inside it is opened for writing.
-            string directory = PathMapUtil.ProjectPath(parojectId);
+            string directory = PathMapUtil.ProjectPath(projectId);
             if (!System.IO.Directory.Exists(directory)) System.IO.Directory.CreateDirectory(directory);
 
             Guid selectedLang = languageId;
-            var path = PathMapUtil.LanguagePath(parojectId, selectedLang);
+            var path = PathMapUtil.LanguagePath(projectId, selectedLang);
 
             // формируем заголовок для файла
             var headerSize = 16;
