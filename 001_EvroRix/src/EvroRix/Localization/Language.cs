@@ -15,7 +15,7 @@ namespace EvroRix.Localization
     {
         /// <summary>
         /// Holds only interface strings. It is cleared and refilled on each
-        /// UpdateInterfaceDictioanary call, so any merged-dictionary reference to it picks up the
+        /// UpdateInterfaceDictionary call, so any merged-dictionary reference to it picks up the
         /// new language.
         /// </summary>
         public static ResourceDictionary InterfaceDictionary
@@ -26,7 +26,7 @@ namespace EvroRix.Localization
         // Typed as object so the class also loads where WPF is absent (Mono); created on first read.
         private static object interfaceDictionary;
         /// <summary>
-        /// Found once, by source name, on the first UpdateInterfaceDictioanary call that meets it,
+        /// Found once, by source name, on the first UpdateInterfaceDictionary call that meets it,
         /// and kept for later calls. Its keys decide which interface entries are published.
         /// </summary>
         public static ResourceDictionary FallbackDictionary
@@ -616,7 +616,7 @@ namespace EvroRix.Localization
         /// dictionary, so its entries override earlier ones for the same key. Requires a language
         /// to be loaded first.
         /// </summary>
-        public static void UpdateInterfaceDictioanary(ResourceDictionary appResources)
+        public static void UpdateInterfaceDictionary(ResourceDictionary appResources)
         {
             for(int i = 0; i < appResources.MergedDictionaries.Count; i ++)
             {
