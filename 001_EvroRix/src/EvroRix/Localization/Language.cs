@@ -417,8 +417,7 @@ namespace EvroRix.Localization
             string directory = PathMapUtil.ProjectPath(projectId);
             if (!System.IO.Directory.Exists(directory)) System.IO.Directory.CreateDirectory(directory);
 
-            Guid selectedLang = languageId;
-            var path = PathMapUtil.LanguagePath(projectId, selectedLang);
+            var path = PathMapUtil.LanguagePath(projectId, languageId);
 
             // формируем заголовок для файла
             var headerSize = 16;
@@ -641,15 +640,15 @@ namespace EvroRix.Localization
                     // Fallback keys are cast to string, so a non-string key in the fallback
                     // dictionary throws.
                     if (!keys.ContainsKey((string)key)) InterfaceDictionary.Add(key, FallbackDictionary[key]);
-                    else InterfaceDictionary.Add(key, (object)keys[(string)key].Value);
+                    else InterfaceDictionary.Add(key, keys[(string)key].Value);
                 }
             }
             else
             {
                 // Without a fallback, every translated interface entry is published.
-                foreach (var key in LanguageData[DirectoryIdInterface])
+                foreach (var entry in LanguageData[DirectoryIdInterface])
                 {
-                    InterfaceDictionary.Add((object)key.Key, (object)key.Value.Value);
+                    InterfaceDictionary.Add(entry.Key, entry.Value.Value);
                 }
             }
 
