@@ -525,12 +525,12 @@ namespace EvroRix.Localization
                     resLangData[DirectoryIdDiagnosis].Add(diagnosisItem.Key, diagnosisItem);
 
             if (langData.ContainsKey(DirectoryIdOrganGroup))
-                foreach (ProjectItem respItem in langData[DirectoryIdOrganGroup].Values)
-                    resLangData[DirectoryIdOrganGroup].Add(respItem.Key, respItem);
+                foreach (ProjectItem organGroupItem in langData[DirectoryIdOrganGroup].Values)
+                    resLangData[DirectoryIdOrganGroup].Add(organGroupItem.Key, organGroupItem);
 
             if (langData.ContainsKey(DirectoryIdOrgan))
-                foreach (ProjectItem respItem in langData[DirectoryIdOrgan].Values)
-                    resLangData[DirectoryIdOrgan].Add(respItem.Key, respItem);
+                foreach (ProjectItem organItem in langData[DirectoryIdOrgan].Values)
+                    resLangData[DirectoryIdOrgan].Add(organItem.Key, organItem);
 
             if (langData.ContainsKey(DirectoryIdProducer))
                 foreach (ProjectItem producerItem in langData[DirectoryIdProducer].Values)
@@ -579,11 +579,11 @@ namespace EvroRix.Localization
             langData.Remove(DirectoryIdFreqGroup);
             langData.Remove(DirectoryIdFreqList);
             langData.Remove(DirectoryIdFreqSubGroup);
-            foreach (Guid lang in langData.Keys)
+            foreach (Guid unknownDirectoryId in langData.Keys)
             {
                 // Keys must be unique across all the unknown directories, because one shared
                 // dictionary receives them all.
-                foreach (ProjectItem processItem in langData[lang].Values) resLangData[DirectoryIdProcess].Add(processItem.Key, processItem);
+                foreach (ProjectItem processItem in langData[unknownDirectoryId].Values) resLangData[DirectoryIdProcess].Add(processItem.Key, processItem);
             }
 
             return resLangData;
