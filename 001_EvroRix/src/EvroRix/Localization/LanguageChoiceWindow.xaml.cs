@@ -24,7 +24,7 @@ namespace EvroRix.Localization
 
             // Filled from the cached list, so opening the dialog again does not call the service
             // again.
-            foreach (language.LanguageService.Language language in EvroRix.Localization.Language.GetLanguageList()) LanguageList.Add(language);
+            foreach (language.LanguageService.Language lang in EvroRix.Localization.Language.GetLanguageList()) LanguageList.Add(lang);
 
             this.DataContext = this;
         }
