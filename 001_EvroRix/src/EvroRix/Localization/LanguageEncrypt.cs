@@ -53,12 +53,12 @@ namespace EvroRix.Localization
 
                 //зашифруем
                 #region EncryptDecryptAes
-                byte[] encrypted;
+                byte[] plainData;
 
                 using (var msArr = new MemoryStream(fileData.Data))
                 {
-                    encrypted = new byte[msArr.Length];
-                    msArr.Read(encrypted, 0, encrypted.Length);
+                    plainData = new byte[msArr.Length];
+                    msArr.Read(plainData, 0, plainData.Length);
                 }
                 #endregion
                 using (ICryptoTransform encryptor = aesAlg.CreateEncryptor())
@@ -67,11 +67,11 @@ namespace EvroRix.Localization
                     {
                         // The original length is saved so that decryption can cut off the block
                         // padding.
-                        ms.Write(BitConverter.GetBytes((uint)encrypted.Length), 0, 4);
+                        ms.Write(BitConverter.GetBytes((uint)plainData.Length), 0, 4);
                         ms.Write(aesAlg.IV, 0, aesAlg.IV.Length);
                         using (var csEncrypt = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
                         {
-                            csEncrypt.Write(encrypted, 0, encrypted.Length);
+                            csEncrypt.Write(plainData, 0, plainData.Length);
                             // Writes the final padded block before the stream is read.
                             csEncrypt.FlushFinalBlock();
                         }
@@ -116,11 +116,11 @@ namespace EvroRix.Localization
                         {
                             using (CryptoStream csDecrypt = new CryptoStream(msArr, decryptor, CryptoStreamMode.Read))
                             {
-                                var s = new byte[encDataByte.Length];
+                                var decrypted = new byte[encDataByte.Length];
 
-                                csDecrypt.Read(s, 0, encDataByte.Length);
+                                csDecrypt.Read(decrypted, 0, encDataByte.Length);
                                 // Only the stored length is kept, which drops the padding bytes.
-                                ms.Write(s, 0, (int)fileLength);
+                                ms.Write(decrypted, 0, (int)fileLength);
                             }
                         }
                         fileData.Data = ms.ToArray();
