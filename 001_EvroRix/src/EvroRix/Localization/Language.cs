@@ -822,7 +822,7 @@ namespace EvroRix.Localization
         private static Guid DirectoryIdOrganGroup = new Guid("79759E45-4C82-42AC-BE09-E6898903F553");
         private static Guid DirectoryIdOrgan = new Guid("B5EACD00-7916-4464-BECB-92C7AC31FE46");
         private static Guid DirectoryIdProducer = new Guid("CCD399E5-D13C-410F-8275-971CB68B593C");
-        private static Guid DirectoryIdProcess = new Guid(System.Guid.Empty.ToString());
+        private static Guid DirectoryIdProcess = Guid.Empty;
 
         private static Guid DirectoryIdResection = new Guid("AC5C7CC2-E9C0-414E-AE24-5496240C1222");
         private static Guid DirectoryIdTextPoint = new Guid("F53861F7-57A7-41DA-A552-6F9ECF221B96");
