@@ -96,16 +96,16 @@ namespace EvroRix.Localization
 
         public static readonly DependencyProperty AnimationPositionProperty = DependencyProperty.Register("AnimationPosition", typeof(double), typeof(WaitWindow));
 
-        public static readonly DependencyProperty Color01Property = DependencyProperty.Register("Color01Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color02Property = DependencyProperty.Register("Color02Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color03Property = DependencyProperty.Register("Color03Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color04Property = DependencyProperty.Register("Color04Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color05Property = DependencyProperty.Register("Color05Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color06Property = DependencyProperty.Register("Color06Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color07Property = DependencyProperty.Register("Color07Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color08Property = DependencyProperty.Register("Color08Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color09Property = DependencyProperty.Register("Color09Position", typeof(Color), typeof(WaitWindow));
-        public static readonly DependencyProperty Color10Property = DependencyProperty.Register("Color10Position", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color01Property = DependencyProperty.Register("Color01", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color02Property = DependencyProperty.Register("Color02", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color03Property = DependencyProperty.Register("Color03", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color04Property = DependencyProperty.Register("Color04", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color05Property = DependencyProperty.Register("Color05", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color06Property = DependencyProperty.Register("Color06", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color07Property = DependencyProperty.Register("Color07", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color08Property = DependencyProperty.Register("Color08", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color09Property = DependencyProperty.Register("Color09", typeof(Color), typeof(WaitWindow));
+        public static readonly DependencyProperty Color10Property = DependencyProperty.Register("Color10", typeof(Color), typeof(WaitWindow));
 
         public WaitWindow()
         {
