@@ -363,10 +363,10 @@ namespace EvroRix.Localization
             // point.
             var angle = 270 + 360 * position;
             var sin = Math.Sin(angle * Math.PI / 180);
-            var halfwidth = 0.5 + 0.5 * sin;
+            var travelFraction = 0.5 + 0.5 * sin;
             // The ellipse centre travels from lWall to lWall + width. Subtracting half its own
             // width converts that centre into the Canvas left edge.
-            Canvas.SetLeft(ellipse, lWall + width * halfwidth - ellipse.Width / 2);
+            Canvas.SetLeft(ellipse, lWall + width * travelFraction - ellipse.Width / 2);
         }
     }
 }
