@@ -238,17 +238,17 @@ namespace EvroRix.Localization
                         StringBuilder xmlBuilder = new StringBuilder();
                         xmlBuilder.AppendLine(@"<?xml version=""1.0"" encoding=""utf-8""?>");
                         xmlBuilder.AppendLine(@"<LANGDATA>");
-                        foreach (var key in projectLangDic.Keys)
+                        foreach (var directoryId in projectLangDic.Keys)
                         {
-                            xmlBuilder.AppendLine(string.Format(@"<DIRECTORY id=""{0}"">", key));
+                            xmlBuilder.AppendLine(string.Format(@"<DIRECTORY id=""{0}"">", directoryId));
 
-                            foreach (ProjectItem value in projectLangDic[key])
+                            foreach (ProjectItem item in projectLangDic[directoryId])
                             {
-                                xmlBuilder.AppendLine(string.Format(@"<ITEM id=""{0}"" key=""{1}"">", value.Id, System.Security.SecurityElement.Escape(value.Key)));
+                                xmlBuilder.AppendLine(string.Format(@"<ITEM id=""{0}"" key=""{1}"">", item.Id, System.Security.SecurityElement.Escape(item.Key)));
                                 // CDATA keeps markup characters in translations from being parsed.
                                 // A value that itself contains "]]>" would end the section early.
-                                xmlBuilder.AppendLine(@"<VALUE><![CDATA[" + value.Value + "]]></VALUE>");
-                                xmlBuilder.AppendLine(@"<EXTENDED><![CDATA[" + value.ExtendedData + "]]></EXTENDED>");
+                                xmlBuilder.AppendLine(@"<VALUE><![CDATA[" + item.Value + "]]></VALUE>");
+                                xmlBuilder.AppendLine(@"<EXTENDED><![CDATA[" + item.ExtendedData + "]]></EXTENDED>");
                                 xmlBuilder.AppendLine(@"</ITEM>");
                             }
 
