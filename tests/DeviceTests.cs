@@ -193,7 +193,7 @@ namespace nordara.Tests
             Assert.Equal("SIM_1.5_1.0.0", device.GetVersion());
             device.FreqStart(2, 1000, 2000, 30);
             DeviceStatus status = device.GetStatus();
-            Assert.True(status.IsFreqRuning && status.IsFreqShortСircuit);
+            Assert.True(status.IsFreqRuning && status.IsFreqShortCircuit);
             Assert.False(status.IsActive || status.IsBlocked || status.IsFreqConnected);
             device.FreqStop();
             Assert.False(device.GetStatus().IsFreqRuning);

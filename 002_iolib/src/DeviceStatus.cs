@@ -15,7 +15,7 @@ namespace iolib
         public Boolean IsActive { get; set; }
         public Boolean IsBlocked { get; set; }
         public Boolean IsFreqConnected { get; set; }
-        public Boolean IsFreqShortСircuit { get; set; }
+        public Boolean IsFreqShortCircuit { get; set; }
         public Boolean IsPhonesActive { get; set; }
         public Boolean IsRadioModule { get; set; }
         public Boolean IsTestMode { get; set; }
@@ -34,7 +34,7 @@ namespace iolib
             IsActive            = (data[0] & 0x01)>0x00;
             IsBlocked           = (data[0] & 0x02)>0x00;
             IsFreqConnected     = (data[0] & 0x04)>0x00;
-            IsFreqShortСircuit  = (data[0] & 0x08)>0x00;
+            IsFreqShortCircuit  = (data[0] & 0x08)>0x00;
             IsPhonesActive      = (data[0] & 0x10)>0x00;
             IsRadioModule       = (data[0] & 0x20)>0x00;
             IsTestMode          = (data[0] & 0x40)>0x00;

@@ -410,7 +410,7 @@ namespace nordara
                 return;
             DeviceStatus status = Device.Instance.GetStatus();
             this.pbElectrode.Image = !status.IsFreqConnected ? m_ElectrodeNotConnected :
-                status.IsFreqShortСircuit ? m_ElectrodeShortCircuit : null;
+                status.IsFreqShortCircuit ? m_ElectrodeShortCircuit : null;
             if (m_Run != null && !status.IsFreqRuning)
                 StartNextFreq();
         }

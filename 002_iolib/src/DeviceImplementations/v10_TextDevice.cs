@@ -322,7 +322,7 @@ namespace iolib.DeviceImplementations
             DeviceStatus status = new DeviceStatus(new byte[2]);
             status.IsFreqRuning = IsFreqRunningFlag;
             status.IsFreqConnected = true;
-            status.IsFreqShortСircuit = false;
+            status.IsFreqShortCircuit = false;
 
             var protoVer = GetProtocolVersion();
             // On protocol 1.1 a running frequency run blocks every command except stop, so this
@@ -356,7 +356,7 @@ namespace iolib.DeviceImplementations
                 if (match.Success)
                 {
                     status.IsFreqConnected = match.Groups[1].Value == "1" ? true : false;
-                    status.IsFreqShortСircuit = match.Groups[2].Value == "1" ? true : false;
+                    status.IsFreqShortCircuit = match.Groups[2].Value == "1" ? true : false;
                 }
             }
             
