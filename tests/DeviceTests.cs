@@ -137,7 +137,7 @@ namespace nordara.Tests
             Assert.Equal("SIM_BinaryFreq_1.0", device.GetVersion());
             Assert.Equal(new Version(11, 0), device.GetProtocolVersion());
             DeviceStatus status = device.GetStatus();
-            Assert.False(status.IsActive || status.IsBlocked || status.IsUnlimitedMode || status.IsFreqRuning);
+            Assert.False(status.IsActive || status.IsBlocked || status.IsUnlimitedMode || status.IsFreqRunning);
             Assert.True(status.IsFreqConnected && status.IsPhonesConnected);
         }
 
@@ -175,9 +175,9 @@ namespace nordara.Tests
             var standIn = Start(70, "BinaryFreq");
             var device = StartAsProgram(Assert.Single(Search()));
             device.FreqStart(1, 1000, 2000, 30);
-            Assert.True(device.GetStatus().IsFreqRuning);
+            Assert.True(device.GetStatus().IsFreqRunning);
             device.FreqStop();
-            Assert.False(device.GetStatus().IsFreqRuning);
+            Assert.False(device.GetStatus().IsFreqRunning);
             Assert.Equal(new[] { "FreqStart type=1 start=1000 end=2000 time=30 -> 0", "FreqStop -> 0" }, standIn.Log.Where(l => l.StartsWith("Freq")));
         }
 
@@ -193,10 +193,10 @@ namespace nordara.Tests
             Assert.Equal("SIM_1.5_1.0.0", device.GetVersion());
             device.FreqStart(2, 1000, 2000, 30);
             DeviceStatus status = device.GetStatus();
-            Assert.True(status.IsFreqRuning && status.IsFreqShortCircuit);
+            Assert.True(status.IsFreqRunning && status.IsFreqShortCircuit);
             Assert.False(status.IsActive || status.IsBlocked || status.IsFreqConnected);
             device.FreqStop();
-            Assert.False(device.GetStatus().IsFreqRuning);
+            Assert.False(device.GetStatus().IsFreqRunning);
             Assert.Equal(new[] { "FreqStart type=2 start=1000 end=2000 time=30", "FreqStop" }, standIn.Log.Where(l => l.StartsWith("Freq")));
         }
 
@@ -222,7 +222,7 @@ namespace nordara.Tests
             Assert.Equal(DeviceDescription.InterfaceType.BinaryPersonal, found[1].Type);
             Device.SetInstance(found[0]);
             Device.Instance.Open();
-            Assert.True(Device.Instance.GetStatus().IsFreqRuning);
+            Assert.True(Device.Instance.GetStatus().IsFreqRunning);
         }
 
         [Fact]

@@ -93,7 +93,7 @@ namespace nordara.Tests
         public void StatusFlagsDecode()
         {
             var status = new DeviceStatus(new byte[] { 0x0C, 0x06 });
-            Assert.True(status.IsFreqConnected && status.IsFreqShortCircuit && status.IsPhonesConnected && status.IsFreqRuning);
+            Assert.True(status.IsFreqConnected && status.IsFreqShortCircuit && status.IsPhonesConnected && status.IsFreqRunning);
             Assert.False(status.IsActive || status.IsBlocked || status.IsUnlimitedMode || status.IsRealTimePulseMode);
 
             var board = new DeviceStatusSensorsBoard(new byte[] { 0x41, 0x0A });

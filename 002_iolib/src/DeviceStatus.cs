@@ -22,7 +22,7 @@ namespace iolib
         public Boolean IsUnlimitedMode { get; set; }
         public Boolean IsRealTimePulseMode { get; set; }
         public Boolean IsPhonesConnected { get; set; }
-        public Boolean IsFreqRuning { get; set; }
+        public Boolean IsFreqRunning { get; set; }
         public Boolean IsReprinterConnected { get; set; }
 
         public DeviceStatus(Byte[] data)
@@ -41,7 +41,7 @@ namespace iolib
             IsUnlimitedMode     = (data[0] & 0x80)>0x00;
             IsRealTimePulseMode = (data[1] & 0x01)>0x00;
             IsPhonesConnected   = (data[1] & 0x02)>0x00;
-            IsFreqRuning        = (data[1] & 0x04)>0x00;
+            IsFreqRunning       = (data[1] & 0x04)>0x00;
             IsReprinterConnected = (data[1] & 0x08)>0x00;
         }
     }

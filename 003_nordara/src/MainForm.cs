@@ -411,7 +411,7 @@ namespace nordara
             DeviceStatus status = Device.Instance.GetStatus();
             this.pbElectrode.Image = !status.IsFreqConnected ? m_ElectrodeNotConnected :
                 status.IsFreqShortCircuit ? m_ElectrodeShortCircuit : null;
-            if (m_Run != null && !status.IsFreqRuning)
+            if (m_Run != null && !status.IsFreqRunning)
                 StartNextFreq();
         }
 

@@ -46,7 +46,7 @@ namespace iolib.DeviceImplementations
             // bit 4 is active, byte 2 bit 3 is unlimited mode, byte 2 bit 4 is blocked.
             return new DeviceStatus(new byte[2])
                        {
-                           IsFreqRuning = (returnPacket.DataBlock[0x00] & (1 << 2)) > 0,
+                           IsFreqRunning = (returnPacket.DataBlock[0x00] & (1 << 2)) > 0,
                            IsActive =  (returnPacket.DataBlock[0x01] & (1 << 4)) > 0,
                            IsUnlimitedMode =  (returnPacket.DataBlock[0x02] & (1 << 3)) > 0,
                            IsBlocked = (returnPacket.DataBlock[0x02] & (1 << 4)) > 0

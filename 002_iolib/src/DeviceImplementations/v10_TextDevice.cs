@@ -320,7 +320,7 @@ namespace iolib.DeviceImplementations
         {
             //Предопределяем весь массив нулями
             DeviceStatus status = new DeviceStatus(new byte[2]);
-            status.IsFreqRuning = IsFreqRunningFlag;
+            status.IsFreqRunning = IsFreqRunningFlag;
             status.IsFreqConnected = true;
             status.IsFreqShortCircuit = false;
 
