@@ -252,7 +252,7 @@ namespace nordara.Tests
             board.RunEcg(50);
             board.ToggleSpectrometr(true);
             var status = board.GetStatus();
-            Assert.True(status.IsTemperatureSensor && status.IsFingerprintSensor && status.IsECGRunning && status.IsSpectometerSensor);
+            Assert.True(status.IsTemperatureSensor && status.IsFingerprintSensor && status.IsECGRunning && status.IsSpectrometerSensor);
             Assert.False(status.IsActive);
             Assert.Equal(36.6f, board.ToggleTemperature(false));
             Assert.Equal(16, board.GetFingerprintImage(1).Length);

@@ -98,7 +98,7 @@ namespace nordara.Tests
 
             var board = new DeviceStatusSensorsBoard(new byte[] { 0x41, 0x0A });
             Assert.True(board.IsActive && board.IsFingerprintSensor && board.IsECGRunning && board.IsKGRProximitySensor);
-            Assert.False(board.IsPulsometerSensor || board.IsSpectometerSensor || board.IsOxygenationSensor || board.IsKGRReading);
+            Assert.False(board.IsPulsometerSensor || board.IsSpectrometerSensor || board.IsOxygenationSensor || board.IsKGRReading);
         }
     }
 }

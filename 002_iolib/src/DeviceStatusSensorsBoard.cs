@@ -17,7 +17,7 @@ namespace iolib
         public Boolean IsPulsometerSensor { get; private set; }
         public Boolean IsTemperatureSensor { get; private set; }
         public Boolean IsHumiditySensor { get; private set; }
-        public Boolean IsSpectometerSensor { get; private set; }
+        public Boolean IsSpectrometerSensor { get; private set; }
         public Boolean IsOxygenationSensor { get; private set; }
         public Boolean IsFingerprintImage { get; private set; }
         public Boolean IsECGRunning { get; private set; }
@@ -36,7 +36,7 @@ namespace iolib
             IsTemperatureSensor = (data[0] & 0x10) > 0x00;
             IsHumiditySensor = (data[0] & 0x20) > 0x00;
             IsActive = (data[0] & 0x40) > 0x00;
-            IsSpectometerSensor = (data[0] & 0x80) > 0x00;
+            IsSpectrometerSensor = (data[0] & 0x80) > 0x00;
             IsOxygenationSensor = (data[1] & 0x01) > 0x00;
             IsECGRunning = (data[1] & 0x02) > 0x00;
             IsKGRReading = (data[1] & 0x04) > 0x00;
