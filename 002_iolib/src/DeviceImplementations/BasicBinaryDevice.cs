@@ -104,11 +104,11 @@ namespace iolib.DeviceImplementations
         /// Sends and waits for the reply with no check that the reply's command matches cmd. The read
         /// lock spans both, so another thread's request (the status poller's) waits for the reply.
         /// </summary>
-        public Packet ProcessCommand(byte cmd, byte[] data, bool isEncripted = false)
+        public Packet ProcessCommand(byte cmd, byte[] data, bool isEncrypted = false)
         {
             lock (this.ReadLock)
             {
-                SendCommand(cmd, data, isEncripted); 
+                SendCommand(cmd, data, isEncrypted); 
                 return ReadCommand();
             }
         }
@@ -126,7 +126,7 @@ namespace iolib.DeviceImplementations
         /// The CRC covers the plaintext and is computed before encryption; Size also stays the
         /// plaintext length.
         /// </summary>
-        public void SendCommand(byte cmd, byte[] data, bool isEncripted = false)
+        public void SendCommand(byte cmd, byte[] data, bool isEncrypted = false)
         {            
             Packet packet = new Packet()
             {
@@ -135,7 +135,7 @@ namespace iolib.DeviceImplementations
                 DataBlockCrc = (UInt16)(data != null ? CRC16.Calculate(data) : 0),
                 DataBlock = data
             };
-            if (packet.DataBlock != null && isEncripted)
+            if (packet.DataBlock != null && isEncrypted)
             {
                 packet.IsEncrypted = true;
                 packet.DataBlock = CyvotroAes.EncryptDataBlock(packet.DataBlock);
