@@ -116,7 +116,7 @@ namespace iolib
 		/// <summary>
 		/// Запустить снятие и обработку ЭКГ
 		/// </summary>
-		void RunEcg(short ecqFreq);
+		void RunEcg(short ecgFreq);
 
 		/// <summary>
 		/// Остановить снятие и обработку ЭКГ

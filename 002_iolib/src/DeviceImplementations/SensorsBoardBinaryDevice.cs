@@ -288,7 +288,7 @@ namespace iolib.DeviceImplementations
             }
         }
 
-        public void RunEcg(short ecqFreq)
+        public void RunEcg(short ecgFreq)
         {
             // The frequency argument is not used. Every call sends 50.
             ToggleEcgAndSgr(0x1,50);
