@@ -78,7 +78,7 @@ namespace iolib
 		/// <summary>
 		/// Управление генератором ГКУ
 		/// </summary>
-		void ToggleFreq(bool isStart, int freq, byte circle);
+		void ToggleFreq(bool isStart, int freq, byte cycle);
 
 		/// <summary>
 		/// Настройка уровней сигнала фототранзистора

@@ -81,7 +81,7 @@ namespace iolib.DeviceImplementations
             return (byte)0;
         }
 
-        public void ToggleUltraSoundWork(bool start, int freq, Int16 circle)
+        public void ToggleUltraSoundWork(bool start, int freq, Int16 cycle)
         {
         }
 

@@ -147,7 +147,7 @@ namespace iolib.DeviceImplementations
             throw new InvalidOperationException();
         }
 
-        public void ToggleUltraSoundWork(bool start, int freq, short circle)
+        public void ToggleUltraSoundWork(bool start, int freq, short cycle)
         {
             throw new InvalidOperationException();
         }

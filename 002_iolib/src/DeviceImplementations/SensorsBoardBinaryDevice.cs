@@ -240,7 +240,7 @@ namespace iolib.DeviceImplementations
                 throw new InvalidOperationException();
         }
 
-        public void ToggleFreq(bool isStart, int freq, byte circle)
+        public void ToggleFreq(bool isStart, int freq, byte cycle)
         {
             Packet packet;
             using (MemoryStream stream = new MemoryStream())
@@ -254,7 +254,7 @@ namespace iolib.DeviceImplementations
                     // this class.
                     writer.Write((int)(isStart ? 0 : 1));
                     writer.Write(freq);
-                    writer.Write((int)circle);
+                    writer.Write((int)cycle);
                 }
                 packet = ProcessCommand(12, stream.ToArray());
                 if (packet.ResultCode != 0)
