@@ -134,8 +134,8 @@ namespace iolib.DeviceImplementations
 
         public void InitMivolor()
         {
-            var res1 = ProcessCommand(Packet.CommandID.MivolorMode, new byte[] { 0x01 }, true);
-            if (res1.ResultCode != Packet.ResultCodeID.Ok)
+            var resp = ProcessCommand(Packet.CommandID.MivolorMode, new byte[] { 0x01 }, true);
+            if (resp.ResultCode != Packet.ResultCodeID.Ok)
             {
                 throw new InvalidOperationException();
             }
@@ -144,8 +144,8 @@ namespace iolib.DeviceImplementations
         public void FinishMivolor()
         {
             // An all-zero byte leaves Mivolor mode, and 0x01 enters it.
-            var res1 = ProcessCommand(Packet.CommandID.MivolorMode, new byte[1], true);
-            if (res1.ResultCode != Packet.ResultCodeID.Ok)
+            var resp = ProcessCommand(Packet.CommandID.MivolorMode, new byte[1], true);
+            if (resp.ResultCode != Packet.ResultCodeID.Ok)
             {
                 throw new InvalidOperationException();
             }
@@ -162,12 +162,12 @@ namespace iolib.DeviceImplementations
                 throw new BioInductorException();
             }
             // The single payload byte is random, and the first byte of the reply is returned.
-            var res1 = ProcessCommand(Packet.CommandID.Measure, new byte[] { (byte)Random.Next(0, 255) }, true);
-            if (res1.ResultCode != Packet.ResultCodeID.Ok)
+            var resp = ProcessCommand(Packet.CommandID.Measure, new byte[] { (byte)Random.Next(0, 255) }, true);
+            if (resp.ResultCode != Packet.ResultCodeID.Ok)
             {
                 throw new InvalidOperationException();
             }
-            return res1.DataBlock[0];
+            return resp.DataBlock[0];
 
         }
 
@@ -255,8 +255,8 @@ namespace iolib.DeviceImplementations
                 }
                 if (!string.IsNullOrEmpty(unblockCode))
                 {
-                    byte[] decode0Buffer = Encoding.ASCII.GetBytes(unblockCode);
-                    ms.Write(decode0Buffer, 0, decode0Buffer.Length);
+                    byte[] unblockBuffer = Encoding.ASCII.GetBytes(unblockCode);
+                    ms.Write(unblockBuffer, 0, unblockBuffer.Length);
                 }
                 var resp = ProcessCommand(Packet.CommandID.Init, ms.ToArray(), true);
                 return resp.ResultCode == Packet.ResultCodeID.Ok;
@@ -298,8 +298,8 @@ namespace iolib.DeviceImplementations
             startFreqBuffer.CopyTo(payload, 2);
             endFreqBuffer.CopyTo(payload, 6);
             timeBuffer.CopyTo(payload, 10);
-            var log = ProcessCommand(Packet.CommandID.FreqControl, payload, true);
-            if (log.ResultCode != Packet.ResultCodeID.Ok)
+            var resp = ProcessCommand(Packet.CommandID.FreqControl, payload, true);
+            if (resp.ResultCode != Packet.ResultCodeID.Ok)
             {
                 throw new InvalidOperationException();
             }
@@ -310,8 +310,8 @@ namespace iolib.DeviceImplementations
             // Mode 0x02 means stop, and the remaining 13 bytes are left as zero.
             byte[] payload = new byte[14];
             payload[0] = 0x02;
-            var log = ProcessCommand(Packet.CommandID.FreqControl, payload, true);
-            if (log.ResultCode != Packet.ResultCodeID.Ok)
+            var resp = ProcessCommand(Packet.CommandID.FreqControl, payload, true);
+            if (resp.ResultCode != Packet.ResultCodeID.Ok)
             {
                 throw new InvalidOperationException();
             }
