@@ -78,7 +78,7 @@ namespace iolib.DeviceImplementations
 
         public byte WriteMeasureCommand()
         {
-            return (byte)0;
+            return 0;
         }
 
         public void ToggleUltraSoundWork(bool start, int freq, Int16 cycle)

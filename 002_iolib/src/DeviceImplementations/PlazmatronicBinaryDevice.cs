@@ -192,9 +192,9 @@ namespace iolib.DeviceImplementations
                 throw new InvalidOperationException();
             // Clock layout: day, month, year as UInt16 at offset 2, hour, minute. This is the same
             // 6-byte order that SetSystemTime sends.
-            return new DateTime((int)BitConverter.ToUInt16(returnPacket.DataBlock, 2),
-                                (int)returnPacket.DataBlock[1], (int)returnPacket.DataBlock[0],
-                                (int)returnPacket.DataBlock[4], (int)returnPacket.DataBlock[5], 0);
+            return new DateTime(BitConverter.ToUInt16(returnPacket.DataBlock, 2),
+                                returnPacket.DataBlock[1], returnPacket.DataBlock[0],
+                                returnPacket.DataBlock[4], returnPacket.DataBlock[5], 0);
         }
 
         public bool SetSystemTime(DateTime time)

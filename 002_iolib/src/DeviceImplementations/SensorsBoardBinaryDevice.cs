@@ -252,7 +252,7 @@ namespace iolib.DeviceImplementations
                 {
                     // Start sends 0 and stop sends 1 here, the reverse of the other toggles in
                     // this class.
-                    writer.Write((int)(isStart ? 0 : 1));
+                    writer.Write(isStart ? 0 : 1);
                     writer.Write(freq);
                     writer.Write((int)cycle);
                 }
