@@ -198,7 +198,7 @@ namespace iolib.DeviceImplementations
                     }
                 }
                 var buffer = new byte[count];
-                var readCount = this.PortHandle.Read(buffer, 0, buffer.Length);
+                this.PortHandle.Read(buffer, 0, buffer.Length);
                 return buffer;
             }
         }

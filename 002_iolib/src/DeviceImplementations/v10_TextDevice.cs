@@ -803,7 +803,7 @@ namespace iolib.DeviceImplementations
                 return;
             }
 
-            var match = ProcessCommand(CMD_INITURMIUM, RESP_INITURMIUM);
+            ProcessCommand(CMD_INITURMIUM, RESP_INITURMIUM);
         }
 
         public void FinishMivolor()
