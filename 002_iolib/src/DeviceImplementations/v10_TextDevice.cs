@@ -701,7 +701,7 @@ namespace iolib.DeviceImplementations
         /// </summary>
         private void ReadLine(out byte[] buffer, TimeSpan maxTimeout)
         {
-            DateTime timeout = DateTime.Now;
+            DateTime readStart = DateTime.Now;
 
             buffer = new byte[0];
             bool isStartRead = false;
@@ -713,7 +713,7 @@ namespace iolib.DeviceImplementations
                     // When the time runs out, the method returns with whatever was read so far,
                     // possibly nothing, and does not throw. Callers then see a reply that does not
                     // match.
-                    if ((DateTime.Now - timeout).TotalMilliseconds > maxTimeout.TotalMilliseconds)
+                    if ((DateTime.Now - readStart).TotalMilliseconds > maxTimeout.TotalMilliseconds)
                     {
                         return;
                     }
