@@ -155,7 +155,7 @@ namespace iolib.DeviceImplementations
         public string GetVersion()
         {
             Packet returnPacket = ProcessCommand(2, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -164,7 +164,7 @@ namespace iolib.DeviceImplementations
         public string GetSerial()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
         }
@@ -172,7 +172,7 @@ namespace iolib.DeviceImplementations
         public byte[] GetSerialBytes()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
         }
@@ -180,7 +180,7 @@ namespace iolib.DeviceImplementations
         public Version GetProtocolVersion()
         {
             Packet returnPacket = ProcessCommand(0x00, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return new Version(returnPacket.Version, 0);
         }
@@ -188,7 +188,7 @@ namespace iolib.DeviceImplementations
         public DateTime GetSystemTime()
         {
             Packet returnPacket = ProcessCommand(0x14, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             // Clock layout: day, month, year as UInt16 at offset 2, hour, minute. This is the same
             // 6-byte order that SetSystemTime sends.
@@ -205,13 +205,13 @@ namespace iolib.DeviceImplementations
             byte[] dataBlock = new byte[] { (byte)time.Day, (byte)time.Month, yearBytes[0], yearBytes[1],
                                             (byte)time.Hour, (byte)time.Minute };
             Packet resultCodePacket = ProcessCommand(0x13, dataBlock);
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         public bool MemoryClean()
         {
             Packet resultCodePacket = ProcessCommand(0x17, new byte[] { 0xA5 });
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace iolib.DeviceImplementations
         public bool Restart()
         {
             Packet resultCodePacket = ProcessCommand(0x08, new byte[] { 0xA5 });
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -269,7 +269,7 @@ namespace iolib.DeviceImplementations
                 stream.WriteByte(distance);
                 stream.Write(nameBytes, 0, nameBytes.Length);
                 Packet resultCodePacket = ProcessCommand(0x18, stream.ToArray());
-                if (resultCodePacket.ResultCode != 0)
+                if (resultCodePacket.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
         }
@@ -349,7 +349,7 @@ namespace iolib.DeviceImplementations
         {
             // The result code is checked as in SetPlazmaTask.
             Packet resultCodePacket = ProcessCommand(0x19, new byte[] { 0xA5 });
-            if (resultCodePacket.ResultCode != 0)
+            if (resultCodePacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
 
@@ -357,7 +357,7 @@ namespace iolib.DeviceImplementations
         {
             // Payload: 0xA5, then 1 to start or 0 to stop.
             Packet resultCodePacket = ProcessCommand(0x1A, new byte[] { 0xA5, (byte)(start ? 0x01 : 0x00) });
-            if (resultCodePacket.ResultCode != 0)
+            if (resultCodePacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
         public bool Calibrate()

@@ -37,7 +37,7 @@ namespace iolib.DeviceImplementations
         public string GetVersion()
         {
             Packet returnPacket = ProcessCommand(2, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
             return Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -46,7 +46,7 @@ namespace iolib.DeviceImplementations
         public string GetSerial()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return Encoding.ASCII.GetString(returnPacket.DataBlock);
         }
@@ -54,7 +54,7 @@ namespace iolib.DeviceImplementations
         public byte[] GetSerialBytes()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
         }
@@ -91,7 +91,7 @@ namespace iolib.DeviceImplementations
         public bool MemoryClean()
         {
             Packet resultCodePacket = ProcessCommand(5, new byte[] { 0xA5 });
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         public bool Restart()
@@ -100,7 +100,7 @@ namespace iolib.DeviceImplementations
             // read the same way as for the other commands.
             Packet resultCodePacket = ProcessCommand(6, null, true);
 
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         public DeviceStatusSensorsBoard GetStatus()
@@ -119,7 +119,7 @@ namespace iolib.DeviceImplementations
         {
             Packet returnPacket = ProcessCommand(8, BitConverter.GetBytes(blockIndex));
 
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
             using (MemoryStream mStream = new MemoryStream(returnPacket.DataBlock))
@@ -166,7 +166,7 @@ namespace iolib.DeviceImplementations
                 stream.Write(adcRangeBytes, 0, adcRangeBytes.Length);
                 stream.WriteByte(bufferSeconds);
                 Packet packet = ProcessCommand(9, stream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
         }
@@ -174,7 +174,7 @@ namespace iolib.DeviceImplementations
         public IEnumerable<SpectrometrResult> GetSpectrometrData()
         {
             Packet packetSpectrometr = ProcessCommand(10, null);
-            if (packetSpectrometr.ResultCode != 0)
+            if (packetSpectrometr.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             List<SpectrometrResult> resultList = new List<SpectrometrResult>();
             using (MemoryStream stream = new MemoryStream(packetSpectrometr.DataBlock))
@@ -220,7 +220,7 @@ namespace iolib.DeviceImplementations
                         stream.WriteByte(0x00);
                 }
                 packet = ProcessCommand(11, stream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
             using (MemoryStream mStream = new MemoryStream(packet.DataBlock))
@@ -236,7 +236,7 @@ namespace iolib.DeviceImplementations
         {
             var par_array = new byte[] { background, measure, power };
             var packet = ProcessCommand(25, par_array);
-            if (packet.ResultCode != 0)
+            if (packet.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
 
@@ -257,7 +257,7 @@ namespace iolib.DeviceImplementations
                     writer.Write((int)cycle);
                 }
                 packet = ProcessCommand(12, stream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
             using (MemoryStream mStream = new MemoryStream(packet.DataBlock))
@@ -282,7 +282,7 @@ namespace iolib.DeviceImplementations
                 stream.WriteByte(startFlag);
                 stream.Write(ecgFreqBytes, 0, ecgFreqBytes.Length);
                 Packet packet = ProcessCommand(14, stream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
                 return packet;
             }
@@ -327,7 +327,7 @@ namespace iolib.DeviceImplementations
         {
             Packet returnPacket = ProcessCommand(15, null);
 
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
             using (MemoryStream mStream = new MemoryStream(returnPacket.DataBlock))
@@ -354,7 +354,7 @@ namespace iolib.DeviceImplementations
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
                 Packet packet = ProcessCommand(16, mStream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
         }
@@ -367,7 +367,7 @@ namespace iolib.DeviceImplementations
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
                 packet = ProcessCommand(17, mStream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
             // Only the stop call returns a reading. Start returns 0 without reading the reply.
@@ -392,7 +392,7 @@ namespace iolib.DeviceImplementations
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
                 packet = ProcessCommand(18, mStream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
             if (!isStart)
@@ -414,7 +414,7 @@ namespace iolib.DeviceImplementations
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
                 Packet packet = ProcessCommand(19, mStream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
         }

@@ -42,7 +42,7 @@ namespace iolib.DeviceImplementations
         public string GetVersion()
         {
             Packet returnPacket = ProcessCommand(2, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -51,7 +51,7 @@ namespace iolib.DeviceImplementations
         public string GetSerial()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
         }
@@ -59,7 +59,7 @@ namespace iolib.DeviceImplementations
         public byte[] GetSerialBytes()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
         }
@@ -67,7 +67,7 @@ namespace iolib.DeviceImplementations
         public Version GetProtocolVersion()
         {
             Packet returnPacket = ProcessCommand(0x00, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             // The protocol version is taken from the version field of the reply header to command
             // 0. The data block is not used.
@@ -77,7 +77,7 @@ namespace iolib.DeviceImplementations
         public bool MemoryClean()
         {
             Packet resultCodePacket = ProcessCommand(5, new byte[] { 0xA5 });
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace iolib.DeviceImplementations
         public bool Restart()
         {
             Packet resultCodePacket = ProcessCommand(6, null);
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace iolib.DeviceImplementations
                 stream.Write(tempArray1, 0, tempArray1.Length);
                 stream.Write(tempArray2, 0, tempArray2.Length);
                 Packet packet = ProcessCommand(8, stream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                 {
                     // Shows a WPF message box with the code before throwing, so the call blocks
                     // until the user closes it and needs a UI-capable thread.
