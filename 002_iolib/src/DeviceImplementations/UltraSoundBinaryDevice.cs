@@ -91,7 +91,7 @@ namespace iolib.DeviceImplementations
             using (MemoryStream stream = new MemoryStream())
             {
                 byte[] tempArray = System.Text.Encoding.ASCII.GetBytes(serial);
-                Packet resultCodePacket = ProcessCommand(4, tempArray);
+                Packet serialPacket = ProcessCommand(4, tempArray);
                 foreach (string activationCode in activationCodes)
                 {
                     tempArray = System.Text.Encoding.ASCII.GetBytes(activationCode);
@@ -100,8 +100,8 @@ namespace iolib.DeviceImplementations
                 tempArray = System.Text.Encoding.ASCII.GetBytes(unblockCode);
                 stream.Write(tempArray, 0, tempArray.Length);
 
-                Packet resultCodePacket_2 = ProcessCommand(4, stream.ToArray());
-                return resultCodePacket.ResultCode == 0 && resultCodePacket_2.ResultCode == 0;
+                Packet codesPacket = ProcessCommand(4, stream.ToArray());
+                return serialPacket.ResultCode == 0 && codesPacket.ResultCode == 0;
             }
         }
 
@@ -117,14 +117,14 @@ namespace iolib.DeviceImplementations
         /// </summary>
         public void ToggleUltraSoundWork(bool start, int freq, short cycle)
         {
-            byte tempByte = (byte)(start ? 0x01 : 0x00);
-            byte[] tempArray1 = BitConverter.GetBytes((UInt32)freq);
-            byte[] tempArray2 = BitConverter.GetBytes((UInt16)cycle);
+            byte startByte = (byte)(start ? 0x01 : 0x00);
+            byte[] freqBytes = BitConverter.GetBytes((UInt32)freq);
+            byte[] cycleBytes = BitConverter.GetBytes((UInt16)cycle);
             using (MemoryStream stream = new MemoryStream())
             {
-                stream.WriteByte(tempByte);
-                stream.Write(tempArray1, 0, tempArray1.Length);
-                stream.Write(tempArray2, 0, tempArray2.Length);
+                stream.WriteByte(startByte);
+                stream.Write(freqBytes, 0, freqBytes.Length);
+                stream.Write(cycleBytes, 0, cycleBytes.Length);
                 Packet packet = ProcessCommand(8, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                 {
