@@ -165,17 +165,17 @@ namespace iolib.DeviceImplementations
         /// </summary>
         public void SetPlazmaTask(int freqStart, int freqEnd, Int16 time, byte distance, string name)
         {
-            byte[] freqStartS = BitConverter.GetBytes(freqStart);
-            byte[] freqEndS = BitConverter.GetBytes(freqEnd);
-            byte[] timeS = BitConverter.GetBytes(time);
-            byte[] nameS = EncodeString(name);
+            byte[] freqStartBytes = BitConverter.GetBytes(freqStart);
+            byte[] freqEndBytes = BitConverter.GetBytes(freqEnd);
+            byte[] timeBytes = BitConverter.GetBytes(time);
+            byte[] nameBytes = EncodeString(name);
             using (MemoryStream stream = new MemoryStream())
             {
-                stream.Write(freqStartS, 0, freqStartS.Length);
-                stream.Write(freqEndS, 0, freqEndS.Length);
-                stream.Write(timeS, 0, timeS.Length);
+                stream.Write(freqStartBytes, 0, freqStartBytes.Length);
+                stream.Write(freqEndBytes, 0, freqEndBytes.Length);
+                stream.Write(timeBytes, 0, timeBytes.Length);
                 stream.WriteByte(distance);
-                stream.Write(nameS, 0, nameS.Length);
+                stream.Write(nameBytes, 0, nameBytes.Length);
                 var packet = ProcessCommand(Packet.CMD_PERSONAL_ADDTASK, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK) throw new InvalidOperationException();
             }
