@@ -274,12 +274,12 @@ namespace iolib.DeviceImplementations
         /// Command 14 payload: a mode byte (0 stop, 1 ECG, 2 SGR), then the frequency as 2
         /// little-endian bytes.
         /// </summary>
-        private Packet ToggleEcgAndSgr(byte startFlag, short ecgFreq)
+        private Packet ToggleEcgAndSgr(byte mode, short ecgFreq)
         {
             using (MemoryStream stream = new MemoryStream())
             {
                 var ecgFreqBytes = BitConverter.GetBytes(ecgFreq);
-                stream.WriteByte(startFlag);
+                stream.WriteByte(mode);
                 stream.Write(ecgFreqBytes, 0, ecgFreqBytes.Length);
                 Packet packet = ProcessCommand(14, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
