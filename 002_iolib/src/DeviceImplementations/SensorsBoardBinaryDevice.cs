@@ -143,8 +143,8 @@ namespace iolib.DeviceImplementations
         /// fields are little-endian through BitConverter.
         /// </summary>
         public void ToggleSpectrometr(bool isStart,
-                                      byte ledList = 0x1E + 0x20,
-                                      byte ledPower = 0x1C + 0x20,
+                                      byte ledList = 0x3E,
+                                      byte ledPower = 60,
                                       short sampleRate = 0x32,
                                       byte sampleAverage = 0x04,
                                       short pulseWidth = 0x19B,
