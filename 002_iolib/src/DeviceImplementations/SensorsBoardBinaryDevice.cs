@@ -234,8 +234,8 @@ namespace iolib.DeviceImplementations
 
         public void SetupPulse(byte background, byte measure, byte power)
         {
-            var par_array = new byte[] { background, measure, power };
-            var packet = ProcessCommand(25, par_array);
+            var levels = new byte[] { background, measure, power };
+            var packet = ProcessCommand(25, levels);
             if (packet.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
