@@ -15,14 +15,14 @@ namespace iolib
         public Boolean IsActive { get; set; }
         public Boolean IsBlocked { get; set; }
         public Boolean IsFreqConnected { get; set; }
-        public Boolean IsFreqShortСircuit { get; set; }
+        public Boolean IsFreqShortCircuit { get; set; }
         public Boolean IsPhonesActive { get; set; }
         public Boolean IsRadioModule { get; set; }
         public Boolean IsTestMode { get; set; }
         public Boolean IsUnlimitedMode { get; set; }
         public Boolean IsRealTimePulseMode { get; set; }
         public Boolean IsPhonesConnected { get; set; }
-        public Boolean IsFreqRuning { get; set; }
+        public Boolean IsFreqRunning { get; set; }
         public Boolean IsReprinterConnected { get; set; }
 
         public DeviceStatus(Byte[] data)
@@ -34,14 +34,14 @@ namespace iolib
             IsActive            = (data[0] & 0x01)>0x00;
             IsBlocked           = (data[0] & 0x02)>0x00;
             IsFreqConnected     = (data[0] & 0x04)>0x00;
-            IsFreqShortСircuit  = (data[0] & 0x08)>0x00;
+            IsFreqShortCircuit  = (data[0] & 0x08)>0x00;
             IsPhonesActive      = (data[0] & 0x10)>0x00;
             IsRadioModule       = (data[0] & 0x20)>0x00;
             IsTestMode          = (data[0] & 0x40)>0x00;
             IsUnlimitedMode     = (data[0] & 0x80)>0x00;
             IsRealTimePulseMode = (data[1] & 0x01)>0x00;
             IsPhonesConnected   = (data[1] & 0x02)>0x00;
-            IsFreqRuning        = (data[1] & 0x04)>0x00;
+            IsFreqRunning       = (data[1] & 0x04)>0x00;
             IsReprinterConnected = (data[1] & 0x08)>0x00;
         }
     }

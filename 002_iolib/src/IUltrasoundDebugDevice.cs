@@ -78,7 +78,7 @@ namespace iolib
 		/// <summary>
 		/// Управление генератором ГКУ
 		/// </summary>
-		void ToggleFreq(bool isStart, int freq, byte circle);
+		void ToggleFreq(bool isStart, int freq, byte cycle);
 
 		/// <summary>
 		/// Настройка уровней сигнала фототранзистора
@@ -116,7 +116,7 @@ namespace iolib
 		/// <summary>
 		/// Запустить снятие и обработку ЭКГ
 		/// </summary>
-		void RunEcg(short ecqFreq);
+		void RunEcg(short ecgFreq);
 
 		/// <summary>
 		/// Остановить снятие и обработку ЭКГ

@@ -46,7 +46,7 @@ namespace iolib.DeviceImplementations
             // bit 4 is active, byte 2 bit 3 is unlimited mode, byte 2 bit 4 is blocked.
             return new DeviceStatus(new byte[2])
                        {
-                           IsFreqRuning = (returnPacket.DataBlock[0x00] & (1 << 2)) > 0,
+                           IsFreqRunning = (returnPacket.DataBlock[0x00] & (1 << 2)) > 0,
                            IsActive =  (returnPacket.DataBlock[0x01] & (1 << 4)) > 0,
                            IsUnlimitedMode =  (returnPacket.DataBlock[0x02] & (1 << 3)) > 0,
                            IsBlocked = (returnPacket.DataBlock[0x02] & (1 << 4)) > 0
@@ -91,14 +91,14 @@ namespace iolib.DeviceImplementations
             if (string.IsNullOrEmpty(activationCode) || activationCode.Length != 6)
                 throw new InvalidOperationException();
             DateTime time = DateTime.Now;
-            byte[] tempArray = Encoding.ASCII.GetBytes(activationCode);
-            byte[] tempArray_2 = BitConverter.GetBytes((UInt16)time.Year);
-            byte[] tempArray_3 = new byte[] { (byte)time.Day, (byte)time.Month,
-                                           tempArray_2[0], tempArray_2[1],
+            byte[] codeBytes = Encoding.ASCII.GetBytes(activationCode);
+            byte[] yearBytes = BitConverter.GetBytes((UInt16)time.Year);
+            byte[] otherBytes = new byte[] { (byte)time.Day, (byte)time.Month,
+                                           yearBytes[0], yearBytes[1],
                                            (byte)time.Hour, (byte)time.Minute };
-            byte[] dataBlock = new byte[tempArray.Length + tempArray_3.Length];
-            tempArray.CopyTo(dataBlock, 0);
-            tempArray_3.CopyTo(dataBlock, tempArray.Length);
+            byte[] dataBlock = new byte[codeBytes.Length + otherBytes.Length];
+            codeBytes.CopyTo(dataBlock, 0);
+            otherBytes.CopyTo(dataBlock, codeBytes.Length);
 
             Packet resultCodePacket = ProcessCommand(0x11, dataBlock);
             return resultCodePacket.ResultCode == 0;
@@ -114,9 +114,9 @@ namespace iolib.DeviceImplementations
             if (!block)
                 if (string.IsNullOrEmpty(unblockCode) || unblockCode.Length != 10)
                     throw new InvalidOperationException();
-            byte[] temp = Encoding.ASCII.GetBytes(unblockCode);
-            byte[] cmdData = new byte[temp.Length + 1];
-            temp.CopyTo(cmdData, 0);
+            byte[] codeBytes = Encoding.ASCII.GetBytes(unblockCode);
+            byte[] cmdData = new byte[codeBytes.Length + 1];
+            codeBytes.CopyTo(cmdData, 0);
             cmdData[cmdData.Length - 1] = (byte)(block ? 1 : 0);
             Packet resultCodePacket = ProcessCommand(0x15, cmdData);
             return resultCodePacket.ResultCode == 0;
@@ -147,7 +147,7 @@ namespace iolib.DeviceImplementations
             throw new InvalidOperationException();
         }
 
-        public void ToggleUltraSoundWork(bool start, int freq, short circle)
+        public void ToggleUltraSoundWork(bool start, int freq, short cycle)
         {
             throw new InvalidOperationException();
         }
@@ -155,7 +155,7 @@ namespace iolib.DeviceImplementations
         public string GetVersion()
         {
             Packet returnPacket = ProcessCommand(2, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -164,7 +164,7 @@ namespace iolib.DeviceImplementations
         public string GetSerial()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
         }
@@ -172,7 +172,7 @@ namespace iolib.DeviceImplementations
         public byte[] GetSerialBytes()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
         }
@@ -180,7 +180,7 @@ namespace iolib.DeviceImplementations
         public Version GetProtocolVersion()
         {
             Packet returnPacket = ProcessCommand(0x00, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return new Version(returnPacket.Version, 0);
         }
@@ -188,30 +188,30 @@ namespace iolib.DeviceImplementations
         public DateTime GetSystemTime()
         {
             Packet returnPacket = ProcessCommand(0x14, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             // Clock layout: day, month, year as UInt16 at offset 2, hour, minute. This is the same
             // 6-byte order that SetSystemTime sends.
-            return new DateTime((int)BitConverter.ToUInt16(returnPacket.DataBlock, 2),
-                                (int)returnPacket.DataBlock[1], (int)returnPacket.DataBlock[0],
-                                (int)returnPacket.DataBlock[4], (int)returnPacket.DataBlock[5], 0);
+            return new DateTime(BitConverter.ToUInt16(returnPacket.DataBlock, 2),
+                                returnPacket.DataBlock[1], returnPacket.DataBlock[0],
+                                returnPacket.DataBlock[4], returnPacket.DataBlock[5], 0);
         }
 
         public bool SetSystemTime(DateTime time)
         {
             // The year is cast to Int16. Every DateTime year fits, so the 2 bytes match the UInt16
             // read in GetSystemTime.
-            byte[] tempArray = BitConverter.GetBytes((Int16)time.Year);
-            byte[] dataBlock = new byte[] { (byte)time.Day, (byte)time.Month, tempArray[0], tempArray[1],
+            byte[] yearBytes = BitConverter.GetBytes((Int16)time.Year);
+            byte[] dataBlock = new byte[] { (byte)time.Day, (byte)time.Month, yearBytes[0], yearBytes[1],
                                             (byte)time.Hour, (byte)time.Minute };
             Packet resultCodePacket = ProcessCommand(0x13, dataBlock);
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         public bool MemoryClean()
         {
             Packet resultCodePacket = ProcessCommand(0x17, new byte[] { 0xA5 });
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace iolib.DeviceImplementations
             using (MemoryStream stream = new MemoryStream())
             {
                 byte[] tempArray = System.Text.Encoding.ASCII.GetBytes(serial);
-                Packet resultCodePacket = ProcessCommand(4, tempArray);
+                Packet serialPacket = ProcessCommand(4, tempArray);
                 foreach (string activationCode in activationCodes)
                 {
                     tempArray = System.Text.Encoding.ASCII.GetBytes(activationCode);
@@ -232,15 +232,15 @@ namespace iolib.DeviceImplementations
                 tempArray = System.Text.Encoding.ASCII.GetBytes(unblockCode);
                 stream.Write(tempArray, 0, tempArray.Length);
 
-                Packet resultCodePacket_2 = ProcessCommand(0x0A, stream.ToArray());
-                return resultCodePacket.ResultCode == 0 && resultCodePacket_2.ResultCode == 0;
+                Packet codesPacket = ProcessCommand(0x0A, stream.ToArray());
+                return serialPacket.ResultCode == 0 && codesPacket.ResultCode == 0;
             }
         }
 
         public bool Restart()
         {
             Packet resultCodePacket = ProcessCommand(0x08, new byte[] { 0xA5 });
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -269,7 +269,7 @@ namespace iolib.DeviceImplementations
                 stream.WriteByte(distance);
                 stream.Write(nameBytes, 0, nameBytes.Length);
                 Packet resultCodePacket = ProcessCommand(0x18, stream.ToArray());
-                if (resultCodePacket.ResultCode != 0)
+                if (resultCodePacket.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
         }
@@ -349,7 +349,7 @@ namespace iolib.DeviceImplementations
         {
             // The result code is checked as in SetPlazmaTask.
             Packet resultCodePacket = ProcessCommand(0x19, new byte[] { 0xA5 });
-            if (resultCodePacket.ResultCode != 0)
+            if (resultCodePacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
 
@@ -357,7 +357,7 @@ namespace iolib.DeviceImplementations
         {
             // Payload: 0xA5, then 1 to start or 0 to stop.
             Packet resultCodePacket = ProcessCommand(0x1A, new byte[] { 0xA5, (byte)(start ? 0x01 : 0x00) });
-            if (resultCodePacket.ResultCode != 0)
+            if (resultCodePacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
         public bool Calibrate()

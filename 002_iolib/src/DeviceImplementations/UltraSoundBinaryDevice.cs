@@ -42,7 +42,7 @@ namespace iolib.DeviceImplementations
         public string GetVersion()
         {
             Packet returnPacket = ProcessCommand(2, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -51,7 +51,7 @@ namespace iolib.DeviceImplementations
         public string GetSerial()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
         }
@@ -59,7 +59,7 @@ namespace iolib.DeviceImplementations
         public byte[] GetSerialBytes()
         {
             Packet returnPacket = ProcessCommand(3, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
         }
@@ -67,7 +67,7 @@ namespace iolib.DeviceImplementations
         public Version GetProtocolVersion()
         {
             Packet returnPacket = ProcessCommand(0x00, null);
-            if (returnPacket.ResultCode != 0)
+            if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             // The protocol version is taken from the version field of the reply header to command
             // 0. The data block is not used.
@@ -77,7 +77,7 @@ namespace iolib.DeviceImplementations
         public bool MemoryClean()
         {
             Packet resultCodePacket = ProcessCommand(5, new byte[] { 0xA5 });
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace iolib.DeviceImplementations
             using (MemoryStream stream = new MemoryStream())
             {
                 byte[] tempArray = System.Text.Encoding.ASCII.GetBytes(serial);
-                Packet resultCodePacket = ProcessCommand(4, tempArray);
+                Packet serialPacket = ProcessCommand(4, tempArray);
                 foreach (string activationCode in activationCodes)
                 {
                     tempArray = System.Text.Encoding.ASCII.GetBytes(activationCode);
@@ -100,15 +100,15 @@ namespace iolib.DeviceImplementations
                 tempArray = System.Text.Encoding.ASCII.GetBytes(unblockCode);
                 stream.Write(tempArray, 0, tempArray.Length);
 
-                Packet resultCodePacket_2 = ProcessCommand(4, stream.ToArray());
-                return resultCodePacket.ResultCode == 0 && resultCodePacket_2.ResultCode == 0;
+                Packet codesPacket = ProcessCommand(4, stream.ToArray());
+                return serialPacket.ResultCode == 0 && codesPacket.ResultCode == 0;
             }
         }
 
         public bool Restart()
         {
             Packet resultCodePacket = ProcessCommand(6, null);
-            return resultCodePacket.ResultCode == 0;
+            return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
         /// <summary>
@@ -117,16 +117,16 @@ namespace iolib.DeviceImplementations
         /// </summary>
         public void ToggleUltraSoundWork(bool start, int freq, short cycle)
         {
-            byte tempByte = (byte)(start ? 0x01 : 0x00);
-            byte[] tempArray1 = BitConverter.GetBytes((UInt32)freq);
-            byte[] tempArray2 = BitConverter.GetBytes((UInt16)cycle);
+            byte startByte = (byte)(start ? 0x01 : 0x00);
+            byte[] freqBytes = BitConverter.GetBytes((UInt32)freq);
+            byte[] cycleBytes = BitConverter.GetBytes((UInt16)cycle);
             using (MemoryStream stream = new MemoryStream())
             {
-                stream.WriteByte(tempByte);
-                stream.Write(tempArray1, 0, tempArray1.Length);
-                stream.Write(tempArray2, 0, tempArray2.Length);
+                stream.WriteByte(startByte);
+                stream.Write(freqBytes, 0, freqBytes.Length);
+                stream.Write(cycleBytes, 0, cycleBytes.Length);
                 Packet packet = ProcessCommand(8, stream.ToArray());
-                if (packet.ResultCode != 0)
+                if (packet.ResultCode != Packet.ERR_OK)
                 {
                     // Shows a WPF message box with the code before throwing, so the call blocks
                     // until the user closes it and needs a UI-capable thread.

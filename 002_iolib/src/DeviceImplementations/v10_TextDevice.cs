@@ -320,9 +320,9 @@ namespace iolib.DeviceImplementations
         {
             //Предопределяем весь массив нулями
             DeviceStatus status = new DeviceStatus(new byte[2]);
-            status.IsFreqRuning = IsFreqRunningFlag;
+            status.IsFreqRunning = IsFreqRunningFlag;
             status.IsFreqConnected = true;
-            status.IsFreqShortСircuit = false;
+            status.IsFreqShortCircuit = false;
 
             var protoVer = GetProtocolVersion();
             // On protocol 1.1 a running frequency run blocks every command except stop, so this
@@ -356,7 +356,7 @@ namespace iolib.DeviceImplementations
                 if (match.Success)
                 {
                     status.IsFreqConnected = match.Groups[1].Value == "1" ? true : false;
-                    status.IsFreqShortСircuit = match.Groups[2].Value == "1" ? true : false;
+                    status.IsFreqShortCircuit = match.Groups[2].Value == "1" ? true : false;
                 }
             }
             
@@ -701,7 +701,7 @@ namespace iolib.DeviceImplementations
         /// </summary>
         private void ReadLine(out byte[] buffer, TimeSpan maxTimeout)
         {
-            DateTime timeout = DateTime.Now;
+            DateTime readStart = DateTime.Now;
 
             buffer = new byte[0];
             bool isStartRead = false;
@@ -713,7 +713,7 @@ namespace iolib.DeviceImplementations
                     // When the time runs out, the method returns with whatever was read so far,
                     // possibly nothing, and does not throw. Callers then see a reply that does not
                     // match.
-                    if ((DateTime.Now - timeout).TotalMilliseconds > maxTimeout.TotalMilliseconds)
+                    if ((DateTime.Now - readStart).TotalMilliseconds > maxTimeout.TotalMilliseconds)
                     {
                         return;
                     }
@@ -803,7 +803,7 @@ namespace iolib.DeviceImplementations
                 return;
             }
 
-            var match = ProcessCommand(CMD_INITURMIUM, RESP_INITURMIUM);
+            ProcessCommand(CMD_INITURMIUM, RESP_INITURMIUM);
         }
 
         public void FinishMivolor()
