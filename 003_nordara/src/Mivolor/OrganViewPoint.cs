@@ -108,22 +108,22 @@ namespace nordara.Mivolor
 		/// <summary>
 		/// The result is truncated toward zero. For example, width 200 with XPos 0.337 gives 67.
 		/// </summary>
-		public int GetPointLeft(int ovnerWidth)
+		public int GetPointLeft(int ownerWidth)
 		{
-			if (ovnerWidth <= 0)
+			if (ownerWidth <= 0)
 			{
 				throw new Exception("Unknown error.");
 			}
-			return (int)((double)ovnerWidth * __xPos);
+			return (int)(ownerWidth * __xPos);
 		}
 
-		public int GetPointTop(int ovnerHeight)
+		public int GetPointTop(int ownerHeight)
 		{
-			if (ovnerHeight <= 0)
+			if (ownerHeight <= 0)
 			{
 				throw new Exception("Unknown error.");
 			}
-			return (int)((double)ovnerHeight * __yPos);
+			return (int)(ownerHeight * __yPos);
 		}
 
 		/// <summary>
