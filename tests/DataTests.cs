@@ -106,9 +106,9 @@ namespace nordara.Tests
                 Assert.True(User.Authenticate(name, "admin-secret").IsMasterUser);
 
                 string email = null;
-                Assert.False(u.GetRegisteryInfo(ref email));
+                Assert.False(u.GetRegistryInfo(ref email));
                 Exec("INSERT INTO \"UserInfo\" (\"userID\", \"email\", \"city\") VALUES (@p, 'a@b.example', @tag)", u.ID);
-                Assert.True(u.GetRegisteryInfo(ref email));
+                Assert.True(u.GetRegistryInfo(ref email));
                 Assert.Equal("a@b.example", email);
 
                 User.Delete(u.ID);

@@ -234,7 +234,7 @@ namespace nordara
                 string appVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString(2);
                 string dbVersion = Db.GetVersion().ToString(2);
                 string email = String.Empty;
-                User.Current.GetRegisteryInfo(ref email);
+                User.Current.GetRegistryInfo(ref email);
 
                 string request = String.Format("http://appserver.example/appentry/davo.aspx?action=submitstartup" +
                     "&product=davo&SN={0}&machineName={1}&userName={2}&osVersion={3}&netVersion={4}&appVersion={5}" +
@@ -332,7 +332,7 @@ namespace nordara
         private static void RegistrationCheck(string serialNumber)
         {
             string email = string.Empty;
-            bool isRegistered = User.Current.GetRegisteryInfo(ref email);
+            bool isRegistered = User.Current.GetRegistryInfo(ref email);
             if (isRegistered)
                 return;
             new nordara.Mivolor.UserRegistryForm().ShowDialog();

@@ -161,7 +161,7 @@ namespace nordara.Mivolor
 		/// <summary>
 		/// True when the user has a "UserInfo" row; email then receives its e-mail.
 		/// </summary>
-		public bool GetRegisteryInfo(ref string email)
+		public bool GetRegistryInfo(ref string email)
 		{
 			using (FbConnection connection = Db.UserDataConnection)
 			{

@@ -666,8 +666,8 @@ namespace nordara.Mivolor
 				if(s == "3")
 					MessageBox.Show(Language.GetInterfaceString("Registry_UserNameAlreadyExists"));
 				// Update user info
-				string registryUserInfo = String.Empty;
-				bool updateUserInfo = User.Current.GetRegisteryInfo(ref registryUserInfo);
+				string registeredEmail = String.Empty;
+				bool updateUserInfo = User.Current.GetRegistryInfo(ref registeredEmail);
 				using(FbConnection connection = Db.UserDataConnection)
 				{
 					FbCommand command = connection.CreateCommand();
