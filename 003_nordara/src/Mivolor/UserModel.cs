@@ -659,11 +659,11 @@ namespace nordara.Mivolor
 			System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create("http://registration.example/appentry/entry.aspx?action=userRegistry" + builder.ToString());
 			System.Net.HttpWebResponse resp = (System.Net.HttpWebResponse)request.GetResponse();
 			System.IO.StreamReader reader = new System.IO.StreamReader(resp.GetResponseStream());
-			string s = reader.ReadLine().Trim();
+			string status = reader.ReadLine().Trim();
 			resp.Close();
-			if(s == "OK" || s == "3")
+			if(status == "OK" || status == "3")
 			{
-				if(s == "3")
+				if(status == "3")
 					MessageBox.Show(Language.GetInterfaceString("Registry_UserNameAlreadyExists"));
 				// Update user info
 				string registeredEmail = String.Empty;
@@ -685,7 +685,7 @@ namespace nordara.Mivolor
 				this.Close();
 			}
 			else
-				MessageBox.Show(Language.GetInterfaceString("RegistryRequestFailed") + "\r\nServer responce:\r\n" + s);
+				MessageBox.Show(Language.GetInterfaceString("RegistryRequestFailed") + "\r\nServer responce:\r\n" + status);
 		}
 
 		private static string EscapeQueryValue(string value)
