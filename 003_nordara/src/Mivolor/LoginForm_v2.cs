@@ -163,13 +163,13 @@ namespace nordara.Mivolor
 				FbCommand cmd = conn.CreateCommand();
 				cmd.CommandText = @"SELECT count(*) FROM ""UserInfo"" WHERE ""userID""=@adminId";
 				cmd.Parameters.AddWithValue("@adminId", User.ADMINID);
-				int info = Convert.ToInt32(cmd.ExecuteScalar());
+				int adminInfoCount = Convert.ToInt32(cmd.ExecuteScalar());
 
 				cmd.CommandText = @"SELECT ""pass"" FROM ""User"" WHERE ""id""=@adminId";
 				String masterPass = (String)cmd.ExecuteScalar();
 				masterPass = masterPass.Trim();
 
-				if (info == 0 && masterPass.Length > 0)
+				if (adminInfoCount == 0 && masterPass.Length > 0)
 				{
                     if (MessageBox.Show(Language.GetInterfaceString("PasswordForgetQuestionNoEMail"), Language.GetInterfaceString("PasswordForgetLink"),
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -225,9 +225,9 @@ namespace nordara.Mivolor
 					mailMessage.Body = bodyBuilder.ToString();
 					mailMessage.Subject = "Password recovery";
 
-					var user = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
+					var credentials = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
 					smtp.UseDefaultCredentials = false;
-					smtp.Credentials = user;
+					smtp.Credentials = credentials;
 					smtp.Send(mailMessage);
 				}
 
