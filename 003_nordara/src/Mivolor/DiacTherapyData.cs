@@ -79,13 +79,12 @@ namespace nordara.Mivolor
                 {
                     while (reader.Read())
                     {
-                        long num = reader.GetBytes(3, 0L, null, 0, 0);
-                        byte[] array = new byte[num];
-                        reader.GetBytes(3, 0L, array, 0, array.Length);
+                        byte[] buffer = new byte[reader.GetBytes(3, 0L, null, 0, 0)];
+                        reader.GetBytes(3, 0L, buffer, 0, buffer.Length);
                         _id = reader.GetGuid(0);
                         _appointmentId = reader.GetGuid(1);
                         _organId = reader.GetGuid(2);
-                        _pointList = OrganMeasurePoint.FromBytes(array);
+                        _pointList = OrganMeasurePoint.FromBytes(buffer);
                         _dt = reader.GetDateTime(4);
                         IsDeleted = reader.GetByte(5) != 0;
                     }
@@ -133,12 +132,11 @@ namespace nordara.Mivolor
                 {
                     while (reader.Read())
                     {
-                        long num = reader.GetBytes(3, 0L, null, 0, 0);
-                        byte[] array = new byte[num];
-                        reader.GetBytes(3, 0L, array, 0, array.Length);
+                        byte[] buffer = new byte[reader.GetBytes(3, 0L, null, 0, 0)];
+                        reader.GetBytes(3, 0L, buffer, 0, buffer.Length);
 
                         ret.Add(new DiacTherapyData(reader.GetGuid(0), reader.GetGuid(1), reader.GetGuid(2),
-                            OrganMeasurePoint.FromBytes(array), reader.GetDateTime(4), reader.GetByte(5)));
+                            OrganMeasurePoint.FromBytes(buffer), reader.GetDateTime(4), reader.GetByte(5)));
                     }
                 }
                 return ret;
