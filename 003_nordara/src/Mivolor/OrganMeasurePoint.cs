@@ -114,7 +114,7 @@ namespace nordara.Mivolor
 				hasMaxValue = plist[0].__value == 6;
 				for (int i = 1; i < plist.Count; i++)
 				{
-					average = (average + (double)plist[i].__value) / 2.0;
+					average = (average + plist[i].__value) / 2.0;
 					hasMaxValue = ((plist[i].__value == 6) | hasMaxValue);
 				}
 			}
