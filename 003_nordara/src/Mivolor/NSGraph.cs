@@ -10,7 +10,7 @@ namespace nordara.Mivolor
 		/// </summary>
 		private const byte __PointListCount = 18;
 
-		protected double[] __graphPoints = new double[18];
+		protected double[] __graphPoints = new double[__PointListCount];
 
 		/// <summary>
 		/// This returns a copy, so callers cannot change the loaded graph through it.
@@ -19,12 +19,12 @@ namespace nordara.Mivolor
 		{
 			get
 			{
-				double[] array = new double[18];
-				for (int i = 0; i < 18; i++)
+				double[] points = new double[__PointListCount];
+				for (int i = 0; i < __PointListCount; i++)
 				{
-					array[i] = __graphPoints[i];
+					points[i] = __graphPoints[i];
 				}
-				return array;
+				return points;
 			}
 		}
 
@@ -65,7 +65,7 @@ namespace nordara.Mivolor
 					{
 						throw new Exception("No data available.");
 					}
-					for (int i = 0; i < 18; i++)
+					for (int i = 0; i < __PointListCount; i++)
 					{
 						__graphPoints[i] = BitConverter.ToDouble(buffer, i * 8);
 					}
