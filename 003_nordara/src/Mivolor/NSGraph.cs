@@ -51,19 +51,19 @@ namespace nordara.Mivolor
 				{
 					if (!fbDataReader.Read())
 					{
-						throw new Exception("No data available.");
+						throw new Exception(ErrorList.NoData);
 					}
 					// When the buffer is null, GetBytes returns the full field length without
 					// copying anything.
 					int length = (int)fbDataReader.GetBytes(0, 0L, null, 0, 0);
 					if (length != 144)
 					{
-						throw new Exception("No data available.");
+						throw new Exception(ErrorList.NoData);
 					}
 					byte[] buffer = new byte[length];
 					if (fbDataReader.GetBytes(0, 0L, buffer, 0, length) != length)
 					{
-						throw new Exception("No data available.");
+						throw new Exception(ErrorList.NoData);
 					}
 					for (int i = 0; i < __PointListCount; i++)
 					{

@@ -148,7 +148,7 @@ namespace nordara.Mivolor
 		{
 			if (buffer.Length != 144)
 			{
-				throw new Exception("Unknown error.");
+				throw new Exception(ErrorList.UnknownError);
 			}
 			double[,] points = new double[2, 9];
 			for (int i = 0; i < 9; i++)

@@ -112,7 +112,7 @@ namespace nordara.Mivolor
 		{
 			if (ownerWidth <= 0)
 			{
-				throw new Exception("Unknown error.");
+				throw new Exception(ErrorList.UnknownError);
 			}
 			return (int)(ownerWidth * __xPos);
 		}
@@ -121,7 +121,7 @@ namespace nordara.Mivolor
 		{
 			if (ownerHeight <= 0)
 			{
-				throw new Exception("Unknown error.");
+				throw new Exception(ErrorList.UnknownError);
 			}
 			return (int)(ownerHeight * __yPos);
 		}
