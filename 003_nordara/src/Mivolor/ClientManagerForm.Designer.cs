@@ -38,9 +38,9 @@ namespace nordara.Mivolor
 			this.bOK = new System.Windows.Forms.Button();
 			this.bRemove = new System.Windows.Forms.Button();
 			this.bRestore = new System.Windows.Forms.Button();
-			ColumnHeader h0 = new System.Windows.Forms.ColumnHeader();
+			ColumnHeader columnHeader = new System.Windows.Forms.ColumnHeader();
 
-			h0.Width = 2000;
+			columnHeader.Width = 2000;
 
 			this.listGroupBox.SuspendLayout();
 			this.SuspendLayout();
@@ -61,7 +61,7 @@ namespace nordara.Mivolor
 			// 
 			this.ClientListView.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left)
 									| AnchorStyles.Right)));
-			this.ClientListView.Columns.AddRange(new ColumnHeader[] { h0 });
+			this.ClientListView.Columns.AddRange(new ColumnHeader[] { columnHeader });
 			this.ClientListView.FullRowSelect = true;
 			this.ClientListView.GridLines = true;
 			this.ClientListView.HeaderStyle = ColumnHeaderStyle.None;
