@@ -342,7 +342,7 @@ namespace EvroRix.Updater.Classes
                     IEnumerable<byte> hash = HashHelper.ComputeHash(fileDownloadPath);
                     if (comparer.Compare(item.CompressedHash, hash) != 0)
                         throw new InvalidOperationException("Download checksum failed");
-                    ProgressChanged?.Invoke(this, new DoubleProgressEventArgs() { Progress = ((double)i + 1.0) / diffTable.Items.Keys.Count });
+                    ProgressChanged?.Invoke(this, new DoubleProgressEventArgs() { Progress = (i + 1.0) / diffTable.Items.Keys.Count });
                 }
             }
         }
@@ -526,7 +526,7 @@ namespace EvroRix.Updater.Classes
                     File.Delete(backupPath);
                 }
 
-                ProgressChanged?.Invoke(this, new DoubleProgressEventArgs() { Progress = ((double)i + 1.0) / diffTable.Items.Keys.Count });
+                ProgressChanged?.Invoke(this, new DoubleProgressEventArgs() { Progress = (i + 1.0) / diffTable.Items.Keys.Count });
             }
         }
     }
