@@ -18,11 +18,11 @@ namespace pelvebex.v4
 		void InitMivolor();
 		void FinishMivolor();
 		/// <summary>
-		/// When isEncripted is true, data is sent under the key set by SetAesKey.
+		/// When isEncrypted is true, data is sent under the key set by SetAesKey.
 		/// </summary>
-		void SendCommand(byte cmd, byte[] data, bool isEncripted = false);
+		void SendCommand(byte cmd, byte[] data, bool isEncrypted = false);
 		Packet ReadCommand();
-		Packet ProcessCommand(byte cmd, byte[] data, bool isEncripted = false);
+		Packet ProcessCommand(byte cmd, byte[] data, bool isEncrypted = false);
 		string GetSerial();
 		void GetStatus(ref bool Active, ref bool Blocked);
 		Version GetPrototypeVersion();
