@@ -157,13 +157,13 @@ namespace pelvebex.v4
         public Packet()
         {
             Version = 11;
-            ResultCode = 0x00;
+            ResultCode = ERR_OK;
             IsEncrypted = false;
         }
 
         public byte[] GetBytes()
         {
-            byte[] data = new byte[8 + (DataBlock?.Length ?? 0)];
+            byte[] data = new byte[HeadSize + (DataBlock?.Length ?? 0)];
             byte[] byteSize = BitConverter.GetBytes(this.Size);
             byte[] byteDataBlockCrc = BitConverter.GetBytes(this.DataBlockCrc);
             byteSize.CopyTo(data, 0);
@@ -172,7 +172,7 @@ namespace pelvebex.v4
             byteDataBlockCrc.CopyTo(data, 4);
             data[6] = this.ResultCode;
             data[7] = (byte)(this.IsEncrypted ? 1 : 0);
-            DataBlock?.CopyTo(data, 8);
+            DataBlock?.CopyTo(data, HeadSize);
 
             return data;
         }
@@ -202,8 +202,8 @@ namespace pelvebex.v4
             packet.DataBlock = new byte[packet.Size];
             for (int i = 0; i < packet.Size; i++)
             {
-                packet.DataBlock[i] = buffer[offset + 8 + i];
-                packet.DataBlockCrc += buffer[offset + 8 + i];
+                packet.DataBlock[i] = buffer[offset + HeadSize + i];
+                packet.DataBlockCrc += buffer[offset + HeadSize + i];
             }
 
             return packet;
