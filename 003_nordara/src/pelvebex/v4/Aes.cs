@@ -21,8 +21,3 @@ namespace pelvebex.v4
         }
     }
 }
-
-// CyvotroAes.cs imports this namespace; nothing in it is used.
-namespace pelvebex.Properties
-{
-}
