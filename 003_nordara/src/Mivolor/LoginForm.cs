@@ -101,7 +101,7 @@ namespace nordara.Mivolor
 				var rnd = new byte[4];
 				using (var rng = new RNGCryptoServiceProvider())
 					rng.GetBytes(rnd);
-				String pass = (10000000 + BitConverter.ToUInt32(rnd, 0) % 90000000).ToString();
+				String newPassword = (10000000 + BitConverter.ToUInt32(rnd, 0) % 90000000).ToString();
 				cmd.CommandText = @"SELECT ""id"", ""active"" FROM ""User"" WHERE ""name"" = @login";
 				cmd.Parameters.AddWithValue("@login", Login);
 				using (FbDataReader reader = cmd.ExecuteReader())
@@ -131,7 +131,7 @@ namespace nordara.Mivolor
 
 				var bodyBuilder = new StringBuilder();
 				bodyBuilder.Append("Password recovery\r\n\r\n");
-				bodyBuilder.AppendFormat("Your password was automativaly changed.\r\nNew password - {0}", pass);
+				bodyBuilder.AppendFormat("Your password was automativaly changed.\r\nNew password - {0}", newPassword);
 
 				using (var mailMessage = new MailMessage("noreply@mailhost.example", eMail))
 				using (var smtp = new SmtpClient("mailhost.example"))
@@ -147,7 +147,7 @@ namespace nordara.Mivolor
 					smtp.Send(mailMessage);
 				}
 
-				User.Update(UserID, Login, pass, IsActive);
+				User.Update(UserID, Login, newPassword, IsActive);
 			}
 		}
 
