@@ -89,23 +89,23 @@ namespace nordara.Mivolor
 		/// <summary>
 		/// The inputs are copied, so later changes to the caller's arrays do not affect this graph.
 		/// </summary>
-		public OrganMeasureGraph(double[] NGraph, double[] SGraph)
+		public OrganMeasureGraph(double[] nGraph, double[] sGraph)
 		{
-			if (NGraph.Length != 9 || SGraph.Length != 9)
+			if (nGraph.Length != 9 || sGraph.Length != 9)
 			{
 				throw new Exception("Один или более графиков не верны");
 			}
 			double[] nPoints = new double[9];
 			double[] sPoints = new double[9];
-			NGraph.CopyTo(nPoints, 0);
-			SGraph.CopyTo(sPoints, 0);
+			nGraph.CopyTo(nPoints, 0);
+			sGraph.CopyTo(sPoints, 0);
 			__graphList.Add(nPoints);
 			__graphList.Add(sPoints);
 		}
 
-		public OrganMeasureGraph(double[] NSGraph)
+		public OrganMeasureGraph(double[] nsGraph)
 		{
-			if (NSGraph.Length != 18)
+			if (nsGraph.Length != 18)
 			{
 				throw new Exception("График не верный");
 			}
@@ -113,8 +113,8 @@ namespace nordara.Mivolor
 			double[] sPoints = new double[9];
 			for (int i = 0; i < 9; i++)
 			{
-				nPoints[i] = NSGraph[i];
-				sPoints[i] = NSGraph[i + 9];
+				nPoints[i] = nsGraph[i];
+				sPoints[i] = nsGraph[i + 9];
 			}
 			__graphList.Add(nPoints);
 			__graphList.Add(sPoints);
@@ -124,9 +124,9 @@ namespace nordara.Mivolor
 		/// Length counts all elements, so a [2,9] array passes the check. A [3,6] array would also
 		/// pass but then fail on indexing.
 		/// </summary>
-		public OrganMeasureGraph(double[,] NSGraph)
+		public OrganMeasureGraph(double[,] nsGraph)
 		{
-			if (NSGraph.Length != 18)
+			if (nsGraph.Length != 18)
 			{
 				throw new Exception("График не верный");
 			}
@@ -134,8 +134,8 @@ namespace nordara.Mivolor
 			double[] sPoints = new double[9];
 			for (int i = 0; i < 9; i++)
 			{
-				nPoints[i] = NSGraph[0, i];
-				sPoints[i] = NSGraph[1, i];
+				nPoints[i] = nsGraph[0, i];
+				sPoints[i] = nsGraph[1, i];
 			}
 			__graphList.Add(nPoints);
 			__graphList.Add(sPoints);
