@@ -163,13 +163,13 @@ namespace nordara.Mivolor
 				FbCommand cmd = conn.CreateCommand();
 				cmd.CommandText = @"SELECT count(*) FROM ""UserInfo"" WHERE ""userID""=@adminId";
 				cmd.Parameters.AddWithValue("@adminId", User.ADMINID);
-				int info = Convert.ToInt32(cmd.ExecuteScalar());
+				int adminInfoCount = Convert.ToInt32(cmd.ExecuteScalar());
 
 				cmd.CommandText = @"SELECT ""pass"" FROM ""User"" WHERE ""id""=@adminId";
 				String masterPass = (String)cmd.ExecuteScalar();
 				masterPass = masterPass.Trim();
 
-				if (info == 0 && masterPass.Length > 0)
+				if (adminInfoCount == 0 && masterPass.Length > 0)
 				{
                     if (MessageBox.Show(Language.GetInterfaceString("PasswordForgetQuestionNoEMail"), Language.GetInterfaceString("PasswordForgetLink"),
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
@@ -185,7 +185,7 @@ namespace nordara.Mivolor
 				var rnd = new byte[4];
 				using (var rng = new RNGCryptoServiceProvider())
 					rng.GetBytes(rnd);
-				String pass = (10000000 + BitConverter.ToUInt32(rnd, 0) % 90000000).ToString();
+				String newPassword = (10000000 + BitConverter.ToUInt32(rnd, 0) % 90000000).ToString();
 				cmd.CommandText = @"SELECT ""id"", ""active"" FROM ""User"" WHERE ""name"" = @login";
 				cmd.Parameters.AddWithValue("@login", Login);
 				using (FbDataReader reader = cmd.ExecuteReader())
@@ -215,7 +215,7 @@ namespace nordara.Mivolor
 
 				var bodyBuilder = new StringBuilder();
 				bodyBuilder.Append("Password recovery\r\n\r\n");
-				bodyBuilder.AppendFormat("Your password was automativaly changed.\r\nNew password - {0}", pass);
+				bodyBuilder.AppendFormat("Your password was automativaly changed.\r\nNew password - {0}", newPassword);
 
 				using (var mailMessage = new MailMessage("noreply@mailhost.example", eMail))
 				using (var smtp = new SmtpClient("mailhost.example"))
@@ -225,13 +225,13 @@ namespace nordara.Mivolor
 					mailMessage.Body = bodyBuilder.ToString();
 					mailMessage.Subject = "Password recovery";
 
-					var user = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
+					var credentials = new NetworkCredential("noreply@mailhost.example", "<SMTP_PASSWORD>");
 					smtp.UseDefaultCredentials = false;
-					smtp.Credentials = user;
+					smtp.Credentials = credentials;
 					smtp.Send(mailMessage);
 				}
 
-				User.Update(UserID, Login, pass, IsActive);
+				User.Update(UserID, Login, newPassword, IsActive);
 			}
 		}
 

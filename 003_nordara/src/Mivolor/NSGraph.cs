@@ -10,7 +10,7 @@ namespace nordara.Mivolor
 		/// </summary>
 		private const byte __PointListCount = 18;
 
-		protected double[] __graphPoints = new double[18];
+		protected double[] __graphPoints = new double[__PointListCount];
 
 		/// <summary>
 		/// This returns a copy, so callers cannot change the loaded graph through it.
@@ -19,12 +19,12 @@ namespace nordara.Mivolor
 		{
 			get
 			{
-				double[] array = new double[18];
-				for (int i = 0; i < 18; i++)
+				double[] points = new double[__PointListCount];
+				for (int i = 0; i < __PointListCount; i++)
 				{
-					array[i] = __graphPoints[i];
+					points[i] = __graphPoints[i];
 				}
-				return array;
+				return points;
 			}
 		}
 
@@ -51,21 +51,21 @@ namespace nordara.Mivolor
 				{
 					if (!fbDataReader.Read())
 					{
-						throw new Exception("No data available.");
+						throw new Exception(ErrorList.NoData);
 					}
 					// When the buffer is null, GetBytes returns the full field length without
 					// copying anything.
 					int length = (int)fbDataReader.GetBytes(0, 0L, null, 0, 0);
 					if (length != 144)
 					{
-						throw new Exception("No data available.");
+						throw new Exception(ErrorList.NoData);
 					}
 					byte[] buffer = new byte[length];
 					if (fbDataReader.GetBytes(0, 0L, buffer, 0, length) != length)
 					{
-						throw new Exception("No data available.");
+						throw new Exception(ErrorList.NoData);
 					}
-					for (int i = 0; i < 18; i++)
+					for (int i = 0; i < __PointListCount; i++)
 					{
 						__graphPoints[i] = BitConverter.ToDouble(buffer, i * 8);
 					}
