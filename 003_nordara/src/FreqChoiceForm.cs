@@ -259,7 +259,7 @@ namespace nordara {
 
         private void FreqListView_SelectedIndexChanged(object sender, EventArgs e) {
             this.SelectedFreq = this.FreqListView.SelectedItems.Count == 1 ?
-            this.SelectedFreq = (Freq)this.FreqListView.SelectedItems[0].Tag : null;
+            (Freq)this.FreqListView.SelectedItems[0].Tag : null;
 
             this.FillFreqData();
         }
