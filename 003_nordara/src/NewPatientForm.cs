@@ -76,21 +76,21 @@ namespace nordara
         /// </summary>
         private void cDataChanged(object sender, EventArgs e)
         {
-            bool allDataIsWrite = true;
+            bool allDataIsValid = true;
 
-            allDataIsWrite &= cFIO.Text.Length > 0;
-            allDataIsWrite &= (cSex.SelectedItem != null) && ((cSex.SelectedIndex == 0) || (cSex.SelectedIndex == 1));
+            allDataIsValid &= cFIO.Text.Length > 0;
+            allDataIsValid &= (cSex.SelectedItem != null) && ((cSex.SelectedIndex == 0) || (cSex.SelectedIndex == 1));
             // The birth date must lie strictly before the current moment; today's date is accepted
             // only while its time part is earlier.
-            allDataIsWrite &= cBornDate.Value < DateTime.Now;
-            allDataIsWrite &= PatientWeight_ComboBox.SelectedItem != null;
+            allDataIsValid &= cBornDate.Value < DateTime.Now;
+            allDataIsValid &= PatientWeight_ComboBox.SelectedItem != null;
             byte temp = 0;
             // Height must parse as a byte, so only whole numbers 0 to 255 pass; empty, negative,
             // fractional or larger input keeps OK disabled.
-            allDataIsWrite &= byte.TryParse(PatientGrowth_TextBox.Text, out temp);
-            allDataIsWrite &= PatientBlood_ComboBox.SelectedItem != null;
+            allDataIsValid &= byte.TryParse(PatientGrowth_TextBox.Text, out temp);
+            allDataIsValid &= PatientBlood_ComboBox.SelectedItem != null;
 
-            bOK.Enabled = allDataIsWrite;
+            bOK.Enabled = allDataIsValid;
         }
 
         /// <summary>
