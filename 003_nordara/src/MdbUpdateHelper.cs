@@ -22,9 +22,9 @@ namespace nordara
         {
             // The drive is taken from the system directory's root, so on a machine whose Windows
             // lives on D: both Program Files folders are looked for on D: as well.
-            string windDrive = Path.GetPathRoot(Environment.SystemDirectory);
-            string programFiles = Path.Combine(windDrive, "Program Files");
-            string programFilesX86 = Path.Combine(windDrive, "Program Files (x86)");
+            string systemDrive = Path.GetPathRoot(Environment.SystemDirectory);
+            string programFiles = Path.Combine(systemDrive, "Program Files");
+            string programFilesX86 = Path.Combine(systemDrive, "Program Files (x86)");
 
             string programFilesOldVersionPath = Path.Combine(programFiles, @"Cyvotro corporate/Cyvotro-FREQ-Fenvorix/fenvorix.exe");
             string programFilesX86OldVersionPath = Path.Combine(programFilesX86, @"Cyvotro corporate/Cyvotro-FREQ-Fenvorix/fenvorix.exe");
