@@ -71,12 +71,10 @@ namespace nordara
         {
             Dictionary<Guid, string> importList = new Dictionary<Guid, string>();
 
-            string fileName = fname;
-
             XmlReaderSettings itmSettings = new XmlReaderSettings();
             itmSettings.IgnoreWhitespace = true;
 
-            using (XmlReader reader = XmlReader.Create(fileName, itmSettings))
+            using (XmlReader reader = XmlReader.Create(fname, itmSettings))
             {
                 reader.MoveToContent();
 
