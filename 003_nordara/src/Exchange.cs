@@ -598,7 +598,7 @@ namespace nordara
         private static void LoadLocalizationFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             byte[] aRedSectors = null;
             double aPX = 0;
@@ -609,7 +609,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -628,7 +628,7 @@ namespace nordara
         private static void LoadMetaTherapyFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             byte[] aPointList = null;
 
@@ -637,7 +637,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -652,7 +652,7 @@ namespace nordara
         private static void LoadDiacTherapyFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             byte[] aPointList = null;
 
@@ -661,7 +661,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -676,7 +676,7 @@ namespace nordara
         private static void LoadVegetoDataFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             string aProcID = string.Empty;
             byte[] aGraph = null;
@@ -687,7 +687,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -701,14 +701,14 @@ namespace nordara
             }
 
             // VegetoData is the only record created with the regenerated id from the ID element.
-            // If the node has no ID child, aId stays empty and new Guid throws here.
-            VegetoData.Create(new Guid(aId), aID, new Guid(aOrgID), new Guid(aProcID), aDate, aGraph, aPointList);
+            // If the node has no ID child, recordId stays empty and new Guid throws here.
+            VegetoData.Create(new Guid(recordId), aID, new Guid(aOrgID), new Guid(aProcID), aDate, aGraph, aPointList);
         }
 
         private static void LoadVegetoDataOpenFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             string aProcName = string.Empty;
             byte[] aGraph = null;
@@ -719,7 +719,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
