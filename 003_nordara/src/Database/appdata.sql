@@ -14,7 +14,7 @@ CREATE TABLE "Medicine" (
   CONSTRAINT PK_MEDICINE PRIMARY KEY ("id"));
 CREATE INDEX IX_MEDICINE_GROUP ON "Medicine" ("groupID");
 CREATE TABLE "organ2processlink" ("source" D_GUID NOT NULL, "target" D_GUID NOT NULL);
--- Spelling follows Organ.cs:244, 290, 312 (conflict #1).
+-- Spelling follows Organ.cs:244, 290, 312.
 CREATE TABLE "Organ" (
   "id" D_GUID NOT NULL, "organGroupID" D_GUID NOT NULL, "imagePath" VARCHAR(255) DEFAULT '' NOT NULL,
   "sex" SMALLINT DEFAULT 0 NOT NULL, "pack" DOUBLE PRECISION DEFAULT 0 NOT NULL,
