@@ -575,7 +575,7 @@ namespace nordara
         {
             DateTime odDate = new DateTime();
             string odOrgID = string.Empty;
-            byte[] odRedSectors = null;
+            byte[] odGraph = null;
             byte[] odMeasure = null;
 
             for (int i = 0; i < odNode.ChildNodes.Count; i++)
@@ -585,14 +585,14 @@ namespace nordara
                 if (odNode.ChildNodes[i].Name == "ORGANID")
                     odOrgID = Decode(odNode.ChildNodes[i].InnerText);
                 if (odNode.ChildNodes[i].Name == "MEASUREGRAPH")
-                    odRedSectors = Convert.FromBase64String(odNode.ChildNodes[i].InnerText);
+                    odGraph = Convert.FromBase64String(odNode.ChildNodes[i].InnerText);
                 if (odNode.ChildNodes[i].Name == "POINTLIST")
                     odMeasure = LoadPointListFromXML(odNode.ChildNodes[i]);
             }
 
             // A node without ORGANID leaves the string empty and new Guid throws; MEASUREGRAPH or
             // POINTLIST being absent passes null arrays on.
-            Appointment.SetAppointmentDiagnosticData(aID, new Guid(odOrgID), odRedSectors, odMeasure, odDate);
+            Appointment.SetAppointmentDiagnosticData(aID, new Guid(odOrgID), odGraph, odMeasure, odDate);
         }
 
         private static void LoadLocalizationFromXML(Guid aID, XmlNode aNode)
@@ -600,7 +600,7 @@ namespace nordara
             DateTime aDate = new DateTime();
             string recordId = string.Empty;
             string aOrgID = string.Empty;
-            byte[] aRedSectors = null;
+            byte[] aGraph = null;
             double aPX = 0;
             double aPY = 0;
 
@@ -615,14 +615,14 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "ORGANID")
                     aOrgID = Decode(aNode.ChildNodes[i].InnerText);
                 if (aNode.ChildNodes[i].Name == "MEASUREGRAPH")
-                    aRedSectors = Convert.FromBase64String(aNode.ChildNodes[i].InnerText);
+                    aGraph = Convert.FromBase64String(aNode.ChildNodes[i].InnerText);
                 if (aNode.ChildNodes[i].Name == "POINTX")
                     aPX = GetDouble(Decode(aNode.ChildNodes[i].InnerText));
                 if (aNode.ChildNodes[i].Name == "POINTY")
                     aPY = GetDouble(Decode(aNode.ChildNodes[i].InnerText));
             }
 
-            LocalizationData.Create(aID, new Guid(aOrgID), aRedSectors, aPX, aPY, aDate);
+            LocalizationData.Create(aID, new Guid(aOrgID), aGraph, aPX, aPY, aDate);
         }
 
         private static void LoadMetaTherapyFromXML(Guid aID, XmlNode aNode)
