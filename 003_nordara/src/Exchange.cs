@@ -738,8 +738,7 @@ namespace nordara
         private static byte[] LoadPointListFromXML(XmlNode plistNode)
         {
             int offset = 0;
-            Guid g = Guid.Empty;
-            int uidSize = g.ToByteArray().Length;
+            int uidSize = Guid.Empty.ToByteArray().Length;
             // Each point is packed as a fixed record: Guid bytes (16), left as a double (8), top
             // as a double (8) and value as an Int32 (4), so 36 bytes per point. Three POINT
             // children give 108 bytes. The byte order of the parts comes from BitConverter, so it
