@@ -71,12 +71,10 @@ namespace nordara
         {
             Dictionary<Guid, string> importList = new Dictionary<Guid, string>();
 
-            string fileName = fname;
-
             XmlReaderSettings itmSettings = new XmlReaderSettings();
             itmSettings.IgnoreWhitespace = true;
 
-            using (XmlReader reader = XmlReader.Create(fileName, itmSettings))
+            using (XmlReader reader = XmlReader.Create(fname, itmSettings))
             {
                 reader.MoveToContent();
 
@@ -577,7 +575,7 @@ namespace nordara
         {
             DateTime odDate = new DateTime();
             string odOrgID = string.Empty;
-            byte[] odRedSectors = null;
+            byte[] odGraph = null;
             byte[] odMeasure = null;
 
             for (int i = 0; i < odNode.ChildNodes.Count; i++)
@@ -587,22 +585,22 @@ namespace nordara
                 if (odNode.ChildNodes[i].Name == "ORGANID")
                     odOrgID = Decode(odNode.ChildNodes[i].InnerText);
                 if (odNode.ChildNodes[i].Name == "MEASUREGRAPH")
-                    odRedSectors = Convert.FromBase64String(odNode.ChildNodes[i].InnerText);
+                    odGraph = Convert.FromBase64String(odNode.ChildNodes[i].InnerText);
                 if (odNode.ChildNodes[i].Name == "POINTLIST")
                     odMeasure = LoadPointListFromXML(odNode.ChildNodes[i]);
             }
 
             // A node without ORGANID leaves the string empty and new Guid throws; MEASUREGRAPH or
             // POINTLIST being absent passes null arrays on.
-            Appointment.SetAppointmentDiagnosticData(aID, new Guid(odOrgID), odRedSectors, odMeasure, odDate);
+            Appointment.SetAppointmentDiagnosticData(aID, new Guid(odOrgID), odGraph, odMeasure, odDate);
         }
 
         private static void LoadLocalizationFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
-            byte[] aRedSectors = null;
+            byte[] aGraph = null;
             double aPX = 0;
             double aPY = 0;
 
@@ -611,26 +609,26 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
                     aOrgID = Decode(aNode.ChildNodes[i].InnerText);
                 if (aNode.ChildNodes[i].Name == "MEASUREGRAPH")
-                    aRedSectors = Convert.FromBase64String(aNode.ChildNodes[i].InnerText);
+                    aGraph = Convert.FromBase64String(aNode.ChildNodes[i].InnerText);
                 if (aNode.ChildNodes[i].Name == "POINTX")
                     aPX = GetDouble(Decode(aNode.ChildNodes[i].InnerText));
                 if (aNode.ChildNodes[i].Name == "POINTY")
                     aPY = GetDouble(Decode(aNode.ChildNodes[i].InnerText));
             }
 
-            LocalizationData.Create(aID, new Guid(aOrgID), aRedSectors, aPX, aPY, aDate);
+            LocalizationData.Create(aID, new Guid(aOrgID), aGraph, aPX, aPY, aDate);
         }
 
         private static void LoadMetaTherapyFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             byte[] aPointList = null;
 
@@ -639,7 +637,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -654,7 +652,7 @@ namespace nordara
         private static void LoadDiacTherapyFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             byte[] aPointList = null;
 
@@ -663,7 +661,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -678,7 +676,7 @@ namespace nordara
         private static void LoadVegetoDataFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             string aProcID = string.Empty;
             byte[] aGraph = null;
@@ -689,7 +687,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -703,14 +701,14 @@ namespace nordara
             }
 
             // VegetoData is the only record created with the regenerated id from the ID element.
-            // If the node has no ID child, aId stays empty and new Guid throws here.
-            VegetoData.Create(new Guid(aId), aID, new Guid(aOrgID), new Guid(aProcID), aDate, aGraph, aPointList);
+            // If the node has no ID child, recordId stays empty and new Guid throws here.
+            VegetoData.Create(new Guid(recordId), aID, new Guid(aOrgID), new Guid(aProcID), aDate, aGraph, aPointList);
         }
 
         private static void LoadVegetoDataOpenFromXML(Guid aID, XmlNode aNode)
         {
             DateTime aDate = new DateTime();
-            string aId = string.Empty;
+            string recordId = string.Empty;
             string aOrgID = string.Empty;
             string aProcName = string.Empty;
             byte[] aGraph = null;
@@ -721,7 +719,7 @@ namespace nordara
                 if (aNode.ChildNodes[i].Name == "APPOINTMENTID")
                     continue;
                 if (aNode.ChildNodes[i].Name == "ID")
-                    aId = Guid.NewGuid().ToString();
+                    recordId = Guid.NewGuid().ToString();
                 if (aNode.ChildNodes[i].Name == "DATE")
                     aDate = DateTime.FromBinary(Convert.ToInt64(Decode(aNode.ChildNodes[i].InnerText)));
                 if (aNode.ChildNodes[i].Name == "ORGANID")
@@ -740,8 +738,7 @@ namespace nordara
         private static byte[] LoadPointListFromXML(XmlNode plistNode)
         {
             int offset = 0;
-            Guid g = Guid.Empty;
-            int uidSize = g.ToByteArray().Length;
+            int uidSize = Guid.Empty.ToByteArray().Length;
             // Each point is packed as a fixed record: Guid bytes (16), left as a double (8), top
             // as a double (8) and value as an Int32 (4), so 36 bytes per point. Three POINT
             // children give 108 bytes. The byte order of the parts comes from BitConverter, so it
