@@ -91,14 +91,14 @@ namespace iolib.DeviceImplementations
             if (string.IsNullOrEmpty(activationCode) || activationCode.Length != 6)
                 throw new InvalidOperationException();
             DateTime time = DateTime.Now;
-            byte[] codeBytes = Encoding.ASCII.GetBytes(activationCode);
-            byte[] yearBytes = BitConverter.GetBytes((UInt16)time.Year);
-            byte[] otherBytes = new byte[] { (byte)time.Day, (byte)time.Month,
-                                           yearBytes[0], yearBytes[1],
+            byte[] tempArray = Encoding.ASCII.GetBytes(activationCode);
+            byte[] tempArray_2 = BitConverter.GetBytes((UInt16)time.Year);
+            byte[] tempArray_3 = new byte[] { (byte)time.Day, (byte)time.Month,
+                                           tempArray_2[0], tempArray_2[1],
                                            (byte)time.Hour, (byte)time.Minute };
-            byte[] dataBlock = new byte[codeBytes.Length + otherBytes.Length];
-            codeBytes.CopyTo(dataBlock, 0);
-            otherBytes.CopyTo(dataBlock, codeBytes.Length);
+            byte[] dataBlock = new byte[tempArray.Length + tempArray_3.Length];
+            tempArray.CopyTo(dataBlock, 0);
+            tempArray_3.CopyTo(dataBlock, tempArray.Length);
 
             Packet resultCodePacket = ProcessCommand(0x11, dataBlock);
             return resultCodePacket.ResultCode == 0;
@@ -114,9 +114,9 @@ namespace iolib.DeviceImplementations
             if (!block)
                 if (string.IsNullOrEmpty(unblockCode) || unblockCode.Length != 10)
                     throw new InvalidOperationException();
-            byte[] codeBytes = Encoding.ASCII.GetBytes(unblockCode);
-            byte[] cmdData = new byte[codeBytes.Length + 1];
-            codeBytes.CopyTo(cmdData, 0);
+            byte[] temp = Encoding.ASCII.GetBytes(unblockCode);
+            byte[] cmdData = new byte[temp.Length + 1];
+            temp.CopyTo(cmdData, 0);
             cmdData[cmdData.Length - 1] = (byte)(block ? 1 : 0);
             Packet resultCodePacket = ProcessCommand(0x15, cmdData);
             return resultCodePacket.ResultCode == 0;
@@ -201,11 +201,11 @@ namespace iolib.DeviceImplementations
         {
             // The year is cast to Int16. Every DateTime year fits, so the 2 bytes match the UInt16
             // read in GetSystemTime.
-            byte[] yearBytes = BitConverter.GetBytes((Int16)time.Year);
-            byte[] dataBlock = new byte[] { (byte)time.Day, (byte)time.Month, yearBytes[0], yearBytes[1],
+            byte[] tempArray = BitConverter.GetBytes((Int16)time.Year);
+            byte[] dataBlock = new byte[] { (byte)time.Day, (byte)time.Month, tempArray[0], tempArray[1],
                                             (byte)time.Hour, (byte)time.Minute };
             Packet resultCodePacket = ProcessCommand(0x13, dataBlock);
-            return resultCodePacket.ResultCode == Packet.ERR_OK;
+            return resultCodePacket.ResultCode == 0;
         }
 
         public bool MemoryClean()
@@ -223,7 +223,7 @@ namespace iolib.DeviceImplementations
             using (MemoryStream stream = new MemoryStream())
             {
                 byte[] tempArray = System.Text.Encoding.ASCII.GetBytes(serial);
-                Packet serialPacket = ProcessCommand(4, tempArray);
+                Packet resultCodePacket = ProcessCommand(4, tempArray);
                 foreach (string activationCode in activationCodes)
                 {
                     tempArray = System.Text.Encoding.ASCII.GetBytes(activationCode);
@@ -232,8 +232,8 @@ namespace iolib.DeviceImplementations
                 tempArray = System.Text.Encoding.ASCII.GetBytes(unblockCode);
                 stream.Write(tempArray, 0, tempArray.Length);
 
-                Packet codesPacket = ProcessCommand(0x0A, stream.ToArray());
-                return serialPacket.ResultCode == 0 && codesPacket.ResultCode == 0;
+                Packet resultCodePacket_2 = ProcessCommand(0x0A, stream.ToArray());
+                return resultCodePacket.ResultCode == 0 && resultCodePacket_2.ResultCode == 0;
             }
         }
 

@@ -91,7 +91,7 @@ namespace iolib.DeviceImplementations
             using (MemoryStream stream = new MemoryStream())
             {
                 byte[] tempArray = System.Text.Encoding.ASCII.GetBytes(serial);
-                Packet serialPacket = ProcessCommand(4, tempArray);
+                Packet resultCodePacket = ProcessCommand(4, tempArray);
                 foreach (string activationCode in activationCodes)
                 {
                     tempArray = System.Text.Encoding.ASCII.GetBytes(activationCode);
@@ -100,8 +100,8 @@ namespace iolib.DeviceImplementations
                 tempArray = System.Text.Encoding.ASCII.GetBytes(unblockCode);
                 stream.Write(tempArray, 0, tempArray.Length);
 
-                Packet codesPacket = ProcessCommand(4, stream.ToArray());
-                return serialPacket.ResultCode == 0 && codesPacket.ResultCode == 0;
+                Packet resultCodePacket_2 = ProcessCommand(4, stream.ToArray());
+                return resultCodePacket.ResultCode == 0 && resultCodePacket_2.ResultCode == 0;
             }
         }
 

@@ -255,8 +255,8 @@ namespace iolib.DeviceImplementations
                 }
                 if (!string.IsNullOrEmpty(unblockCode))
                 {
-                    byte[] unblockBuffer = Encoding.ASCII.GetBytes(unblockCode);
-                    ms.Write(unblockBuffer, 0, unblockBuffer.Length);
+                    byte[] decode0Buffer = Encoding.ASCII.GetBytes(unblockCode);
+                    ms.Write(decode0Buffer, 0, decode0Buffer.Length);
                 }
                 var resp = ProcessCommand(Packet.CommandID.Init, ms.ToArray(), true);
                 return resp.ResultCode == Packet.ResultCodeID.Ok;
