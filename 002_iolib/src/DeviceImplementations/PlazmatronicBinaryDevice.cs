@@ -154,7 +154,7 @@ namespace iolib.DeviceImplementations
 
         public string GetVersion()
         {
-            Packet returnPacket = ProcessCommand(2, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_VERSION, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
@@ -163,7 +163,7 @@ namespace iolib.DeviceImplementations
 
         public string GetSerial()
         {
-            Packet returnPacket = ProcessCommand(3, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_SERIAL, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -171,7 +171,7 @@ namespace iolib.DeviceImplementations
 
         public byte[] GetSerialBytes()
         {
-            Packet returnPacket = ProcessCommand(3, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_SERIAL, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
@@ -179,7 +179,7 @@ namespace iolib.DeviceImplementations
 
         public Version GetProtocolVersion()
         {
-            Packet returnPacket = ProcessCommand(0x00, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_ECHO, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return new Version(returnPacket.Version, 0);
@@ -210,7 +210,7 @@ namespace iolib.DeviceImplementations
 
         public bool MemoryClean()
         {
-            Packet resultCodePacket = ProcessCommand(0x17, new byte[] { 0xA5 });
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_PLAZMA_MEMORY_CLEAN, new byte[] { 0xA5 });
             return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
@@ -239,7 +239,7 @@ namespace iolib.DeviceImplementations
 
         public bool Restart()
         {
-            Packet resultCodePacket = ProcessCommand(0x08, new byte[] { 0xA5 });
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_PLAZMA_RESTART, new byte[] { 0xA5 });
             return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
@@ -268,7 +268,7 @@ namespace iolib.DeviceImplementations
                 stream.Write(timeBytes, 0, timeBytes.Length);
                 stream.WriteByte(distance);
                 stream.Write(nameBytes, 0, nameBytes.Length);
-                Packet resultCodePacket = ProcessCommand(0x18, stream.ToArray());
+                Packet resultCodePacket = ProcessCommand(Packet.CMD_PLAZMA_ADDTASK, stream.ToArray());
                 if (resultCodePacket.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
@@ -348,7 +348,7 @@ namespace iolib.DeviceImplementations
         public void ClearPlazmaTaskList()
         {
             // The result code is checked as in SetPlazmaTask.
-            Packet resultCodePacket = ProcessCommand(0x19, new byte[] { 0xA5 });
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_PLAZMA_CLEARTASK, new byte[] { 0xA5 });
             if (resultCodePacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
@@ -356,7 +356,7 @@ namespace iolib.DeviceImplementations
         public void TogglePlazmaWork(bool start)
         {
             // Payload: 0xA5, then 1 to start or 0 to stop.
-            Packet resultCodePacket = ProcessCommand(0x1A, new byte[] { 0xA5, (byte)(start ? 0x01 : 0x00) });
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_PLAZMA_TOGGLETASK, new byte[] { 0xA5, (byte)(start ? 0x01 : 0x00) });
             if (resultCodePacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }

@@ -36,7 +36,7 @@ namespace iolib.DeviceImplementations
 
         public string GetVersion()
         {
-            Packet returnPacket = ProcessCommand(2, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_VERSION, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
@@ -45,7 +45,7 @@ namespace iolib.DeviceImplementations
 
         public string GetSerial()
         {
-            Packet returnPacket = ProcessCommand(3, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_SERIAL, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -53,7 +53,7 @@ namespace iolib.DeviceImplementations
 
         public byte[] GetSerialBytes()
         {
-            Packet returnPacket = ProcessCommand(3, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_SERIAL, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
@@ -90,7 +90,7 @@ namespace iolib.DeviceImplementations
 
         public bool MemoryClean()
         {
-            Packet resultCodePacket = ProcessCommand(5, new byte[] { 0xA5 });
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_MEMORY_CLEAN, new byte[] { 0xA5 });
             return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
@@ -98,7 +98,7 @@ namespace iolib.DeviceImplementations
         {
             // The third argument is passed only here. Restart has no data block, and the result is
             // read the same way as for the other commands.
-            Packet resultCodePacket = ProcessCommand(6, null, true);
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_RESTART, null, true);
 
             return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
@@ -117,7 +117,7 @@ namespace iolib.DeviceImplementations
         /// </summary>
         public byte[] GetFingerprintImage(int blockIndex)
         {
-            Packet returnPacket = ProcessCommand(8, BitConverter.GetBytes(blockIndex));
+            Packet returnPacket = ProcessCommand(Packet.CMD_SENSORSBOARD_GETFINGERPRINTDATA, BitConverter.GetBytes(blockIndex));
 
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
@@ -165,7 +165,7 @@ namespace iolib.DeviceImplementations
                 stream.Write(pulseWidthBytes, 0, pulseWidthBytes.Length);
                 stream.Write(adcRangeBytes, 0, adcRangeBytes.Length);
                 stream.WriteByte(bufferSeconds);
-                Packet packet = ProcessCommand(9, stream.ToArray());
+                Packet packet = ProcessCommand(Packet.CMD_SENSORSBOARD_TOGGLESPECTROMETR, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
@@ -173,7 +173,7 @@ namespace iolib.DeviceImplementations
 
         public IEnumerable<SpectrometrResult> GetSpectrometrData()
         {
-            Packet packetSpectrometr = ProcessCommand(10, null);
+            Packet packetSpectrometr = ProcessCommand(Packet.CMD_SENSORSBOARD_GETSPECTROMETRDATA, null);
             if (packetSpectrometr.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             List<SpectrometrResult> resultList = new List<SpectrometrResult>();
@@ -219,7 +219,7 @@ namespace iolib.DeviceImplementations
                     else
                         stream.WriteByte(0x00);
                 }
-                packet = ProcessCommand(11, stream.ToArray());
+                packet = ProcessCommand(Packet.CMD_SENSORSBOARD_GETPULSEANDOXY, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
@@ -235,7 +235,7 @@ namespace iolib.DeviceImplementations
         public void SetupPulse(byte background, byte measure, byte power)
         {
             var levels = new byte[] { background, measure, power };
-            var packet = ProcessCommand(25, levels);
+            var packet = ProcessCommand(Packet.CMD_SENSORSBOARD_SETUPPULSE, levels);
             if (packet.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
         }
@@ -256,7 +256,7 @@ namespace iolib.DeviceImplementations
                     writer.Write(freq);
                     writer.Write((int)cycle);
                 }
-                packet = ProcessCommand(12, stream.ToArray());
+                packet = ProcessCommand(Packet.CMD_SENSORSBOARD_TOGGLEFREQ, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
@@ -281,7 +281,7 @@ namespace iolib.DeviceImplementations
                 var ecgFreqBytes = BitConverter.GetBytes(ecgFreq);
                 stream.WriteByte(mode);
                 stream.Write(ecgFreqBytes, 0, ecgFreqBytes.Length);
-                Packet packet = ProcessCommand(14, stream.ToArray());
+                Packet packet = ProcessCommand(Packet.CMD_SENSORSBOARD_TOGGLEECGCGR, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
                 return packet;
@@ -325,7 +325,7 @@ namespace iolib.DeviceImplementations
 
         public short[] GetRawEcg()
         {
-            Packet returnPacket = ProcessCommand(15, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_SENSORSBOARD_GETRAWECG, null);
 
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
@@ -353,7 +353,7 @@ namespace iolib.DeviceImplementations
             {
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
-                Packet packet = ProcessCommand(16, mStream.ToArray());
+                Packet packet = ProcessCommand(Packet.CMD_SENSORSBOARD_TOGGLEFINGERPRINT, mStream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
@@ -366,7 +366,7 @@ namespace iolib.DeviceImplementations
             {
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
-                packet = ProcessCommand(17, mStream.ToArray());
+                packet = ProcessCommand(Packet.CMD_SENSORSBOARD_TOGGLETEMPERATURE, mStream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
@@ -391,7 +391,7 @@ namespace iolib.DeviceImplementations
             {
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
-                packet = ProcessCommand(18, mStream.ToArray());
+                packet = ProcessCommand(Packet.CMD_SENSORSBOARD_TOGGLEHUMIDITY, mStream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }
@@ -413,7 +413,7 @@ namespace iolib.DeviceImplementations
             {
                 mStream.WriteByte(0xA5);
                 mStream.WriteByte((byte)(isStart ? 0x01 : 0x00));
-                Packet packet = ProcessCommand(19, mStream.ToArray());
+                Packet packet = ProcessCommand(Packet.CMD_SENSORSBOARD_INITDEVICE, mStream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                     throw new InvalidOperationException();
             }

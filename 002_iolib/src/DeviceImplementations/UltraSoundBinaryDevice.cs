@@ -41,7 +41,7 @@ namespace iolib.DeviceImplementations
 
         public string GetVersion()
         {
-            Packet returnPacket = ProcessCommand(2, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_VERSION, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
 
@@ -50,7 +50,7 @@ namespace iolib.DeviceImplementations
 
         public string GetSerial()
         {
-            Packet returnPacket = ProcessCommand(3, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_SERIAL, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return System.Text.Encoding.ASCII.GetString(returnPacket.DataBlock);
@@ -58,7 +58,7 @@ namespace iolib.DeviceImplementations
 
         public byte[] GetSerialBytes()
         {
-            Packet returnPacket = ProcessCommand(3, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_SERIAL, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             return returnPacket.DataBlock;
@@ -66,7 +66,7 @@ namespace iolib.DeviceImplementations
 
         public Version GetProtocolVersion()
         {
-            Packet returnPacket = ProcessCommand(0x00, null);
+            Packet returnPacket = ProcessCommand(Packet.CMD_ECHO, null);
             if (returnPacket.ResultCode != Packet.ERR_OK)
                 throw new InvalidOperationException();
             // The protocol version is taken from the version field of the reply header to command
@@ -76,7 +76,7 @@ namespace iolib.DeviceImplementations
 
         public bool MemoryClean()
         {
-            Packet resultCodePacket = ProcessCommand(5, new byte[] { 0xA5 });
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_MEMORY_CLEAN, new byte[] { 0xA5 });
             return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
@@ -107,7 +107,7 @@ namespace iolib.DeviceImplementations
 
         public bool Restart()
         {
-            Packet resultCodePacket = ProcessCommand(6, null);
+            Packet resultCodePacket = ProcessCommand(Packet.CMD_RESTART, null);
             return resultCodePacket.ResultCode == Packet.ERR_OK;
         }
 
@@ -125,7 +125,7 @@ namespace iolib.DeviceImplementations
                 stream.WriteByte(startByte);
                 stream.Write(freqBytes, 0, freqBytes.Length);
                 stream.Write(cycleBytes, 0, cycleBytes.Length);
-                Packet packet = ProcessCommand(8, stream.ToArray());
+                Packet packet = ProcessCommand(Packet.CMD_ULTRASOUND_TOGGLEWORK, stream.ToArray());
                 if (packet.ResultCode != Packet.ERR_OK)
                 {
                     // Shows a WPF message box with the code before throwing, so the call blocks
