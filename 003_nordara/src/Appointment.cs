@@ -559,7 +559,7 @@ namespace nordara
                 using (var reader = command.ExecuteReader())
                 {
                     if (!reader.Read())
-                        throw new Exception("No data available.");
+                        throw new Exception(ErrorList.NoData);
 
                     this.ID = reader.GetGuid(0);
                     this.PatientID = reader.GetGuid(1);
