@@ -219,8 +219,12 @@ namespace nordara.Tests
                 Exec(image, "UPDATE \"version\" SET \"vernum\" = @p0", versions[i]);
             }
             Guid patient = Patient.Create(tag, Sex.Women, new DateTime(1970, 5, 6), "", "");
-            // as on the program's UI thread: WorkForm's completion comes through the loop that ShowDialog pumps
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            // as on the program's UI thread: WorkForm's completion comes through the loop that ShowDialog pumps. Mono's
+            // WindowsFormsSynchronizationContext posts to the thread that made the first control (maybe another test's),
+            // so this thread gets a context of its own, which WorkForm's creation must not replace.
+            bool autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new ThreadContext());
             try
             {
                 using (var update = new DbUpdate())
@@ -241,9 +245,18 @@ namespace nordara.Tests
             }
             finally
             {
+                WindowsFormsSynchronizationContext.AutoInstall = autoInstall;
                 Exec(Db.GetDbPath(Db.UserDataFileName), "DELETE FROM \"patient\" WHERE \"id\" = @p0", patient);
                 foreach (string image in Directory.GetFiles(Path.Combine(servers.DataDir, "localdb"))) File.Delete(image);
             }
+        }
+
+        /// <summary>Posts to the message loop of the thread that made it.</summary>
+        private sealed class ThreadContext : System.Threading.SynchronizationContext
+        {
+            private readonly Control control = new Control();
+            public ThreadContext() { control.CreateControl(); }
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { control.BeginInvoke(d, state); }
         }
 
         /// <summary>The program's own update files (EvroRix.Updater): hash tables, and an install that fails its checksum.</summary>
